@@ -1,0 +1,7 @@
+namespace Solnerel
+{
+    public partial class AccountCompany
+    {
+        protected global::Solnerel.user_controls.ucAccountCompany accountCompany;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Solnerel
+{
+   public partial class AdvertVisit
+   {
+      protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+   }
+}

@@ -1,0 +1,7 @@
+namespace Solnerel
+{
+   public partial class ErrorPage
+   {
+       protected global::System.Web.UI.WebControls.Label lblInfo;
+   }
+}

@@ -1,0 +1,21 @@
+using System.Web;
+
+namespace Solnerel
+{
+    public class Logs
+    {
+        public static int LogInfo(string info)
+        {
+            using (SqlQuery sql = new SqlQuery())
+            {
+                int nID_User = Nomekl.Get_Next_ID("GenID_TMP");
+                sql.AddParameterString("@info", info);
+                sql.Exec(@"Insert into LOGS
+                          (nID, dDateTime, SZERROR) 
+                          values 
+                          (" + nID_User.ToString() + ", current_timestamp, @info)");
+                return nID_User;
+            }
+        }
+    }
+}

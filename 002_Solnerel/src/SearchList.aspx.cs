@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using MyDataLayer;
+using DORMERIA;
+
+namespace Solnerel
+{
+    public partial class MySearch : System.Web.UI.Page
+    {
+        private int Id_Search
+        {
+            get { return Nomekl.GetInteger(0, Request["id"]); }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack)
+            {
+                LoadData();
+            }
+            dlData.ItemCommand += new DataListCommandEventHandler(dlData_ItemCommand);
+        }
+
+        
+        void dlData_ItemCommand(object source, DataListCommandEventArgs e)
+        {
+            int item_index = e.Item.ItemIndex;
+            int id = (int)dlData.DataKeys[item_index];
+            if (e.CommandName == "Del")
+            {
+                SearchBN.Delete(id);
+                LoadData();
+            }
+        }
+
+        private void LoadData()
+        {
+          if (Session[MainPageColor.SessionName] == null)
+          {
+              List<MainPageColor> colors = MainPageColor.MainPageColorList();
+              Session.Add(MainPageColor.SessionName, colors);
+          }
+          List<MainPageColor> _colors = (List<MainPageColor>)Session[MainPageColor.SessionName];
+          string for_background = _colors[6].ColorBackGr;
+          string for_font = _colors[6].ColorFont;
+             
+             if (Id_Search > 0)
+            {
+                dlData.DataSource = SearchBN.Search(Id_Search, for_background, for_font);
+                dlData.DataBind();
+            }
+            else
+            {
+                UserSite US = UserSite.UserName(Session);
+                dlData.DataSource = SearchBN.UserSearch(0, US.nID, for_background, for_font);
+                dlData.DataBind();
+            }
+        }
+
+        public System.Drawing.Color GetBackGrColor(object color)
+        {
+          return System.Drawing.Color.FromName(color.ToString());
+        }
+
+        public System.Drawing.Color GetFontColor(object color)
+        {
+            return System.Drawing.Color.FromName(color.ToString());
+        }
+    }
+}

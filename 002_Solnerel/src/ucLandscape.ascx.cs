@@ -1,0 +1,35 @@
+using System;
+using MyDataLayer;
+using System.Data.SqlClient;
+
+namespace Solnerel
+{
+   public partial class ucLandscape : System.Web.UI.UserControl
+   {
+       protected void Page_Load(object sender, EventArgs e)
+       {
+
+       }
+
+       public string FormatURL(object a, object w, object h)
+       {
+           string fURL = "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+           return fURL;
+       }
+       
+       public string FormatURL2(object pic, object group)
+       {
+           string fURL = "javascript:DisplayPic('" + group.ToString() + "'," + pic.ToString() + ")";
+           return fURL;
+       }
+
+       public int ID_Group
+       {
+           set
+           {
+               dlData.DataSource = Landscape.LandscapeList(value, "BG", 6);
+               dlData.DataBind();
+           }
+       }
+   }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+
+namespace Solnerel.user_controls
+{
+    public partial class ucOffers : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        public void SetOffers(int id_user)
+        {
+            using (SqlDataSet q = Property.GetPropertyCountByStatus(id_user))
+            {
+                int retCount = 0;
+                foreach (DataRow dr in q)
+                {
+                    switch ((int)dr["nType"])
+                    {
+                        case -1:
+                            lblActiveOffersCount.Text = ((int)dr["nCount"]).ToString();
+                            break;
+                        case -2:
+                            lblInActiveOfferCount.Text = ((int)dr["nCount"]).ToString();
+                            break;
+                        case 0:
+                            lblVIPOffersInfo.Text = ((int)dr["nCount"]).ToString();
+                            break;
+                        case 1:
+                            lblVipLinkCount.Text = ((int)dr["nCount"]).ToString();
+                            break;
+                        case 2:
+                            lblPovdOfferCount.Text = ((int)dr["nCount"]).ToString();
+                            break;
+                    }
+                    retCount++;
+                }
+            }
+        }
+    }
+}
