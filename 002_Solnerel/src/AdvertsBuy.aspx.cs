@@ -1,7 +1,5 @@
 using System;
-using MyDataLayer;
 using System.Data.SqlClient;
-using DORMERIA;
 
 namespace Solnerel
 {

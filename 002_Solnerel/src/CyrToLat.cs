@@ -1,4 +1,3 @@
-using MyDataLayer;
 using System.Data.SqlClient;
 
 namespace Solnerel

@@ -373,6 +373,13 @@ public class Nomekl {
     }
   }
 
+  public static class Nomencl
+  {
+    public const int AdministrativenRaion = (int)Nomenklatura.Group.Uslugi;
+    public const int ObiavaOT = (int)Nomenklatura.Group.PredlojenaOt;
+    public const int Komision = (int)Nomenklatura.Group.Komision;
+  }
+
   public static class GetSetting
   {
     public static string Get(Settings key)

@@ -127,7 +127,9 @@ namespace Solnerel
             RaionAtribut = 15,
             VidDeinost = 16,
             VidObektSgrada = 17,
-            SgradaPrednaznachenie = 18
+            SgradaPrednaznachenie = 18,
+            Konstruktivna = VidoveImoti,
+            SificTransport = ExtriImoti
         } 
 
         private void Load()

@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Tools;
 
 namespace Solnerel
 {
@@ -151,7 +150,7 @@ namespace Solnerel
                 int id_prop = Id_Property;
                 if (id_prop == 0)
                 {
-                    Response.Redirect(Tools.Tools.PageManager(Tools.Tools.Pages.Main));
+                    Response.Redirect(Tools.PageManager(Tools.Pages.Main));
                 }
                 else
                 {
@@ -159,7 +158,7 @@ namespace Solnerel
                     string prop = "javascript:SendOfferToFriend('" + id_prop.ToString() + "')";
                     btnSendToFriend.OnClientClick = prop;
                 }
-                tblTopBannerR5.InnerHtml = Tools.BannersMain.GetBanner((int)Tools.BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
+                tblTopBannerR5.InnerHtml = BannersMain.GetBanner((int)BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
             }
             
         }
@@ -182,7 +181,7 @@ namespace Solnerel
                 lblUserMain.Text = def_user.nID_Main.ToString();
             }
             btnMoreOffersCompany.Visible = def_user.nID_Main > 0;
-            if (Tools.SendMail.ValidMail(def_user.szEmail))
+            if (SendMail.ValidMail(def_user.szEmail))
             {
                 SendMessage.Visible = true;
                 SendMessage.SendTo = def_user.szEmail;
@@ -222,11 +221,11 @@ namespace Solnerel
 
         protected void btnMoreOffers_Click(object sender, EventArgs e)
         {
-            Response.Redirect(Tools.Tools.PageManager(Tools.Tools.Pages.Offers) + "?user=" + lblUser.Text);
+            Response.Redirect(Tools.PageManager(Tools.Pages.Offers) + "?user=" + lblUser.Text);
         }
         protected void btnMoreOffersCompany_Click(object sender, EventArgs e)
         {
-            Response.Redirect(Tools.Tools.PageManager(Tools.Tools.Pages.Offers) + "?user=" + lblUserMain.Text);
+            Response.Redirect(Tools.PageManager(Tools.Pages.Offers) + "?user=" + lblUserMain.Text);
         }
         public string FormatURL(object a, object w, object h)
         {

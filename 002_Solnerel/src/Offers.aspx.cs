@@ -4,9 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using MyDataLayer;
 using System.Data;
-using DORMERIA;
 
 
 

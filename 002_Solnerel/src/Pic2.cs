@@ -269,7 +269,7 @@ values
                 " from PIC2 P " +
                 " where nID_OWNER = " + id_owner.ToString() + " ";
             ds = sql.ExecDs(strSql);
-            return (int)ds["nCount"];
+            return Convert.ToInt32(ds["nCount"]);
         }
 
         public static string Obekt_Table
@@ -286,6 +286,28 @@ values
             {
                 return "NID_OWNER";
             }
+        }
+
+        /// <summary>
+        /// Снимката с id от заявката, смалена до w/h, ако са зададени; null, ако няма такава.
+        /// </summary>
+        public static System.Drawing.Bitmap GetPic(HttpRequest request)
+        {
+            SqlQuery sql = new SqlQuery();
+            sql.AddParameter("@ID", Nomekl.GetInteger(0, request["id"]));
+            SqlDataSet ds = sql.ExecDs("select bPic from Pic2 where NID = @ID");
+            if (ds.RecordsCount == 0 || ds["bPic"] == null)
+            {
+                return null;
+            }
+            byte[] pic = (byte[])ds["bPic"];
+            int w = Nomekl.GetInteger(0, request["w"]);
+            int h = Nomekl.GetInteger(0, request["h"]);
+            if (w > 0 || h > 0)
+            {
+                pic = Nomekl.ResizeImage(ref pic, h, w);
+            }
+            return new System.Drawing.Bitmap(new MemoryStream(pic));
         }
 
         public static string GetSinglePic(int id_owner, int width)

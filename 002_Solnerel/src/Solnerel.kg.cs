@@ -83,7 +83,7 @@ namespace Solnerel
 				string sql = @"select count(*) as CountUnRead from EMESSAGESRECEIVE where nID_Receiver = @nID and nRead = 0";
 				q.AddParameter("@nID", id_receiver);
 				SqlDataSet ds = q.ExecDs(sql);
-				return (int)ds["CountUnRead"];
+				return Convert.ToInt32(ds["CountUnRead"]);
 			}
 		}
 	}

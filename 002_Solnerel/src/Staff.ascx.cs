@@ -1,5 +1,4 @@
 using System.Linq;
-using MyDataLayer;
 using System.Data.SqlClient;
 using System.Web;
 

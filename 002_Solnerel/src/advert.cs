@@ -563,7 +563,7 @@ namespace Solnerel
             using (SqlQuery sql = new SqlQuery())
             {
                 SqlDataSet ds = sql.ExecDs("select count(*) as nCount from Advert where nID_Owner = " + id_user.ToString());
-                return (int)ds["nCount"];
+                return Convert.ToInt32(ds["nCount"]);
             }
         }
         public static void SetDoNotApproved(int id_advert)

@@ -26,6 +26,10 @@ namespace Solnerel
 
     public class BannersMain
     {
+        public enum BannersType
+        {
+            Top_right_5 = 5
+        }
 
         private int m_id = 0;
         /// <summary>

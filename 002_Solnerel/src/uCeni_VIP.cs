@@ -132,6 +132,16 @@ namespace Solnerel
     /// </summary>
     public class PropertyVIP
     {
+        /// <summary>
+        /// Вид на промоцията, PROPERTY_VIP.NTYPE и CENI_VIP.NID_TYPE.
+        /// </summary>
+        public enum StateVIP
+        {
+            VIP = 0,
+            VIP_LINK = 1,
+            UPLIFT = 2
+        }
+
         public static void Save(SqlQuery sql, int id_prop, int type, int days)
         {
             string qry = "select * from PROPERTY_VIP where NID_PROP = " + id_prop.ToString() + 

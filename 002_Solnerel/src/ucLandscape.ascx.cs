@@ -1,5 +1,4 @@
 using System;
-using MyDataLayer;
 using System.Data.SqlClient;
 
 namespace Solnerel

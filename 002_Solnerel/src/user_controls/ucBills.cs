@@ -28,7 +28,7 @@ namespace Solnerel.user_controls
 
         protected void btnBill_Click(object sender, EventArgs e)
         {
-            Response.Redirect(Tools.Tools.PageManager(Tools.Tools.Pages.MyAccount));
+            Response.Redirect(Tools.PageManager(Tools.Pages.MyAccount));
         }
 
         public void SetBill(int id_user)

@@ -27,19 +27,19 @@ namespace Solnerel.user_controls
                     switch ((int)dr["nType"])
                     {
                         case -1:
-                            lblActiveOffersCount.Text = ((int)dr["nCount"]).ToString();
+                            lblActiveOffersCount.Text = Convert.ToInt32(dr["nCount"]).ToString();
                             break;
                         case -2:
-                            lblInActiveOfferCount.Text = ((int)dr["nCount"]).ToString();
+                            lblInActiveOfferCount.Text = Convert.ToInt32(dr["nCount"]).ToString();
                             break;
                         case 0:
-                            lblVIPOffersInfo.Text = ((int)dr["nCount"]).ToString();
+                            lblVIPOffersInfo.Text = Convert.ToInt32(dr["nCount"]).ToString();
                             break;
                         case 1:
-                            lblVipLinkCount.Text = ((int)dr["nCount"]).ToString();
+                            lblVipLinkCount.Text = Convert.ToInt32(dr["nCount"]).ToString();
                             break;
                         case 2:
-                            lblPovdOfferCount.Text = ((int)dr["nCount"]).ToString();
+                            lblPovdOfferCount.Text = Convert.ToInt32(dr["nCount"]).ToString();
                             break;
                     }
                     retCount++;

@@ -1,0 +1,4 @@
+public partial class user_controls_ucAddPic
+{
+    protected global::System.Web.UI.WebControls.FileUpload txtFile;
+}
