@@ -59,7 +59,13 @@ http {
 NGX
 
 pids=()
-stop() { kill "${pids[@]}" 2>/dev/null || true; wait 2>/dev/null || true; }
+# Mono may hang on SIGTERM while it shuts down; what is left after 5 s is killed.
+stop() {
+  kill "${pids[@]}" 2>/dev/null || true
+  for i in 1 2 3 4 5; do kill -0 "${pids[@]}" 2>/dev/null || break; sleep 1; done
+  kill -9 "${pids[@]}" 2>/dev/null || true
+  wait 2>/dev/null || true
+}
 trap stop EXIT
 trap 'exit 0' INT TERM
 /usr/bin/python3 -u -m aiosmtpd -n -l "127.0.0.1:$SMTP_PORT" >> "$RUN/smtp.log" 2>&1 & pids+=($!)
