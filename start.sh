@@ -22,6 +22,8 @@ export FIREBIRD=$ROOT/stubs/fbroot FIREBIRD_LOCK=${FIREBIRD_LOCK:-$RUN/fblock}
 SITE=$RUN/site
 rm -rf "$SITE"; mkdir -p "$SITE"
 for f in "$SRC"/*; do ln -s "$f" "$SITE/"; done
+# bin/ is copied, so that a rebuild does not restart a running site.
+rm "$SITE/bin"; cp -r "$SRC/bin" "$SITE/bin"
 cat > "$SITE/local.config" <<CFG
 <appSettings>
   <add key="DB" value="Driver=$ROOT/stubs/libfbodbc.so;Database=$DBFILE" />

@@ -87,6 +87,13 @@ namespace Solnerel
             return Tables[0].Rows.GetEnumerator();
         }
 
+        // Mono binds a data source as IEnumerable before IListSource; this gives data-bound controls
+        // DataRowView items as on .NET, while foreach in code keeps the DataRow method above.
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return Tables[0].DefaultView.GetEnumerator();
+        }
+
         public bool IsEOF()
         {
             return (m_nPosition >= Tables[0].Rows.Count);
@@ -148,7 +155,7 @@ namespace Solnerel
                 {
                     if (nStartRow == 0)
                     {
-                        if ((nCounter <= nPageSize) || (nPageSize == 0))
+                        if ((nCounter < nPageSize) || (nPageSize == 0))
                         {
                             object[] vals = new object[dr.FieldCount];
                             dr.GetValues(vals);
@@ -156,7 +163,7 @@ namespace Solnerel
                         }
                     }
                     else
-                        if ((nCounter > nStartRow) && (ds.Tables[0].Rows.Count <= nPageSize))
+                        if ((nCounter >= nStartRow) && (ds.Tables[0].Rows.Count < nPageSize))
                         {
                             object[] vals = new object[dr.FieldCount];
                             dr.GetValues(vals);

@@ -7,6 +7,9 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Solnerel;
 
+// The tests share one running site and its database (e.g. "the latest offers"): run them one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The running site (started by test.sh) seen as a browser: cookies, GET, and WebForms postbacks
 /// that send back every field of the last page the way a browser would.
@@ -22,6 +25,12 @@ public class Browser
     public string Get(string path)
     {
         return Read(client.GetAsync(new Uri(Url, path)).Result);
+    }
+
+    /// <summary>An image or other binary answer, in this browser's session.</summary>
+    public byte[] GetBytes(string path)
+    {
+        return client.GetByteArrayAsync(new Uri(Url, path)).Result;
     }
 
     /// <summary>Posts the form of the last page: target is the __EVENTTARGET (a LinkButton's id, "" for none);
@@ -126,6 +135,14 @@ public class Browser
 /// <summary>The site's database, opened through the site's own SqlBag, for model-class tests and test data.</summary>
 public static class Db
 {
+    /// <summary>An uploaded file as Pic2 and the other model classes take it (HttpPostedFile has only Mono's internal constructor).</summary>
+    public static System.Web.HttpPostedFile PostedFile(string name, byte[] data)
+    {
+        return (System.Web.HttpPostedFile)Activator.CreateInstance(typeof(System.Web.HttpPostedFile),
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+            new object[] { name, "image/jpeg", new MemoryStream(data), 0L, (long)data.Length }, null);
+    }
+
     private static bool opened;
 
     public static void Open()

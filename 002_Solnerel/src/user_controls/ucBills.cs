@@ -33,7 +33,7 @@ namespace Solnerel.user_controls
 
         public void SetBill(int id_user)
         {
-            lblBillInfo.Text = UserSite.UserBill(id_user).ToString("##.##");
+            lblBillInfo.Text = UserSite.UserBill(id_user).ToString("0.##");
         }
     }
 }
