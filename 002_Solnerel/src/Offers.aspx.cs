@@ -22,7 +22,7 @@ namespace Solnerel
           if (Request["pagenum"] != null)
           {
              SessionManager.SetValueByName(SessionManager.ValueName.CURRENTPAGE, Request["pagenum"], Session);
-             Response.Redirect("Offers.aspx");
+             Response.Redirect("OffersB.aspx");
           }
           if (!IsPostBack)
           {

@@ -150,11 +150,6 @@ namespace Solnerel
                     lSql = lSql + " and P.nID in (select nid_property from property_atribut where nID_Atribut in (" + SqlIdList(raioni) + ") )";
                 }
 
-                if (Properties != string.Empty)
-                {
-                    lSql = lSql + " and P.nID in (select nid_property from property_atribut where nID_Atribut in (" + SqlIdList(Properties) + ") )";
-                }
-
                 lSql += " and P.ddateupdate + P.ndays >= current_timestamp and P.nstatus = 0 ";
 
                 lSql += " and P.nID in (select nid_prop from Property_Vip where nType = 1 and dDateTo > current_timestamp)";
@@ -306,7 +301,7 @@ namespace Solnerel
 
             // The last page ends at the total instead of a full page, e.g. 47 offers on page 5
             // gives 41 - 47.
-            if (CurrentPage != PageNumbers)
+            if (CurrentPage < PageNumbers)
                 lOfferTo = CurrentPage * m_max_record_per_page;
             else
                 lOfferTo = CountOferti;

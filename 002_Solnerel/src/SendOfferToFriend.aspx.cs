@@ -15,7 +15,7 @@ namespace Solnerel
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request["id"] != null)
+            if (!IsPostBack && Request["id"] != null)
             {
                 SendToFriend.Message = "Харесах този имот в страницата на " + Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.DefaultSite) + ": http://" + Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.DefaultSite) + "/Offer.aspx?id=" + Request["id"] + " мисля, че ще е атрактивен за теб!";
             }
