@@ -162,7 +162,7 @@ namespace Solnerel
 							+ "&nbsp;&nbsp;&nbsp;"
 							+ "<a target='_blank' href='MySearch.aspx?id=" + ((int)dr["nID"]).ToString() + "'>виж търсенето</a>";
 
-						EMessagesReceive.InsertMessage(message, (int)ds["nid_usersite"]);
+						EMessagesReceive.InsertMessage(message, (int)dr["nid_usersite"]);
 					}
 				}
 			}

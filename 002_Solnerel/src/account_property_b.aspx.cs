@@ -157,8 +157,8 @@ namespace Solnerel {
                 lbl = "<span id='lbl" + page.ToString() + "'>" + page.ToString() + " </span>";
                 lblTop = "<span id='lblTop" + page.ToString() + "'>" + page.ToString() + " </span>";
             } else {
-                lbl = "<a id='lbl" + page.ToString() + "' href=\"AccountProperty.aspx?pagenum=" + page.ToString() + "\">" + page.ToString() + " </a>";
-                lblTop = "<a id='lblTop" + page.ToString() + "' href=\"AccountProperty.aspx?pagenum=" + page.ToString() + "\">" + page.ToString() + " </a>";
+                lbl = "<a id='lbl" + page.ToString() + "' href=\"AccountPropertyB.aspx?pagenum=" + page.ToString() + "\">" + page.ToString() + " </a>";
+                lblTop = "<a id='lblTop" + page.ToString() + "' href=\"AccountPropertyB.aspx?pagenum=" + page.ToString() + "\">" + page.ToString() + " </a>";
             }
             lblPages.Text += lbl;
             if (lblPagingTop.Text == string.Empty) {
@@ -205,7 +205,7 @@ namespace Solnerel {
         protected void Page_Load(object sender, System.EventArgs e) {
             if (Request["pagenum"] != null) {
                 SessionManager.SetValueByName(SessionManager.ValueName.CURRENTPAGE, Request["pagenum"], Session);
-                Response.Redirect(Tools.PageManager(Tools.Pages.AccountProperty));
+                Response.Redirect(Tools.PageManager(Tools.Pages.AccountPropertyB));
             }
             dlData.ItemCommand += new DataListCommandEventHandler(dlData_ItemCommand);
             if (!IsPostBack) {
