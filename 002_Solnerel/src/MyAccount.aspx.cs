@@ -90,7 +90,8 @@ namespace Solnerel
             ds = (SqlDataSet)Session[session_dl];
 
 
-            gvData.DataSource = ds;
+            // Paging needs an ICollection; under Mono the SqlDataSet itself binds only as IEnumerable.
+            gvData.DataSource = ds.Tables[0].DefaultView;
             gvData.DataBind();
 
             SetInfoPage();

@@ -1,0 +1,4 @@
+<%@ Page Language="C#" MasterPageFile="~/MasterPage.master" Inherits="Solnerel.ShowClientAdvert" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="mainContent" runat="server">
+    <asp:Label ID="lblInfo" runat="server" />
+</asp:Content>
