@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Solnerel.MyContact_" %><asp:Label ID="lblInfo" runat="server" />
