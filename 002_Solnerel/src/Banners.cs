@@ -116,7 +116,7 @@ namespace Solnerel
         public static SqlDataSet BannersList()
         {
             SqlQuery sql = new SqlQuery();
-            string select = string.Empty;
+            string select = " select * from BANNERS order by NID";
             return sql.ExecDs(select);
         }
 
@@ -133,7 +133,7 @@ namespace Solnerel
                 "    when 1 then a.sztext1 || '<BR>' || a.sztext2 " +
                 "    when 0 then '<img src=''pic.aspx?id='||" +
                 "(select p.nid from pic2 p " +
-                "           where p.norder = (select min(nOrder) from pic2 p2 where p2.nid = p.nid) " +
+                "           where p.norder = (select min(nOrder) from pic2 p2 where p2.nid_owner = p.nid_owner) " +
                 "           and p.nid_owner = a.nid)||''''||' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + "'' />'" +
                 "   end as szLink, " +                
                 "   A.szURL " +

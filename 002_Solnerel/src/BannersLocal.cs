@@ -132,7 +132,7 @@ namespace Solnerel
             string cmdText = @"select                                
                                 case a.nType
                                   when 1 then a.sztext
-                                  when 0 then '<img src=''" + (url_pic ?? string.Empty).Replace("'", "''") + @"' ||A.SZTEXT||''''||' border=''0'''' />'  end as szText, 
+                                  when 0 then '<img src=''" + (url_pic ?? string.Empty).Replace("'", "''") + @"' ||A.SZTEXT||''''||' border=''0'' />'  end as szText, 
                                   a.szDesc, a.nID, a.nType
                                   from BANNERS_LOCAL A ";
 

@@ -84,6 +84,7 @@ namespace Solnerel
             try
             {
                 SQ.Exec(SZSQL);
+                Done = true;
             }
             catch { }
             return Done;

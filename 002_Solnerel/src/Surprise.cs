@@ -169,6 +169,7 @@ namespace Solnerel
             try
             {
                 sql.Exec(sql_text);
+                result = true;
             }
             catch
             {

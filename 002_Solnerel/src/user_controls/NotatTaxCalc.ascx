@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="user_controls_NotatTaxCalc" %>
+<div id="notatTaxCalc"></div>

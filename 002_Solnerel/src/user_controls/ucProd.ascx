@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Solnerel.user_controls.ucProd" %>
+<div id="ucProd"></div>
