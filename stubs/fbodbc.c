@@ -143,7 +143,17 @@ typedef struct {
     int autocommit, iso;
     pthread_mutex_t mu;        /* guards stmts */
     Stmt *stmts;
+    char key[1600];            /* database, user and role: the pool key of the attachment */
 } Dbc;
+
+/* Attachments are pooled per process, as an ODBC driver manager pools connections: SQLDisconnect
+ * keeps the attachment for the next SQLDriverConnect to the same database. The site opens and
+ * closes a connection for nearly every query, and attaching and detaching that often lets
+ * Firebird 3's embedded engine hang in isc_detach_database when it removes and recreates its
+ * shared monitoring file. */
+typedef struct Pooled { struct Pooled *next; isc_db_handle db; char key[1600]; } Pooled;
+static Pooled *pool;
+static pthread_mutex_t pool_mu = PTHREAD_MUTEX_INITIALIZER;
 
 typedef struct {
     SQLSMALLINT ctype;
@@ -633,7 +643,19 @@ API SQLDriverConnect(SQLHDBC hdbc, SQLHWND hwnd, SQLCHAR *in, SQLSMALLINT inlen,
     dpb_add(dpb, &n, isc_dpb_password, pwd);
     dpb_add(dpb, &n, isc_dpb_lc_ctype, "WIN1251");
     if (conn_value((char *)in, len, krole, role, sizeof role)) dpb_add(dpb, &n, isc_dpb_sql_role_name, role);
-    if (isc_attach_database(st, 0, path, &c->db, n, dpb)) {
+    else role[0] = 0;
+    snprintf(c->key, sizeof c->key, "%s\n%s\n%s\n%s", path, user, pwd, role);
+    pthread_mutex_lock(&pool_mu);
+    for (Pooled **p = &pool; *p; p = &(*p)->next)
+        if (!strcmp((*p)->key, c->key)) {
+            Pooled *hit = *p;
+            *p = hit->next;
+            c->db = hit->db;
+            free(hit);
+            break;
+        }
+    pthread_mutex_unlock(&pool_mu);
+    if (!c->db && isc_attach_database(st, 0, path, &c->db, n, dpb)) {
         c->db = 0;
         diag_fb(&c->d, st);
         memcpy(c->d.state, "08001", 6);
@@ -656,7 +678,15 @@ API SQLDisconnect(SQLHDBC hdbc)
     for (Stmt *s = c->stmts; s; s = s->next) stmt_release(s);
     pthread_mutex_unlock(&c->mu);
     end_tr(&c->tr, 0, st);
-    if (c->db && isc_detach_database(st, &c->db)) { c->db = 0; return diag_fb(&c->d, st); }
+    Pooled *kept = c->db ? malloc(sizeof *kept) : NULL;
+    if (kept) {
+        kept->db = c->db;
+        memcpy(kept->key, c->key, sizeof kept->key);
+        pthread_mutex_lock(&pool_mu);
+        kept->next = pool;
+        pool = kept;
+        pthread_mutex_unlock(&pool_mu);
+    }
     c->db = 0;
     return SQL_SUCCESS;
 }
