@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="user_controls_ucAddPic" %>
+<asp:FileUpload ID="txtFile" runat="server" />

@@ -1,0 +1,8 @@
+<%@ Control Language="C#" Inherits="Solnerel.user_controls.ucLogIn2" %>
+<p>Влезте с акаунта на фирмата, за да създадете подакаунт:</p>
+<asp:Label ID="lblUserName" runat="server" Text="Потребителско име:" />
+<asp:TextBox ID="txtUserName" runat="server" />
+<asp:Label ID="lblPass" runat="server" Text="Парола:" />
+<asp:TextBox ID="txtPass" runat="server" TextMode="Password" />
+<asp:LinkButton ID="btnLogIn" runat="server" Text="Вход" OnClick="btnLogIn_Click" />
+<asp:Label ID="lblInfo" runat="server" />
