@@ -13,7 +13,7 @@ public class AccountTests
 
     private static string Tag()
     {
-        return "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        return "u" + Db.Tag();
     }
 
     /// <summary>Posts back the link with the given text.</summary>
@@ -42,20 +42,9 @@ public class AccountTests
         return b;
     }
 
-    /// <summary>Logs in through the master page's login box on Main.aspx.</summary>
-    private static Browser TryLogIn(string user, string pass)
-    {
-        var b = new Browser();
-        b.Get("Main.aspx");
-        b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), user, b.Name("txtPass"), pass);
-        return b;
-    }
-
     private static Browser LogIn(string user, string pass = "pw1")
     {
-        var b = TryLogIn(user, pass);
-        Assert.Contains("Здравей, " + user, b.Html);
-        return b;
+        return Browser.LogIn(user, pass);
     }
 
     private static void ChangePass(Browser b, string old, string pass, string repass)
@@ -115,7 +104,7 @@ public class AccountTests
         Assert.Contains("Грешна парола!", b.Html);
         ChangePass(b, "pw1", "pw2", "pw2");
         Assert.Contains("Паролата е сменена успешно!", b.Html);
-        Assert.Contains("Грешно име и/или парола!", TryLogIn(u, "pw1").Html);
+        Assert.Contains("Грешно име и/или парола!", Browser.TryLogIn(u, "pw1").Html);
         LogIn(u, "pw2");
     }
 
@@ -161,7 +150,7 @@ public class AccountTests
         Assert.Contains(">" + s + "<", company.Html);
         Click(company, "Блокирай");
         Assert.Contains(">Блокиран", company.Html);
-        Assert.Contains("Блокиран акаунт!", TryLogIn(s, "pw1").Html);
+        Assert.Contains("Блокиран акаунт!", Browser.TryLogIn(s, "pw1").Html);
         Click(company, "Активирай");
         Assert.Contains(">Активен", company.Html);
         LogIn(s);

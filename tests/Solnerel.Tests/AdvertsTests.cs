@@ -28,15 +28,6 @@ public class AdvertsTests
         return u;
     }
 
-    private static Browser LogIn(UserSite u)
-    {
-        var b = new Browser();
-        b.Get("Main.aspx");
-        b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), u.szUserName, b.Name("txtPass"), Pass);
-        Assert.Contains(u.szUserName, b.Html);
-        return b;
-    }
-
     private static Advert SoldTo(int id, UserSite u, string text, string url)
     {
         var a = new Advert(id) { Sold = true, nID_Owner = u.nID, nStatus = 0, nShowText = 1, SZTEXT = text, SZURL = url, DDATEFROM = DateTime.Now, DDATETO = DateTime.Now.Date.AddDays(5) };
@@ -65,7 +56,7 @@ public class AdvertsTests
     public void AdvertsBuy_BuysFromBalance_AndRefusesWithoutEnough()
     {
         var rich = NewUser(100);
-        var b = LogIn(rich);
+        var b = Browser.LogIn(rich.szUserName, Pass);
         b.Get("AdvertsBuy.aspx?id=94007");
         b.Post(b.Name("ddlShowTextPic"), b.Name("ddlShowTextPic"), "1");
         b.Post(b.Target("btnBuyIt"), b.Name("txtText"), "Тест каре", b.Name("txtTextDesc1"), "ред 1", b.Name("ddlCountDays"), "10");
@@ -77,7 +68,7 @@ public class AdvertsTests
         Assert.Equal(100 - 10 * 1.5, Finance.UserFinannce(rich.nID), 3);
 
         var poor = NewUser(5);
-        b = LogIn(poor);
+        b = Browser.LogIn(poor.szUserName, Pass);
         b.Get("AdvertsBuy.aspx?id=94008");
         b.Post(b.Target("btnBuyIt"), b.Name("ddlCountDays"), "10");
         Assert.Contains("Не можете да си закупите каре", b.Html);
@@ -90,7 +81,7 @@ public class AdvertsTests
     {
         var u = NewUser(100);
         SoldTo(94009, u, "Старо", "http://127.0.0.1/");
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Get("MyAdverts.aspx");
         Assert.Contains("Старо", b.Html);
         b.Post(b.Target("btnEditAdvert"));
@@ -150,7 +141,7 @@ public class AdvertsTests
     {
         var u = NewUser(100);
         var sub = NewUser(0, u.nID);
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Get("MyAccount.aspx");
         Assert.Contains("Наличност към момента: 100 лв.", b.Html);
         Assert.Contains("Захранване за тест", b.Html);

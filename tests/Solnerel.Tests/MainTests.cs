@@ -51,9 +51,7 @@ public class MainTests
         var sale = NewOffer(owner, 150, 6733, 85000);
         var rent = NewOffer(owner, 151, 6733, 450);
 
-        var b = new Browser();
-        b.Get("Main.aspx");
-        string html = b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), owner.szUserName, b.Name("txtPass"), "secret1");
+        string html = Browser.LogIn(owner.szUserName, "secret1").Html;
 
         foreach (var region in new[] { "София", "Пловдив", "Варна", "Бургас" })
             Assert.Matches(">" + region + "</a>", html);

@@ -18,20 +18,6 @@ public class MessagesTests
         Db.Open();
     }
 
-    private static string Tag()
-    {
-        return Guid.NewGuid().ToString("N").Substring(0, 8);
-    }
-
-    private static Browser LogIn(UserSite u)
-    {
-        var b = new Browser();
-        b.Get("Main.aspx");
-        b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), u.szUserName, b.Name("txtPass"), Pass);
-        Assert.Contains(u.szUserName, b.Html);
-        return b;
-    }
-
     /// <summary>The unread count the master page shows (ucAccountEMessages).</summary>
     private static int Unread(Browser b)
     {
@@ -43,13 +29,13 @@ public class MessagesTests
     [Fact]
     public void Emessages_ReadOneDeleteAnother_UnreadCountFollows()
     {
-        var u = new UserSite { szUserName = "msg" + Tag(), szPass = Pass };
+        var u = new UserSite { szUserName = "msg" + Db.Tag(), szPass = Pass };
         u.Save();
-        string a = "Първо съобщение " + Tag(), c = "Второ съобщение " + Tag();
+        string a = "Първо съобщение " + Db.Tag(), c = "Второ съобщение " + Db.Tag();
         EMessagesReceive.InsertMessage(a, u.nID);
         EMessagesReceive.InsertMessage(c, u.nID);
 
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Get("Emessages.aspx");
         Assert.Equal(2, Unread(b));
         Assert.Equal(2, Regex.Matches(b.Html, ">непрочетено<").Count);
@@ -135,7 +121,7 @@ public class MessagesTests
         string code = ReadCaptcha(b.GetBytes("TextToPic.aspx"));
         Assert.Matches("^[0-8]{5}$", code);
 
-        string wrongText = "Грешен код " + Tag(), rightText = "Здравейте, екип " + Tag();
+        string wrongText = "Грешен код " + Db.Tag(), rightText = "Здравейте, екип " + Db.Tag();
         b.Post(b.Target("btnSend"), b.Name("txtMessages"), wrongText, b.Name("txtCode"), "99999");
         Assert.Contains("Грешен код за сигурност! Съобщението не беше изпратено!", b.Html);
         b.Post(b.Target("btnSend"), b.Name("txtMessages"), rightText, b.Name("txtCode"), code);
@@ -150,7 +136,7 @@ public class MessagesTests
     public void Forum_ReadThemeAndAddComment_RefusedWithoutTheme()
     {
         int group = Nomekl.Get_Next_ID();
-        string tag = Tag();
+        string tag = Db.Tag();
         var f = new Forum { nID_Group = group, SZNAME = "Тема " + tag, SZTEXT = "Въпрос за данъка\nвтори ред" };
         Assert.True(f.Save());
         Assert.True(new ForumVisitor { nID_Forum = f.nID, SZVISITORNAME = "Иван", SZTEXT = "Първи отговор " + tag }.Save());
@@ -186,13 +172,13 @@ public class MessagesTests
     [Fact]
     public void MyContact_LoginCheck_Nomenclature_Contacts()
     {
-        string name = "ext" + Tag();
+        string name = "ext" + Db.Tag();
         var q = new SqlQuery();
         q.AddParameter("@nID", Nomekl.Get_Next_ID());
         q.AddParameter("@szName", name);
         q.AddParameter("@szPass", "secret1");
         q.ExecBinary("insert into Users (nID, szName, szPass) values (?, ?, ?)");
-        var c = new Contact { SZNAME = "Контакт " + Tag(), SZMAIL = "kontakt@example.com" };
+        var c = new Contact { SZNAME = "Контакт " + Db.Tag(), SZMAIL = "kontakt@example.com" };
         c.Deinost.Add(1602);
         c.Save();
 
@@ -201,7 +187,7 @@ public class MessagesTests
         Assert.Contains(">PASS OK<", b.Html);
         b.Get("mycontact__.aspx?act=login&user=" + name + "&pass=wrong");
         Assert.Contains(">PASS NOT OK<", b.Html);
-        b.Get("mycontact__.aspx?act=login&user=nobody" + Tag() + "&pass=secret1");
+        b.Get("mycontact__.aspx?act=login&user=nobody" + Db.Tag() + "&pass=secret1");
         Assert.Contains(">PASS NOT OK<", b.Html);
 
         b.Get("mycontact__.aspx?act=get_nom");

@@ -17,15 +17,10 @@ public class OwnOffersTests
         Db.Open();
     }
 
-    private static string Tag()
-    {
-        return Guid.NewGuid().ToString("N").Substring(0, 8);
-    }
-
     /// <summary>A trusted private user (offers need no editor), with money on the account if given.</summary>
     private static UserSite NewUser(string name, double money = 0)
     {
-        name += Tag();
+        name += Db.Tag();
         var u = new UserSite { szUserName = name, szPass = Pass, szName = "Потребител " + name, szPhone = "0888", szEmail = name + "@example.com", nType = 1201 };
         u.Save();
         u.nStatut = 0;
@@ -43,15 +38,6 @@ public class OwnOffersTests
         p.Raion2.nID_Atribut = 6722;
         p.Save();
         return p;
-    }
-
-    private static Browser LogIn(UserSite u)
-    {
-        var b = new Browser();
-        b.Get("Main.aspx");
-        b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), u.szUserName, b.Name("txtPass"), Pass);
-        Assert.Contains(u.szUserName, b.Html);
-        return b;
     }
 
     private static int IdOf(string table, string column, string value)
@@ -127,13 +113,13 @@ public class OwnOffersTests
     public void AddTwoOffersWithPictures_FoundInSearchAndInMyOffers()
     {
         var u = NewUser("add");
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Post(b.Target("btnAddProp"));                 // main menu → AccountProperty.aspx with a new form
         Assert.Contains("AccountProperty.aspx", b.Url.ToString());
         var ids = new int[2];
         for (int i = 0; i < 2; i++)
         {
-            string num = Tag();
+            string num = Db.Tag();
             if (i > 0)
                 b.Post(b.Target("btnAdd"));
             SaveOfferForm(b, "7777" + i, num);
@@ -158,7 +144,7 @@ public class OwnOffersTests
     {
         var u = NewUser("edit");
         var p = NewOffer(u, 50000);
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Get("AccountProperty.aspx");
         b.Post(ItemTarget(b, p.nID, "btnEdit"));
         Assert.Contains("value=\"50000\"", b.Html);
@@ -176,9 +162,9 @@ public class OwnOffersTests
     public void AddBuildingAndAUnitInIt()
     {
         var u = NewUser("build");
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Post(b.Target("btnAddBuild"));                // main menu → AccountPropertyB.aspx with a new form
-        string name = "Комплекс " + Tag(), num = Tag();
+        string name = "Комплекс " + Db.Tag(), num = Db.Tag();
         b.Post(b.Target("btnSave"), b.Name("AccProp$txtShortDesc"), name, b.Name("AccProp$ddlTypeProp"), "1701", b.Name("AccProp$ddlPrednazn"), "1801");
         int building = IdOf("PROPERTY_BUILDING", "SZSHORTDESC", name);
         b.Post(b.Target("mainContent$btnAddProp"));     // → AccountProperty.aspx, the building chosen
@@ -198,7 +184,7 @@ public class OwnOffersTests
     {
         var u = NewUser("vip", 20);
         var p = NewOffer(u, 60000);
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         b.Get("MakeVIP.aspx?id=" + p.nID + "&type=0");
         b.Post(b.Target("gvData"), "__EVENTARGUMENT", "MakeIt$0");       // 7 days for 10 лв.
         Assert.Contains("Изпълнено!", b.Html);
@@ -217,7 +203,7 @@ public class OwnOffersTests
     public void SaveSearch_ListIt_DeleteIt()
     {
         var u = NewUser("search");
-        var b = LogIn(u);
+        var b = Browser.LogIn(u.szUserName, Pass);
         var f = OpenSearch(b, "Пловдив", "Къща", "Кършияка", "1", "2");
         b.Post(b.Target("btnSaveSearch"), f);
         Assert.Contains("Вашето търсене беше записано!", b.Html);
@@ -234,7 +220,8 @@ public class OwnOffersTests
     {
         var owner = NewUser("owner");
         var p = NewOffer(owner, 55555);
-        var b = LogIn(NewUser("buyer"));
+        var buyer = NewUser("buyer");
+        var b = Browser.LogIn(buyer.szUserName, Pass);
         var f = OpenSearch(b, "Пловдив", "Офис", "Тракия", "55550", "55559");
         b.Post(b.Target("btnSendTo"), f);
         Assert.Contains("SearchSendTo.aspx?id=", b.Url.ToString());
@@ -251,7 +238,7 @@ public class OwnOffersTests
         s.Save();
         var owner = NewUser("seller");
         var p = NewOffer(owner, 44444);
-        var b = LogIn(owner);
+        var b = Browser.LogIn(owner.szUserName, Pass);
         b.Get("AccountProperty.aspx");
         b.Get(Regex.Match(b.Html, "OfferSendTo.aspx\\?id=" + p.nID).Value);
         SendTo(b, buyer);

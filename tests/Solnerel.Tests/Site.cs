@@ -33,6 +33,23 @@ public class Browser
         return client.GetByteArrayAsync(new Uri(Url, path)).Result;
     }
 
+    /// <summary>A new browser that has posted the login box (ucLogIn) of the home page.</summary>
+    public static Browser TryLogIn(string user, string pass)
+    {
+        var b = new Browser();
+        b.Get("Main.aspx");
+        b.Post(b.Target("btnLogIn"), b.Name("txtUserName"), user, b.Name("txtPass"), pass);
+        return b;
+    }
+
+    /// <summary>As TryLogIn, and the login box greets the user.</summary>
+    public static Browser LogIn(string user, string pass)
+    {
+        var b = TryLogIn(user, pass);
+        Xunit.Assert.Contains("Здравей, " + user, b.Html);
+        return b;
+    }
+
     /// <summary>Posts the form of the last page: target is the __EVENTTARGET (a LinkButton's id, "" for none);
     /// fields override or add name=value pairs (a submit button is given as its name with its value).</summary>
     public string Post(string target, params string[] fields)
@@ -144,6 +161,12 @@ public static class Db
     }
 
     private static bool opened;
+
+    /// <summary>A new unique word for names in test data.</summary>
+    public static string Tag()
+    {
+        return Guid.NewGuid().ToString("N").Substring(0, 8);
+    }
 
     public static void Open()
     {
