@@ -111,6 +111,16 @@ public class MainTests
         Assert.DoesNotContain("AdvertVisit.aspx?id=94001", b.Html);
     }
 
+    [Fact]
+    public void UnhandledErrorIsLoggedAndShowsErrorPage()
+    {
+        var b = new Browser();
+        b.Get("pic.aspx?id=abc");
+        Assert.EndsWith("/ErrorPage.aspx", b.Url.AbsolutePath);
+        Assert.Matches("^\\?id=[1-9][0-9]*$", b.Url.Query);
+        Assert.Contains("Възникна неочаквана грешка", b.Html);
+    }
+
     /// <summary>The service whose left-menu box is ticked.</summary>
     private static string Checked(string html)
     {
