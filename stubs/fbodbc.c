@@ -836,17 +836,25 @@ API SQLBindParameter(SQLHSTMT h, SQLUSMALLINT num, SQLSMALLINT io, SQLSMALLINT c
     return SQL_SUCCESS;
 }
 
+/* describes a statement's parameters or columns into *d, growing it to the count Firebird gives */
+static int describe(ISC_STATUS *st, isc_stmt_handle *h, XSQLDA **d, int n,
+                    ISC_STATUS ISC_EXPORT (*fn)(ISC_STATUS *, isc_stmt_handle *, unsigned short, XSQLDA *))
+{
+    if (!*d) *d = sqlda(n);
+    if (fn(st, h, 1, *d)) return -1;
+    if ((*d)->sqld > (*d)->sqln) {
+        n = (*d)->sqld;
+        free(*d);
+        *d = sqlda(n);
+        if (fn(st, h, 1, *d)) return -1;
+    }
+    return 0;
+}
+
 /* fill the input XSQLDA from the bound parameters; 0 ok, -1 Firebird error in st, -2 diag set */
 static int bind_params(Stmt *s, ISC_STATUS *st)
 {
-    if (!s->in) s->in = sqlda(8);
-    if (isc_dsql_describe_bind(st, &s->h, 1, s->in)) return -1;
-    if (s->in->sqld > s->in->sqln) {
-        int n = s->in->sqld;
-        free(s->in);
-        s->in = sqlda(n);
-        if (isc_dsql_describe_bind(st, &s->h, 1, s->in)) return -1;
-    }
+    if (describe(st, &s->h, &s->in, 8, isc_dsql_describe_bind)) return -1;
     for (int i = 0; i < s->in->sqld; i++) {
         XSQLVAR *v = &s->in->sqlvar[i];
         Param *p = i < s->npar ? &s->par[i] : NULL;
@@ -952,14 +960,7 @@ static int bind_params(Stmt *s, ISC_STATUS *st)
 
 static int describe_out(Stmt *s, ISC_STATUS *st)
 {
-    if (!s->out) s->out = sqlda(16);
-    if (isc_dsql_describe(st, &s->h, 1, s->out)) return -1;
-    if (s->out->sqld > s->out->sqln) {
-        int n = s->out->sqld;
-        free(s->out);
-        s->out = sqlda(n);
-        if (isc_dsql_describe(st, &s->h, 1, s->out)) return -1;
-    }
+    if (describe(st, &s->h, &s->out, 16, isc_dsql_describe)) return -1;
     size_t total = 0;
     for (int i = 0; i < s->out->sqld; i++)
         total += ((s->out->sqlvar[i].sqllen + 2 + 7) & ~7) + 8;
