@@ -45,7 +45,7 @@ namespace Solnerel
 
             Exception exc = Server.GetLastError().GetBaseException();
             int logID = Logs.LogInfo("неочаквана грешка:" + exc.Message);
-            Response.Redirect(Tools.PageManager(Tools.Pages.ErrorPage) + "?id=" + logID.ToString());
+            Response.Redirect("~/" + Tools.PageManager(Tools.Pages.ErrorPage) + "?id=" + logID.ToString());
         }
 
         protected void Session_End(Object sender, EventArgs e)

@@ -93,7 +93,7 @@ namespace Solnerel
             sc.Credentials = new System.Net.NetworkCredential(Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.smtp_user), Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.smtp_pass));
             sc.Timeout = 500000;
 
-            if (m_mail.Subject == string.Empty)  //защита за спам
+            if (string.IsNullOrEmpty(m_mail.Subject))  //защита за спам
             {
                 m_mail.Subject = "syobshtenie ot portal.example";
             }

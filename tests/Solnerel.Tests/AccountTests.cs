@@ -171,7 +171,9 @@ public class AccountTests
         b.Post(b.Target("btnSend"), b.Name("mainContent$txtUserName"), u, b.Name("mainContent$txtMail"), u + "@example.com");
         Assert.Contains("Вашата нова парола беше изпратена успешно!", b.Html);
 
-        var m = Regex.Match(MailTo(u + "@example.com"), "Вашата нова парола е: (\\d+)");
+        string mail = MailTo(u + "@example.com");
+        Assert.Contains("Subject: syobshtenie ot portal.example", mail);
+        var m = Regex.Match(mail, "Вашата нова парола е: (\\d+)");
         Assert.True(m.Success, "no new password in the mail");
         LogIn(u, m.Groups[1].Value);
     }
@@ -186,7 +188,7 @@ public class AccountTests
         Assert.Contains(Private, b.Html);
     }
 
-    /// <summary>The decoded body of the last mail to the address in the SMTP log (aiosmtpd prints each message
+    /// <summary>The headers and the decoded body of the last mail to the address in the SMTP log (aiosmtpd prints each message
     /// between "MESSAGE FOLLOWS" and "END MESSAGE").</summary>
     private static string MailTo(string address)
     {
@@ -195,16 +197,16 @@ public class AccountTests
         Assert.True(mail != null, "no mail to " + address);
         string head = mail.Groups[1].Value, body = mail.Groups[2].Value;
         if (head.Contains("Content-Transfer-Encoding: base64"))
-            return Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(body, "\\s", "")));
-        if (head.Contains("Content-Transfer-Encoding: quoted-printable"))
+            body = Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(body, "\\s", "")));
+        else if (head.Contains("Content-Transfer-Encoding: quoted-printable"))
         {
             var bytes = new List<byte>();
             body = Regex.Replace(body, "=\\r?\\n", "");
             for (int i = 0; i < body.Length; i++)
                 if (body[i] == '=' && i + 2 < body.Length) { bytes.Add(Convert.ToByte(body.Substring(i + 1, 2), 16)); i += 2; }
                 else bytes.AddRange(Encoding.UTF8.GetBytes(body[i].ToString()));
-            return Encoding.UTF8.GetString(bytes.ToArray());
+            body = Encoding.UTF8.GetString(bytes.ToArray());
         }
-        return body;
+        return head + "\n\n" + body;
     }
 }

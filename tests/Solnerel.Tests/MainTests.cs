@@ -22,7 +22,7 @@ public class MainTests
         return user;
     }
 
-    private static Property NewOffer(UserSite owner, int usluga, int raion, double price)
+    internal static Property NewOffer(UserSite owner, int usluga, int raion, double price)
     {
         var p = new Property
         {
@@ -119,6 +119,8 @@ public class MainTests
         Assert.EndsWith("/ErrorPage.aspx", b.Url.AbsolutePath);
         Assert.Matches("^\\?id=[1-9][0-9]*$", b.Url.Query);
         Assert.Contains("Възникна неочаквана грешка", b.Html);
+        b.Get("siteimgs/none.png");                     // a missing file in a folder: the error page of the root
+        Assert.Equal("/ErrorPage.aspx", b.Url.AbsolutePath);
     }
 
     /// <summary>The service whose left-menu box is ticked.</summary>
