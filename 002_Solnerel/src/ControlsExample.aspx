@@ -21,4 +21,8 @@
     <uc:SelectDate ID="selectDate" runat="server" />
     <h3>NotatTaxCalc</h3>
     <uc:NotatTaxCalc ID="notatTaxCalc" runat="server" />
+    <h3>BasicMenuHyperLink</h3>
+    <mb:BasicMenuHyperLink ID="menuHyperLink" runat="server" NavigateUrl="~/Main.aspx" Text="Начало" WidthTotal="200px" />
+    <h3>BasicPanel</h3>
+    <mb:BasicPanel ID="panel" runat="server" TypePanel="1" WidthTotal="200px" Text="Панел с надпис" />
 </asp:Content>

@@ -99,6 +99,14 @@ public class ControlsExampleTests
     }
 
     [Fact]
+    public void MenuHyperLinkAndPanel_RenderTheirImagesAroundTheCaption()
+    {
+        string html = new Browser().Get(Page);
+        Assert.Matches("<img src=\"siteimgs/menu/left.jpg\" /></td><td[^>]*><a id=\"[^\"]*menuHyperLink\" href=\"Main.aspx\"[^>]*>Начало</a></td><td><img src=\"siteimgs/menu/right.jpg\"", html);
+        Assert.Matches("<img src=\"siteimgs/panel/left1.gif\" /></td><td[^>]*><span id=\"[^\"]*panel\"[^>]*>Панел с надпис</span></td><td><img src=\"siteimgs/panel/right1.gif\"", html);
+    }
+
+    [Fact]
     public void NotatTaxCalc_Renders()
     {
         Assert.Contains("<div id=\"notatTaxCalc\"></div>", new Browser().Get(Page));
