@@ -22,7 +22,7 @@ namespace Solnerel
             {
                 BA.ID_Advert = ID_Advert;
                 UserSite US = UserSite.UserName(Session);
-                BA.SetLinkToMyOffer("http://www.dormeria.example/Offers.aspx?id=" + US.nID.ToString());
+                BA.SetLinkToMyOffer("http://" + Nomekl.DefaultSite + "/Offers.aspx?user=" + US.nID.ToString());
             }
         }
 

@@ -132,7 +132,7 @@ namespace Solnerel
             dlAdvert.DataSource = dsAdverts;
             dlAdvert.DataBind();
 
-            BA.SetLinkToMyOffer("http://www.propertysite.example/Offers.aspx?id=" + uSite.nID.ToString());
+            BA.SetLinkToMyOffer("http://" + Nomekl.DefaultSite + "/Offers.aspx?user=" + uSite.nID.ToString());
         }
         public Color GetColor(object color)
         {

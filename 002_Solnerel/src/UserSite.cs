@@ -482,7 +482,7 @@ namespace Solnerel
                                where nID_Main = @ID
                                union all
                                select u.nid, u.szname, u.szusername from UserSite U 
-                               where nID_Main in (select nID_Main from UserSite where nID = @ID )
+                               where nID_Main in (select nID_Main from UserSite where nID = @ID and nID_Main <> 0)
                                and nID not in (0,@ID) 
                                union all
                                select u.nid, u.szname, u.szusername from UserSite U

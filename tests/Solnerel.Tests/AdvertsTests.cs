@@ -56,8 +56,13 @@ public class AdvertsTests
     public void AdvertsBuy_BuysFromBalance_AndRefusesWithoutEnough()
     {
         var rich = NewUser(100);
+        var offer = MainTests.NewOffer(rich, 150, 6703, 99000);
         var b = Browser.LogIn(rich.szUserName, Pass);
         b.Get("AdvertsBuy.aspx?id=94007");
+        string mine = "http://" + Browser.Root.Authority + "/Offers.aspx?user=" + rich.nID;   // "Връзка към моите обяви"
+        Assert.Contains("value=\"" + mine + "\"", b.Html);
+        Assert.Contains("Offer.aspx?id=" + offer.nID + "'", new Browser().Get(mine));
+        b.MoveAndDeletePictures(94007);
         b.Post(b.Name("ddlShowTextPic"), b.Name("ddlShowTextPic"), "1");
         b.Post(b.Target("btnBuyIt"), b.Name("txtText"), "Тест каре", b.Name("txtTextDesc1"), "ред 1", b.Name("ddlCountDays"), "10");
         Assert.EndsWith("/Adverts.aspx", b.Url.AbsolutePath);
@@ -85,12 +90,37 @@ public class AdvertsTests
         b.Get("MyAdverts.aspx");
         Assert.Contains("Старо", b.Html);
         b.Post(b.Target("btnEditAdvert"));
+        Assert.Contains("value=\"http://" + Browser.Root.Authority + "/Offers.aspx?user=" + u.nID + "\"", b.Html);
         b.Post(b.Target("btnEdit"), b.Name("txtText"), "Ново", b.Name("ddlCountDays"), "8");
         Assert.Contains("Ново", b.Html);
         var a = new Advert(94009);
         Assert.Equal("Ново", a.SZTEXT);
         Assert.Equal(DateTime.Now.Date.AddDays(8), a.DDATETO.Date);
         Assert.Equal(100 - 3 * 1.5, Finance.UserFinannce(u.nID), 3);
+    }
+
+    [Fact]
+    public void RTF_WritesTheOwnPageOfAnAdvertBoughtWithoutLink()
+    {
+        var u = NewUser(100);
+        var box = new Advert { nID_Raion = 6703, NID_USLUGA = 150, SZTEXT = "Свободно" };
+        box.Save();
+        var b = Browser.LogIn(u.szUserName, Pass);
+        b.Get("AdvertsBuy.aspx?id=" + box.nID);
+        b.Post(b.Name("ddlShowTextPic"), b.Name("ddlShowTextPic"), "1");
+        b.Post(b.Target("btnBuyIt"), b.Name("txtText"), "Без връзка");
+        b.Get("MyAdverts.aspx");
+        b.Post(b.Target("btnEditAdvert"));
+        b.Get(Regex.Match(b.Html, "href=\"([^\"]*RTF\\.aspx\\?id=" + box.nID + ")\"").Groups[1].Value);
+        b.Post(b.Target("btnSave"), b.Name("txtText"), "Първи ред\r\nВтори ред");
+        Assert.Contains("Текстът е записан.", b.Html);
+        Assert.Contains("Първи ред<br>\nВтори ред", new Browser().Get("ShowClientAdvert.aspx?id=" + box.nID));
+        Assert.Contains("Първи ред<br>\nВтори ред", new Browser().Get("AdvertVisit.aspx?id=" + box.nID));
+
+        b.Get("RTF.aspx?id=2");                         // a text of the site, not an advert of this user
+        b.Post(b.Target("btnSave"), b.Name("txtText"), "Чужд текст");
+        Assert.Contains("Можете да пишете само текста на свое каре!", b.Html);
+        Assert.Contains("Solnerel е портал", cRTF.GetRTF(2));
     }
 
     [Fact]
@@ -150,6 +180,7 @@ public class AdvertsTests
         Assert.DoesNotContain("Захранване за тест", b.Html);
 
         b.Post(b.Target("btnTransferMoney"));
+        Assert.Equal(new[] { sub.szUserName }, Accounts(b));
         b.Post(b.Target("btnTransfer"), b.Name("ddlAccount"), sub.nID.ToString(), b.Name("txtMoney"), "30", b.Name("txtPass"), Pass);
         Assert.Contains("Наличност към момента: 70 лв.", b.Html);
         Assert.Equal(30, Finance.UserFinannce(sub.nID), 3);
@@ -157,6 +188,19 @@ public class AdvertsTests
         b.Post(b.Target("btnTransfer"), b.Name("txtMoney"), "1000", b.Name("txtPass"), Pass);
         Assert.Contains("Нямате достатъчна наличност!", b.Html);
         Assert.Equal(70, Finance.UserFinannce(u.nID), 3);
+
+        var sibling = NewUser(0, u.nID);               // a sub-account is offered its main account and its siblings
+        b = Browser.LogIn(sub.szUserName, Pass);
+        b.Get("MyAccount.aspx");
+        b.Post(b.Target("btnTransferMoney"));
+        Assert.Equal(new[] { u.szUserName, sibling.szUserName }.OrderBy(n => n), Accounts(b));
+    }
+
+    /// <summary>The user names ucTransferMoney offers "към моя подсметка", sorted.</summary>
+    private static string[] Accounts(Browser b)
+    {
+        string list = Regex.Match(b.Html, "ddlAccount\".*?</select>", RegexOptions.Singleline).Value;
+        return Regex.Matches(list, "<option[^>]*>([^<]*)</option>").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n).ToArray();
     }
 
     [Fact]

@@ -1,7 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Solnerel;
@@ -64,17 +61,6 @@ public class OwnOffersTests
             b.Name("AccProp$txtPlosht"), "55", b.Name("AccProp$txtClientNum"), clientNum, b.Name("AccProp$txtDesc"), "Офис " + clientNum);
     }
 
-    private static byte[] Jpeg()
-    {
-        var ms = new MemoryStream();
-        using (var bmp = new Bitmap(200, 150))
-        {
-            using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Olive);
-            bmp.Save(ms, ImageFormat.Jpeg);
-        }
-        return ms.ToArray();
-    }
-
     /// <summary>Main.aspx → the city's areas → Search.aspx; the fields that tick the type and the district and give a price range.</summary>
     private static string[] OpenSearch(Browser b, string city, string type, string district, string priceFrom, string priceTo)
     {
@@ -124,7 +110,7 @@ public class OwnOffersTests
                 b.Post(b.Target("btnAdd"));
             SaveOfferForm(b, "7777" + i, num);
             ids[i] = IdOf("PROPERTY", "SZPROP_ID_CLIENT", num);
-            b.Post(b.Target("btnSavePic"), Tuple.Create(b.Name("txtFile"), "foto.jpg", Jpeg()));
+            b.MoveAndDeletePictures(ids[i]);
             Assert.Equal(1, Pic2.PicList(ids[i]).RecordsCount);
             Assert.Contains("pic.aspx?id=" + (int)Pic2.PicList(ids[i])["NID"], b.Html);
         }
@@ -165,7 +151,7 @@ public class OwnOffersTests
         var b = Browser.LogIn(u.szUserName, Pass);
         b.Post(b.Target("btnAddBuild"));                // main menu → AccountPropertyB.aspx with a new form
         string name = "Комплекс " + Db.Tag(), num = Db.Tag();
-        b.Post(b.Target("btnSave"), b.Name("AccProp$txtShortDesc"), name, b.Name("AccProp$ddlTypeProp"), "1701", b.Name("AccProp$ddlPrednazn"), "1801");
+        b.Post(b.Target("btnSave"), b.Name("AccProp$txtShortDesc"), name, b.Name("AccProp$ddlTypeProp"), "1701", b.Name("AccProp$ddlPrednazn"), "1801", b.Name("AccProp$ddlStrSma"), "404");
         int building = IdOf("PROPERTY_BUILDING", "SZSHORTDESC", name);
         b.Post(b.Target("mainContent$btnAddProp"));     // → AccountProperty.aspx, the building chosen
         Assert.Contains("selected=\"selected\" value=\"" + building + "\"", b.Html);
@@ -174,6 +160,9 @@ public class OwnOffersTests
         Assert.Equal(building, new Property(unit).NID_Building);
         b.Get("AccountPropertyB.aspx");
         b.Post(b.Target("dlData$ctl00$btnEdit"));
+        b.Post(b.Target("mainContent$btnSave"));         // the edited building keeps its construction
+        Assert.Equal(404, new PropertyBuilding(building).NSTRSMA);
+        b.MoveAndDeletePictures(building);
         b.Post(b.Target("btnShowProperty"));
         Assert.Contains("Offer.aspx?id=" + unit + "'", b.Html);
         Assert.Contains("MakeVIP.aspx?id=" + unit + "&type=0", b.Html);

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -140,6 +143,25 @@ public class Browser
         return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
     }
 
+    /// <summary>On an open form with the owner's picture list (ucListPic with its buttons): uploads two pictures,
+    /// moves the second up and deletes the first, so that the second is left alone.</summary>
+    public void MoveAndDeletePictures(int owner)
+    {
+        var button = Regex.Match(Html, "type=\"submit\" name=\"([^\"]*btnSavePic)\" value=\"([^\"]*)\"");
+        for (int i = 0; i < 2; i++)
+            if (button.Success)
+                Post("", Tuple.Create(Name("txtFile"), "foto.jpg", Db.Jpeg()), button.Groups[1].Value, button.Groups[2].Value);
+            else
+                Post(Target("btnSavePic"), Tuple.Create(Name("txtFile"), "foto.jpg", Db.Jpeg()));
+        var pics = Pic2.PicList(owner).Tables[0].Rows;
+        int first = (int)pics[0]["NID"], second = (int)pics[1]["NID"];
+        Post(Target("ListPic$dlPic$ctl01$btnUp"));
+        Xunit.Assert.InRange(Html.IndexOf("pic.aspx?id=" + second + "&amp;w=200"), 0, Html.IndexOf("pic.aspx?id=" + first + "&amp;w=200"));
+        Post(Target("ListPic$dlPic$ctl01$btnDel"));
+        Xunit.Assert.Equal(new object[] { second }, Pic2.PicList(owner).Tables[0].Rows.Cast<DataRow>().Select(r => r["NID"]));
+        Xunit.Assert.DoesNotContain("pic.aspx?id=" + first + "&", Html);
+    }
+
     /// <summary>What the SMTP server started by test.sh has received so far.</summary>
     public static string MailLog()
     {
@@ -158,6 +180,17 @@ public static class Db
         return (System.Web.HttpPostedFile)Activator.CreateInstance(typeof(System.Web.HttpPostedFile),
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
             new object[] { name, "image/jpeg", new MemoryStream(data), 0L, (long)data.Length }, null);
+    }
+
+    public static byte[] Jpeg()
+    {
+        var ms = new MemoryStream();
+        using (var bmp = new Bitmap(200, 150))
+        {
+            using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Olive);
+            bmp.Save(ms, ImageFormat.Jpeg);
+        }
+        return ms.ToArray();
     }
 
     private static bool opened;

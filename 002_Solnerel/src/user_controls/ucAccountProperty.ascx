@@ -53,5 +53,5 @@
     </table>
     <uc:ucAddPic ID="AddPic" runat="server" />
     <mb:BasicLinkButton ID="btnSavePic" runat="server" Text="Добави снимката" Width="150" OnClick="btnSavePic_Click" />
-    <uc:ucListPic ID="ListPic" runat="server" />
+    <uc:ucListPic ID="ListPic" runat="server" HaveButtons="true" PicWidth="200" />
 </asp:Panel>

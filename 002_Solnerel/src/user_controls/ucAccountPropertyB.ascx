@@ -33,7 +33,7 @@
     </table>
     <uc:ucAddPic ID="AddPic" runat="server" />
     <mb:BasicLinkButton ID="btnSavePic" runat="server" Text="Добави снимката" Width="150" OnClick="btnSavePic_Click" />
-    <uc:ucListPic ID="ListPic" runat="server" />
+    <uc:ucListPic ID="ListPic" runat="server" HaveButtons="true" PicWidth="200" />
     <asp:Label ID="lblInfo" runat="server" />
     <br />
     <asp:LinkButton ID="btnShowProperty" runat="server" Text="Покажи имотите в сградата" OnClick="btnShowProperty_Click" />

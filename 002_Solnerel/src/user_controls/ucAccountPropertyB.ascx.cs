@@ -302,6 +302,7 @@ namespace Solnerel.user_controls
             this.Raion1 = p.Raion1.nID_Atribut;
             this.Raion2 = p.Raion2.nID_Atribut;
 
+            this.StrSma = p.NSTRSMA;
             this.StrEtap = p.NSTRETAP;
             this.Etag = p.NETAG;
             this.Desc = p.SZDESC;

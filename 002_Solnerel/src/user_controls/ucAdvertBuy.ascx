@@ -60,7 +60,7 @@
         <td id="pnlPic1" runat="server" colspan="2">
             <uc:ucAddPic ID="AddPic" runat="server" />
             <asp:Button ID="btnSavePic" runat="server" Text="Качи картинката" OnClick="btnSavePic_Click" />
-            <uc:ucListPic ID="ListPic" runat="server" />
+            <uc:ucListPic ID="ListPic" runat="server" HaveButtons="true" PicWidth="200" />
         </td>
     </tr>
     <tr>
