@@ -265,8 +265,6 @@ namespace Solnerel {
         private bool Insert()
         {
             // insert or update
-            Delete(nID);
-
             bool result = false;
 
             SqlQuery q = new SqlQuery();
@@ -276,9 +274,13 @@ namespace Solnerel {
             string sql = "insert into Users \n" +
                          @"(nID, szName, szPass)" +
                          @"values (?, ?, ?)";
+            // The old row is deleted in the insert's transaction, so a failed insert keeps it.
+            q.BeginTran();
+            Delete(nID);
             try
             {
                 q.ExecBinary(sql);
+                q.CommitTran();
                 result = true;
             }
             catch

@@ -71,9 +71,6 @@ namespace Solnerel
 			bool bRet = false;
 
 			SqlQuery sds = new SqlQuery();
-			// Save is a delete followed by insert, so an existing row is replaced and DDATE is
-			// reset to now.
-			Del();//Delete old data
 
             // An order of zero means not yet placed; the forum goes after the last one in its
             // group.
@@ -91,9 +88,14 @@ namespace Solnerel
 				" (NID,  NID_GROUP, SZNAME, SZTEXT, DDATE, NORDER) \n values \n" +
 				" (@NID, @NGROUP,   @SZNAME1, @SZTEXT1, current_timestamp,@NORDER)";
 
+			// Save is a delete followed by insert in one transaction, so an existing row is
+			// replaced and DDATE is reset to now, and a failed insert keeps the old row.
+			sds.BeginTran();
+			Del();//Delete old data
 			try
 			{
 				sds.Exec(sv);
+				sds.CommitTran();
 				bRet = true;
 			}
 			catch { }

@@ -54,7 +54,9 @@ namespace Solnerel
 			bool bRet = false;
 
 			SqlQuery sds = new SqlQuery();
-			// Replaces any existing row with this id before inserting.
+			// Replaces any existing row with this id before inserting, in one transaction, so a
+			// failed insert keeps the old row.
+			sds.BeginTran();
 			Del();//Delete old data
 
             int nOrder = ForumVisitor.GetNextOrderID( nID_Forum);
@@ -79,6 +81,7 @@ namespace Solnerel
 			try
 			{
 				sds.Exec(sv);
+				sds.CommitTran();
 				bRet = true;
 			}
 			catch { }

@@ -97,8 +97,8 @@ namespace Solnerel
             return Base.Del(Landscape.Table, nID);
         }
         /// <summary>
-        /// Deletes and reinserts with no transaction, so a failed insert leaves the old row already
-        /// deleted; only insert failures are reported as false.
+        /// Deletes and reinserts in one transaction, so a failed insert keeps the old row; only
+        /// insert failures are reported as false.
         /// </summary>
         public bool Save()
         {
@@ -108,7 +108,6 @@ namespace Solnerel
             string cmdText;
             sql = new SqlQuery();
 
-            Del();
             if (this.NORDER == 0)
             {
                 this.NORDER = Base.GetNextOrderID(Landscape.Table,
@@ -126,9 +125,12 @@ namespace Solnerel
                      + " (NID,  NID_GROUP, SZDESC, SZDESCEN, SZDESCRU, NORDER) \n"
                      + " values \n"
                      + " (@NID,@NGROUP,@SZDESC1,@SZDESC2,@SZDESC3, @NORDER)";
+            sql.BeginTran();
+            Del();
             try
             {
                 sql.Exec(cmdText);
+                sql.CommitTran();
                 b = true;
             }
             catch

@@ -118,7 +118,6 @@ namespace Solnerel
             bool result = false;
 
             SqlQuery sql = new SqlQuery();
-            Del();
 
             if (NORDER == 0)
             {
@@ -137,9 +136,13 @@ namespace Solnerel
                               @" values " +
                               @" (@NID,@SZTITLE1,@SZTITLE2,@SZTITLE3,@SZLINK,@ORDER)";
 			
+            // The old row is deleted in the insert's transaction, so a failed insert keeps it.
+            sql.BeginTran();
+            Del();
 			try
 			{
 				sql.Exec(sql_text);
+				sql.CommitTran();
 				result = true;
 			}
 			catch

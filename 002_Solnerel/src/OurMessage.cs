@@ -110,7 +110,6 @@ namespace Solnerel
 			bool bRet = false;
 
 			SqlQuery sds = new SqlQuery();
-			Del();//Delete old data
 
             if (NORDER == 0)
                 NORDER = Base.GetNextOrderID(Table, Field_ID_GROUP, 0);
@@ -124,12 +123,17 @@ namespace Solnerel
 				" (NID, SZNAME, DDATE, NORDER) \n values \n" +
 				" (@NID, @SZNAME1, current_timestamp,@NORDER)";
 
+			// The old row and its text are deleted in the insert's transaction, so a failed insert
+			// keeps both.
+			sds.BeginTran();
+			Del();//Delete old data
 			try
 			{
 				sds.Exec(sv);
                 // The text is saved after the row insert; if the insert throws, the text is not
                 // saved and false is returned.
                 m_text.Save();
+				sds.CommitTran();
 				bRet = true;
 			}
 			catch { }

@@ -58,8 +58,6 @@ namespace Solnerel
             bool result = false;
             SqlQuery sql = new SqlQuery();
 
-            this.Del(); //Изтриваме предишната снимка с пореден номер this.NID
-
             int contentLength = this.FilePic.ContentLength;
             if (contentLength > 0)
             {
@@ -98,9 +96,14 @@ namespace Solnerel
 (NID, NID_OWNER, BPIC, NORDER, SZDESC, SZDESCEN, SZDESCRU, SZEXTENTION)  
 values  
 (?,   ?,         ?,    ?,      ?,      ?,        ?,        ?) ";
+                // The old picture is replaced only by a new file, in the insert's transaction, so
+                // a save without a file or a failed insert keeps it.
+                sql.BeginTran();
+                this.Del(); //Изтриваме предишната снимка с пореден номер this.NID
                 try
                 {
                     sql.ExecBinary(strSql);
+                    sql.CommitTran();
                     result = true;
                 }
                 catch

@@ -62,8 +62,7 @@ namespace Solnerel
 
         /// <summary>
         /// Returns false when the row is missing or a cast fails; the exception is swallowed and
-        /// fields read before the failure keep their loaded values. DDATEFROM and DDATETO are
-        /// selected but not assigned, so the dates keep their defaults.
+        /// fields read before the failure keep their loaded values.
         /// </summary>
         private bool Load()
         {
@@ -91,6 +90,8 @@ namespace Solnerel
                 this.SZDESCRU = (string)DataRes["SZDESCRU"];
 
                 this.NORDER = (int)DataRes["NORDER"];
+                this.dDateFrom = (DateTime)DataRes["DDATEFROM"];
+                this.dDateTo = (DateTime)DataRes["DDATETO"];
                 err = true;
             }
             catch { }
@@ -104,8 +105,8 @@ namespace Solnerel
         }
 
         /// <summary>
-        /// Saves by delete then insert, without a transaction: if the insert fails the old row is
-        /// already gone and false is returned.
+        /// Saves by delete then insert in one transaction: if the insert fails the old row is kept
+        /// and false is returned.
         /// </summary>
         public bool Save()
         {
@@ -119,8 +120,6 @@ namespace Solnerel
             bool err = false;
 
             SqlQuery DataSql = new SqlQuery();
-
-            Del();
 
             // An order of 0 means unplaced, so the item is appended after the current last order
             // for its product.
@@ -138,8 +137,9 @@ namespace Solnerel
             DataSql.AddParameterString("@SZDESC3", this.SZDESCRU);
             
             DataSql.AddParameter("@NORDER", this.NORDER);
+            DataSql.AddParameterDateTime("@DFROM", this.dDateFrom);
+            DataSql.AddParameterDateTime("@DTO", this.dDateTo);
 
-            // Both dates are written as the current timestamp, not from dDateFrom and dDateTo.
             string qry = @" insert into PROMO 
                             (NID,  NID_PRODUKT,
                              SZNAME, SZNAMEEN, SZNAMERU, SZDESC, SZDESCEN, SZDESCRU, 
@@ -147,13 +147,16 @@ namespace Solnerel
                             values
                             (@NID, @PRODUKT, 
                              @SZNAME1,@SZNAME2,@SZNAME3,@SZDESC1,@SZDESC2,@SZDESC3, 
-                             current_timestamp,
-                             current_timestamp,
+                             @DFROM,
+                             @DTO,
                              @NORDER
                              )";
+            DataSql.BeginTran();
+            Del();
             try
             {
                 DataSql.Exec(qry);
+                DataSql.CommitTran();
                 err = true;
             }
             catch { }

@@ -136,8 +136,6 @@ namespace Solnerel
 
             SqlQuery sql = new SqlQuery();
 
-            this.Del();
-
             if (NORDER == 0)
             {
                 NORDER = Base.GetNextOrderID(Table);
@@ -154,16 +152,20 @@ namespace Solnerel
                                   values 
                                   (@NID, @SZNAME1,@SZNAME2,@SZNAME3, @NORDER)";
 
+            // The old row is deleted in the same transaction as the insert and the description, so
+            // a failed insert keeps the entry.
+            sql.BeginTran();
+            this.Del();
             try
             {
                 sql.Exec(sqlStr);
-                // The description is saved only when the Sentence insert succeeds; a failed insert
-                // leaves the entry deleted.
+                // The description is saved only when the Sentence insert succeeds.
                 cRTF rtf = new cRTF(this.nID);
                 rtf.SZTEXT = this.SZDESC;
                 rtf.SZTEXTEN = this.SZDESCEN;
                 rtf.SZTEXTRU = this.SZDESCRU;
                 res = rtf.Save();
+                sql.CommitTran();
             }
             catch
             {

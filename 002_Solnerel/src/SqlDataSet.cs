@@ -376,7 +376,8 @@ namespace Solnerel
         public OdbcParameter AddParameterDateTime(string paramName, DateTime paramValue)
         {
             OdbcParameter p = new OdbcParameter();
-            p.Value = paramValue;
+            // The value is pasted into the text like the others, so it is given as a quoted literal.
+            p.Value = "'" + paramValue.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
             p.DbType = DbType.DateTime;
             p.ParameterName = paramName;
             m_cmd.Parameters.Add(p);

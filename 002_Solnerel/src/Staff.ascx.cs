@@ -67,7 +67,6 @@ namespace Solnerel
         {
             bool Done = false;
             SqlQuery SQ = new SqlQuery();
-            Del();
             if (NORDER == 0)
             {
                 NORDER = Base.GetNextOrderID(Table);
@@ -81,9 +80,13 @@ namespace Solnerel
             SQ.AddParameterString("@SZDESC3", SZSHORTDESCRU);
             SQ.AddParameter("@NORDER", NORDER);
             string SZSQL = " insert into STAFF  (NID,  SZNAME, SZNAMEEN, SZNAMERU, SZDESC, SZDESCEN, SZDESCRU, NORDER) \n values \n (@NID, @SZNAME1,@SZNAME2,@SZNAME3,@SZDESC1,@SZDESC2,@SZDESC3, @NORDER)";
+            // The old row is deleted in the insert's transaction, so a failed insert keeps it.
+            SQ.BeginTran();
+            Del();
             try
             {
                 SQ.Exec(SZSQL);
+                SQ.CommitTran();
                 Done = true;
             }
             catch { }

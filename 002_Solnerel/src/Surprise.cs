@@ -129,7 +129,6 @@ namespace Solnerel
 
             SqlQuery sql = new SqlQuery();            
             Surprise obj = new Surprise(this.nID);
-            Del();
             if (NORDER == 0)
             {
                 NORDER = Base.GetNextOrderID(Table);
@@ -166,9 +165,13 @@ namespace Solnerel
                               @" (NID,  SZNAME, SZNAMEEN, SZNAMERU, NTYPE, SZPATH, NORDER) " +
                               @" values " +
                               @" (@NID, @SZNAME1,@SZNAME2,@SZNAME3, @NTYPE, @PATH, @NORDER)";
+            // The old row is deleted in the insert's transaction, so a failed insert keeps it.
+            sql.BeginTran();
+            Del();
             try
             {
                 sql.Exec(sql_text);
+                sql.CommitTran();
                 result = true;
             }
             catch
