@@ -203,8 +203,8 @@ namespace Solnerel
             using (sql = new SqlQuery())
             {
                 sql.BeginTran();
-                // Del opens its own SqlQuery, so this delete is not part of the transaction begun
-                // just above.
+                // Del opens its own SqlQuery on the thread's connection, so this delete is part of
+                // the transaction begun just above and a failed insert rolls it back.
                 Del();
                 // An order of zero means "not placed yet": the record goes after the last one in
                 // its group, so new items land at the end of the list.

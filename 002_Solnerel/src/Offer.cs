@@ -97,7 +97,7 @@ namespace Solnerel
             }
             else
             {
-                lblDesc.Text = (string)pr["SZDESC"];
+                lblDesc.Text = HttpUtility.HtmlEncode((string)pr["SZDESC"]);
                 dlPic.DataSource = Pic2.PicList(id_prop);
                 dlPic.DataBind();
                 p_id = (int)pr["nID_Pic"];
@@ -192,7 +192,7 @@ namespace Solnerel
             }
         }
 
-        private static string WebUrl(string url)
+        internal static string WebUrl(string url)
         {
             if (!string.IsNullOrEmpty(url)
                 && !url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)

@@ -66,7 +66,7 @@ namespace Solnerel
             else
             {
 
-                lblDesc.Text = (string)prop["SZDESC"];
+                lblDesc.Text = HttpUtility.HtmlEncode((string)prop["SZDESC"]);
 
 
                 dlPic.DataSource = Pic2.PicList(id_prop);
@@ -85,7 +85,7 @@ namespace Solnerel
 
 
             string URLMap = (string)prop["SZMAP"];
-            if (!URLMap.Contains("http://") && !URLMap.Contains("https://") && URLMap != string.Empty)
+            if (!URLMap.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !URLMap.StartsWith("https://", StringComparison.OrdinalIgnoreCase) && URLMap != string.Empty)
             {
                 URLMap = "http://" + URLMap;
             }
@@ -128,7 +128,7 @@ namespace Solnerel
                                            HttpUtility.HtmlEncode(user.szPhone) + "<br>" +
                                            HttpUtility.HtmlEncode(user.szEmail) + "<br>" +
                                             HttpUtility.HtmlEncode(user.szAddress) + "<br>" +
-                                            "<a href='" + HttpUtility.HtmlAttributeEncode(user.szWebSite) + "' target='_blank'>" + HttpUtility.HtmlEncode(user.szWebSite) + "</a>" +
+                                            "<a href='" + HttpUtility.HtmlAttributeEncode(Offer.WebUrl(user.szWebSite)) + "' target='_blank'>" + HttpUtility.HtmlEncode(user.szWebSite) + "</a>" +
                                "</tr></table>";
             lblInfoUser.Text = SZABOUT;
 
@@ -145,7 +145,7 @@ namespace Solnerel
                                                HttpUtility.HtmlEncode(main.szPhone) + "<br>" +
                                                HttpUtility.HtmlEncode(main.szEmail) + "<br>" +
                                                 HttpUtility.HtmlEncode(main.szAddress) + "<br>" +
-                                                "<a href='" + HttpUtility.HtmlAttributeEncode(main.szWebSite) + "' target='_blank'>" + HttpUtility.HtmlEncode(main.szWebSite) + "</a>" +
+                                                "<a href='" + HttpUtility.HtmlAttributeEncode(Offer.WebUrl(main.szWebSite)) + "' target='_blank'>" + HttpUtility.HtmlEncode(main.szWebSite) + "</a>" +
                                       "</tr></table>";
                 lblInfoUserMain.Text = SZABOUT;
                 lblUserMain.Text = user.nID_Main.ToString();

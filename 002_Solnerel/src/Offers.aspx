@@ -20,7 +20,7 @@
                         <%# GetTextWithPrefix(" Площ: ", Eval("nsizetotal")) %> кв.м.
                         <%# GetTextWithPrefix(" Етаж: ", Eval("szEtag")) %>
                         <%# GetTextWithPrefix(" Строителство: ", Eval("SZTIPSTR")) %><br />
-                        <%# Eval("szDescShort") %><br />
+                        <%# HttpUtility.HtmlEncode(Eval("szDescShort")) %><br />
                         <%# CreatePics(Eval("FirstPic")) %>
                         <%# GetTextWithPrefix("Обявена от: ", Eval("SZOBIAVAOT")) %>
                         <%# GetTextWithPrefix(" Актуална към: ", Eval("dDateUpdateText")) %>

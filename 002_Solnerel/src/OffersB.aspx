@@ -15,7 +15,7 @@
                         <%# GetTextWithPrefix(" Етап: ", Eval("SZSTRETAP")) %>
                         <%# GetTextWithPrefix(" Строителство: ", Eval("SZTIPSTR")) %>
                         <%# GetTextWithPrefix(" Срок: ", Eval("szSrok")) %><br />
-                        <%# Eval("szDescShort") %><br />
+                        <%# HttpUtility.HtmlEncode(Eval("szDescShort")) %><br />
                         <%# CreatePics(Eval("FirstPic")) %>
                         <%# GetTextWithPrefix("Обявена от: ", Eval("SZOBIAVAOT")) %><br />
                         <a href='<%# GetFreePropertyURL(Eval("nid")) %>'>Свободни обекти</a>

@@ -8,7 +8,7 @@
                 <a href='<%# JSDisplayOffer(Eval("nid")) %>'><%# Eval("SZTIPIMOT") %>, <%# Eval("SZRAION") %></a><br />
                 <%# GetTextWithPrefix("Цена: ", FormatPrice(Eval("ncena"))) %> <%# Eval("SZVAL") %>
                 <%# GetTextWithPrefix(" Площ: ", Eval("nsizetotal")) %> кв.м.<br />
-                <%# Eval("szDescShort") %><br />
+                <%# HttpUtility.HtmlEncode(Eval("szDescShort")) %><br />
                 <%# CreatePics(Eval("FirstPic")) %>
                 <asp:LinkButton ID="btnRemove" runat="server" CommandName="Remove" Text="Премахни от бележника" />
             </asp:Panel>

@@ -37,7 +37,7 @@ public class OffersTests
     {
         Db.Open();
         var d = new Data();
-        d.Owner = new UserSite { szUserName = "owner" + d.Stamp, szPass = "parola", szName = "Собственик", szPhone = "0888123456", szEmail = "owner" + d.Stamp + "@example.com", nType = 1201 };
+        d.Owner = new UserSite { szUserName = "owner" + d.Stamp, szPass = "parola", szName = "Собственик", szPhone = "0888123456", szEmail = "owner" + d.Stamp + "@example.com", szWebSite = "www.owner.example", nType = 1201 };
         d.Owner.Save();
         for (int i = 0; i < 12; i++)
             d.Hits.Add(NewOffer(d, 150, 207, 6743, 10000 + 1000 * i, 100 * (i + 1), 0));
@@ -53,7 +53,7 @@ public class OffersTests
         }
         d.Pic1 = NewPic(d.Hits[0]);
         d.Pic2 = NewPic(d.Hits[0]);
-        var b = new PropertyBuilding { NTYPEBUILDING = 1701, NPREDNAZN = 1801, NSTRETAP = 302, NSTRSMA = 404, NETAG = 1408, NID_USERSITE = d.Owner.nID, SZDESC = "Нова сграда " + d.Stamp, SZSHORTDESC = "Комплекс " + d.Stamp, SZSROK = "2027" };
+        var b = new PropertyBuilding { NTYPEBUILDING = 1701, NPREDNAZN = 1801, NSTRETAP = 302, NSTRSMA = 404, NETAG = 1408, NID_USERSITE = d.Owner.nID, SZDESC = "Нова сграда " + d.Stamp + " <цена по договаряне>", szMap = "maps.example.com/?back=http://solnerel.example", SZSHORTDESC = "Комплекс " + d.Stamp, SZSROK = "2027" };
         b.Raion1.nID_Atribut = 6704;
         b.Raion2.nID_Atribut = 6741;
         b.Save();
@@ -65,7 +65,7 @@ public class OffersTests
 
     private static int NewOffer(Data d, int usl, int type, int raion2, double price, double size, int building)
     {
-        var p = new Property { NUSLUGA = usl, NTIPIMOT = type, NTIPSTR = 401, NKOMISION = 601, NSTRETAP = 301, NSYST = 1001, NVAL = 1301, NETAG = 1403, NETAGTOTAL = 1406, NCENA = price, NSIZETOTAL = size, NSIZECLEAR = size, NID_USERSITE = d.Owner.nID, NID_Building = building, SZDESC = "Оферта " + d.Stamp };
+        var p = new Property { NUSLUGA = usl, NTIPIMOT = type, NTIPSTR = 401, NKOMISION = 601, NSTRETAP = 301, NSYST = 1001, NVAL = 1301, NETAG = 1403, NETAGTOTAL = 1406, NCENA = price, NSIZETOTAL = size, NSIZECLEAR = size, NID_USERSITE = d.Owner.nID, NID_Building = building, SZDESC = "Оферта " + d.Stamp + " <с ток>" };
         p.Raion1.nID_Atribut = 6704;   // Бургас; raion2 is one of its districts
         p.Raion2.nID_Atribut = raion2;
         p.Save();
@@ -171,6 +171,7 @@ public class OffersTests
     {
         var b = Search("10000", "30000", "0");
         Assert.Contains("(оферти:1 - 10 от 12)", b.Html);
+        Assert.Contains("Оферта " + D.Stamp + " &lt;с ток&gt;", b.Html);   // the owner's text, shown as typed
         Assert.Contains("Offer.aspx?id=" + D.Hits[5] + "'", b.Html.Substring(0, b.Html.IndexOf("lblPagingTop")));   // VIP link strip
         var found = Listed(b.Html);
         b.Post(b.Target("btnNext"));
@@ -208,6 +209,7 @@ public class OffersTests
         var b = new Browser();
         b.Get("Offer.aspx?id=" + D.Hits[0]);
         Assert.Equal("10 000", Text(b.Html, "lblPrice"));
+        Assert.Equal("Оферта " + D.Stamp + " <с ток>", Text(b.Html, "lblDesc"));
         b.Post(b.Name("ddlValuta"), b.Name("ddlValuta"), "1302");
         Assert.Equal((10000 / 1.95583).ToString("### ###"), Text(b.Html, "lblPrice"));
         Assert.Contains("EUR/кв.м.", b.Html);
@@ -291,7 +293,9 @@ public class OffersTests
         Assert.Contains("OfferB.aspx?id=" + D.Building + "'", b.Html);
         Assert.Contains("Offers.aspx?build_id=" + D.Building + "'", b.Html);
         b.Get("OfferB.aspx?id=" + D.Building);
-        Assert.Contains("Нова сграда " + D.Stamp, b.Html);
+        Assert.Contains("Нова сграда " + D.Stamp + " &lt;цена по договаряне&gt;", b.Html);
+        Assert.Contains("href=\"http://maps.example.com/?back=http://solnerel.example\"", b.Html);
+        Assert.Contains("href='http://www.owner.example'", b.Html);
         b.Get("Offers.aspx?build_id=" + D.Building);
         Assert.Contains("Комплекс " + D.Stamp, b.Html);
         Assert.Equal(new[] { D.Unit }, Listed(b.Html));
