@@ -18,7 +18,7 @@ namespace Solnerel
             {
                Advert.SaveVisit(MyAdvert);
                url = MyAdvert.SZURL;
-               if (MyAdvert.SZURL.IndexOf("http://") == -1 && !MyAdvert.SZURL.StartsWith("ShowClientAdvert.aspx") && MyAdvert.Sold == true)
+               if (MyAdvert.SZURL.IndexOf("http://") == -1 && MyAdvert.SZURL.IndexOf("https://") == -1 && !MyAdvert.SZURL.StartsWith("ShowClientAdvert.aspx") && MyAdvert.Sold == true)
                {
                   url = "http://" + MyAdvert.SZURL;
                }

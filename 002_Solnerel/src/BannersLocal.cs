@@ -107,8 +107,8 @@ namespace Solnerel
             }
         }
         /// <summary>
-        /// The banner file is deleted before the row; if the file delete throws, the row stays. For
-        /// HTML banners the text itself is used as the file name.
+        /// The banner file is deleted before the row; if the file delete throws, the row stays. HTML
+        /// banners (type 1) have no file.
         /// </summary>
         public static void Delete(int id)
         {
@@ -117,7 +117,8 @@ namespace Solnerel
                 BannersLocal bl = new BannersLocal(id);
                 string path = Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_dir);
 
-                System.IO.File.Delete(path + bl.SZTEXT);
+                if (bl.NTYPE == 0)
+                    System.IO.File.Delete(path + bl.SZTEXT);
                 Del(sql, id);
             }
         }

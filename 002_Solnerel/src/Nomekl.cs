@@ -292,7 +292,7 @@ public class Nomekl {
       {}
 
       
-      return_result = (real_pass == pass);
+      return_result = (ds.RecordsCount == 1 && real_pass == pass);
   }
 
     return return_result;

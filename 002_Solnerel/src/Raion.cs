@@ -306,7 +306,8 @@ namespace Solnerel
                 int id = (int)dr["NID"];
                 list.Add(new ListItem(name, id.ToString()));
 
-                if (r.nMaxPodraion > 0 && list.Count == r.nMaxPodraion)
+                // The default item is not a district, so it is not counted against the limit.
+                if (r.nMaxPodraion > 0 && list.Count - (def_text != string.Empty ? 1 : 0) == r.nMaxPodraion)
                 {
                     break;
                 }

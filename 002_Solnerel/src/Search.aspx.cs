@@ -536,21 +536,21 @@ namespace Solnerel
                 if (CenaOt > 0)
                 {
                     double price = CenaOt * val.nValue;
-                    szSQL = szSQL + " and (p.nCena*v.nValue) >= " + price;
+                    szSQL = szSQL + " and (p.nCena*v.nValue) >= " + price.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
                 if (CenaDo > 0)
                 {
                     double price = CenaDo * val.nValue;
-                    szSQL = szSQL + " and (p.nCena*v.nValue) <= " + price;
+                    szSQL = szSQL + " and (p.nCena*v.nValue) <= " + price.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             if (PloshtOt > 0)
             {
-                szSQL = szSQL + " and P.NSIZETOTAL >= " + PloshtOt.ToString();
+                szSQL = szSQL + " and P.NSIZETOTAL >= " + PloshtOt.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             if (PloshtDo > 0)
             {
-                szSQL = szSQL + " and P.NSIZETOTAL <= " + PloshtDo.ToString();
+                szSQL = szSQL + " and P.NSIZETOTAL <= " + PloshtDo.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             // Floor bounds are nomenclature ids. They are compared through each floor's nOrder,
             // not the id, so the range follows the floor order.

@@ -32,7 +32,9 @@ namespace Solnerel
             int id = (int)dlData.DataKeys[item_index];
             if (e.CommandName == "Del")
             {
-                SearchBN.Delete(id);
+                // A search opened by its number (?id=) may be another user's: only its owner deletes it.
+                if (new SearchBN(id).nID_UserSite == UserSite.UserName(Session).nID)
+                    SearchBN.Delete(id);
                 LoadData();
             }
         }

@@ -82,7 +82,7 @@ namespace Solnerel
             m_mail.From = map;
 
             SmtpClient sc = new SmtpClient(Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.smtp));
-            if (Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.smtp) == "true")
+            if (Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.smtp_use_SSL) == "true")
             {
                 sc.EnableSsl = true;
             }

@@ -128,16 +128,35 @@ namespace Solnerel
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// Puts each parameter's value in place of its @name in one pass over the text, so a value
+        /// already pasted is never searched again for another name; numbers are written with
+        /// invariant decimals. Where two parameters share a name, the first one added is used.
+        /// </summary>
+        private string PasteParameters(string strQry)
+        {
+            System.Collections.Generic.Dictionary<string, string> values = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (IDbDataParameter p in m_cmd.Parameters)
+            {
+                if (!values.ContainsKey(p.ParameterName))
+                    values.Add(p.ParameterName, Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            if (values.Count == 0)
+                return strQry;
+            string[] names = new string[values.Count];
+            values.Keys.CopyTo(names, 0);
+            Array.Sort(names, (a, b) => b.Length.CompareTo(a.Length));
+            string pattern = string.Join("|", Array.ConvertAll(names, System.Text.RegularExpressions.Regex.Escape));
+            return System.Text.RegularExpressions.Regex.Replace(strQry, pattern, m => values[m.Value]);
+        }
+
         public SqlDataSet ExecDs(string strQry, int nPageNum, int nPageSize, ref int total_count, ref int total_pages)
         {
             SqlDataSet ds = new SqlDataSet();
             IDataReader dr = null;
             try
             {
-                foreach (IDbDataParameter p in m_cmd.Parameters)
-                {
-                    strQry = strQry.Replace(p.ParameterName, p.Value.ToString());
-                }
+                strQry = PasteParameters(strQry);
                 m_cmd.Parameters.Clear();
                 m_ctx = SqlBag.Ctx;
                 m_cmd.CommandText = strQry;
@@ -207,10 +226,7 @@ namespace Solnerel
 
             try
             {
-                foreach (IDbDataParameter p in m_cmd.Parameters)
-                {
-                    strQry = strQry.Replace(p.ParameterName, p.Value.ToString());
-                }
+                strQry = PasteParameters(strQry);
                 m_cmd.Parameters.Clear();
                 m_ctx = SqlBag.Ctx;
                 m_cmd.CommandText = strQry;
@@ -253,10 +269,7 @@ namespace Solnerel
 
         public SqlDataSet ExecDs(string strQry, string strOrder, int nPageNum, int nPageSize)
         {
-            foreach (IDbDataParameter p in m_cmd.Parameters)
-            {
-                strQry = strQry.Replace(p.ParameterName, p.Value.ToString());
-            }
+            strQry = PasteParameters(strQry);
             m_cmd.Parameters.Clear();
             AddParameter("@Select", strQry);
             AddParameter("@OrderBy", strOrder);
@@ -290,11 +303,7 @@ namespace Solnerel
         {
             try
             {
-                foreach (IDbDataParameter p in m_cmd.Parameters)
-                {
-                    string val = p.Value.ToString();
-                    strQry = strQry.Replace(p.ParameterName, val);
-                }
+                strQry = PasteParameters(strQry);
                 m_cmd.Parameters.Clear();
                 m_ctx = SqlBag.Ctx;
                 m_cmd.CommandText = strQry;

@@ -13,6 +13,7 @@ namespace Solnerel {
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			string a = Request["act"];
+			int role = 0;
 			if(a != null) {
 				if(a == "login") {
 					int uid = -1;
@@ -20,6 +21,7 @@ namespace Solnerel {
 					string pass = Request["pass"];
 					if(Nomekl.CheckPass(user, pass, ref uid)) {
 						lblInfo.Text = "PASS OK";
+						Nomekl.SetSesssionAccount(user, pass, uid, Session);
 					} else {
 						lblInfo.Text = "PASS NOT OK";
 					}
@@ -35,7 +37,7 @@ namespace Solnerel {
                         }
 					}
                     lblInfo.Text = res;
-				} else if(a == "get_data") {
+				} else if(a == "get_data" && Nomekl.CheckSessionAccount(Session, ref role)) {
 					int count_oferti = 0, page_numbers = 0;
 					string nom = Request["nom"];
 					SqlDataSet ds = Contact.ContactList(nom, string.Empty, string.Empty, 0, 0, ref count_oferti, ref page_numbers);

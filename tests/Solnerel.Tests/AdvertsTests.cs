@@ -136,6 +136,12 @@ public class AdvertsTests
         Assert.Contains("Страницата на рекламодателя", b.Html);
         DataRow row = Advert.AdvertList(0, 0, 1, 1, u.nID).Tables[0].Rows[0];
         Assert.Equal(1L, Convert.ToInt64(row["CountVisit"]));
+
+        var box = new Advert { nID_Raion = 6703, NID_USLUGA = 150 };
+        box.Save();
+        SoldTo(box.nID, u, "Сигурен сайт", "https://partner.example/");
+        using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+            Assert.Equal("https://partner.example/", http.GetAsync(new Uri(Browser.Root, "AdvertVisit.aspx?id=" + box.nID)).Result.Headers.Location.ToString());
     }
 
     [Fact]

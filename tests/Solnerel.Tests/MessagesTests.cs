@@ -189,6 +189,9 @@ public class MessagesTests
         Assert.Contains(">PASS NOT OK<", b.Html);
         b.Get("mycontact__.aspx?act=login&user=nobody" + Db.Tag() + "&pass=secret1");
         Assert.Contains(">PASS NOT OK<", b.Html);
+        b.Get("mycontact__.aspx?act=login&user=nobody" + Db.Tag() + "&pass=");
+        Assert.Contains(">PASS NOT OK<", b.Html);
+        Assert.DoesNotContain(c.SZNAME, new Browser().Get("mycontact__.aspx?act=get_data&nom=1602"));   // not logged in
 
         b.Get("mycontact__.aspx?act=get_nom");
         Assert.Contains(">Без указана дейност#0;Агенция за недвижими имоти#1601;Строителство#1602", b.Html);

@@ -199,6 +199,12 @@ public class OwnOffersTests
         b.Post(b.Target("btnMySearch"));                // main menu → MySearch.aspx
         Assert.Contains("Къща", b.Html);
         Assert.Contains("Кършияка", b.Html);
+        int id = (int)SearchBN.UserSearch(0, u.nID, "", "").CurrentRow["NID"];
+        var other = Browser.LogIn(NewUser("other").szUserName, Pass);
+        other.Get("MySearch.aspx?id=" + id);            // the link sent with a matching offer shows the search
+        Assert.Contains("Кършияка", other.Html);
+        other.Post(other.Target("btnDel"));
+        Assert.Equal(1, SearchBN.UserSearch(0, u.nID, "", "").RecordsCount);
         b.Post(b.Target("btnDel"));
         Assert.DoesNotContain("Търсене №", b.Html);
         Assert.Equal(0, SearchBN.UserSearch(0, u.nID, "", "").RecordsCount);
