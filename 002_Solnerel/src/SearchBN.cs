@@ -139,12 +139,10 @@ namespace Solnerel
 
 				SqlDataSet ats = SearchAtribut.Get( nID );
 
-				// The loop reads the current row through ats, not r, so it relies on the
-				// SqlDataSet enumerator moving ats along with each row.
 				foreach ( System.Data.DataRow r in ats )
 				{
-					SearchAtribut atr = new SearchAtribut( (int)ats[ "nID_Atribut" ],
-						(int)ats[ "nID_Group" ] );
+					SearchAtribut atr = new SearchAtribut( (int)r[ "nID_Atribut" ],
+						(int)r[ "nID_Group" ] );
 
 					m_atributes.Add( atr );
 				}
@@ -160,8 +158,8 @@ namespace Solnerel
 		}
 
 		/// <summary>
-		/// NID_NUM is filled by the database from the GET_NEXT_SEARCH_ID generator, so it is read
-		/// back afterwards for nSearch_ID.
+		/// NID_NUM of a new request is filled by the database from the GET_NEXT_SEARCH_ID generator,
+		/// so it is read back afterwards for nSearch_ID.
 		/// </summary>
 		private void Insert( SqlQuery sql )
 		{
@@ -169,10 +167,12 @@ namespace Solnerel
                                   (NID, NID_USERSITE, NID_NUM, NUSLUGA, NPLOSHT_FROM, NPLOSHT_TO, NPRICE_FROM,
                                    NPRICE_TO, NVALUTA, NETAG_FROM, NETAG_TO, DDATE)
                                   values
-                                  (@ID, @USER, GEN_ID(GET_NEXT_SEARCH_ID,1), @USL, @PLOSHTFROM, @PLOSHTTO, @PRICEFROM,
+                                  (@ID, @USER, @NUM, @USL, @PLOSHTFROM, @PLOSHTTO, @PRICEFROM,
                                    @PRICETO, @VAL, @ETAGFROM, @ETAGTO, current_timestamp)";
 			sql.AddParameter( "@ID", nID );
 			sql.AddParameter( "@USER", nID_UserSite );
+			// A request stored before keeps its number; a new one takes the next from the generator.
+			sql.AddParameter( "@NUM", nSearch_ID > 0 ? nSearch_ID.ToString() : "GEN_ID(GET_NEXT_SEARCH_ID,1)" );
 			sql.AddParameter( "@USL", NUSLUGA );
 			sql.AddParameter( "@PLOSHTFROM", (double)nPloshtFrom );
 			sql.AddParameter( "@PLOSHTTO", (double)nPloshtTo );
@@ -197,6 +197,9 @@ namespace Solnerel
 			{
 				sql.BeginTran();
 
+				// A request stored before (loaded by id, or saved already) is replaced, not added.
+				sql.AddParameter( "@NID", nID );
+				sql.Exec( "delete from SEARCH_MAIN where NID = @NID" );
 				Insert( sql );
 
 				// Old attribute rows for this id are removed first, so saving the list twice

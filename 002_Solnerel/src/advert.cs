@@ -433,7 +433,7 @@ namespace Solnerel
                                     case a.nshowtext
                                       when 1 then a.sztext
                                       when 0 then '<img src=''pic.aspx?id='||(select p.nid from pic2 p
-                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid = p.nid)
+                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid_owner = p.nid_owner)
                                                                           and p.nid_owner = a.nid)||''''||' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + @"'' />'      end
                                   when 1 then
                                      '<img src=''siteimgs/wait_advert.jpg'' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + @"'' />'  end as szLink, 
@@ -483,7 +483,7 @@ namespace Solnerel
                                   case a.nshowtext
                                     when 1 then a.sztext
                                     when 0 then '<img src=''pic.aspx?id='||(select p.nid from pic2 p
-                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid = p.nid)
+                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid_owner = p.nid_owner)
                                                                           and p.nid_owner = a.nid)||''''||' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + @"'' />'    end as szLink, 
 
                                   case a.nshowtext 
@@ -515,7 +515,7 @@ namespace Solnerel
                                     case a.nshowtext
                                       when 1 then a.sztext
                                       when 0 then '<img src=''pic.aspx?id='||(select p.nid from pic2 p
-                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid = p.nid)
+                                                                          where p.norder = (select min(nOrder) from pic2 p2 where p2.nid_owner = p.nid_owner)
                                                                           and p.nid_owner = a.nid)||''''||' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + @"'' />'      end
                                   when 1 then
                                      '<img src=''siteimgs/wait_advert.jpg'' border=''0'' width=''" + picWidth.ToString() + "'' height=''" + picHeight.ToString() + @"'' />'  end as szLink,

@@ -217,11 +217,13 @@ namespace Solnerel
                 try
                 {
                     sql.Exec(sqlStr);
-                    // The result is true if any page was inserted, even if a later one failed.
                     result = true;
                 }
                 catch
                 {
+                    // A page that fails ends the save with false, even after earlier pages.
+                    result = false;
+                    break;
                 }
                 if (sText.Length >= MaxLenght)
                 {

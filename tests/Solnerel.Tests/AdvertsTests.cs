@@ -72,6 +72,12 @@ public class AdvertsTests
         Assert.Equal("Тест каре", a.SZTEXT);
         Assert.Equal(100 - 10 * 1.5, Finance.UserFinannce(rich.nID), 3);
 
+        int adverts = AdminData.Count("ADVERT", "1 = 1");
+        b.Get("AdvertsBuy.aspx");                        // no box chosen: the control saves a new advert
+        b.Post(b.Name("ddlShowTextPic"), b.Name("ddlShowTextPic"), "0");
+        b.Post(b.Name("ddlShowTextPic"), b.Name("ddlShowTextPic"), "1");
+        Assert.Equal(adverts + 1, AdminData.Count("ADVERT", "1 = 1"));
+
         var poor = NewUser(5);
         b = Browser.LogIn(poor.szUserName, Pass);
         b.Get("AdvertsBuy.aspx?id=94008");
@@ -142,6 +148,27 @@ public class AdvertsTests
         SoldTo(box.nID, u, "Сигурен сайт", "https://partner.example/");
         using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
             Assert.Equal("https://partner.example/", http.GetAsync(new Uri(Browser.Root, "AdvertVisit.aspx?id=" + box.nID)).Result.Headers.Location.ToString());
+    }
+
+    [Fact]
+    public void PictureAdvert_ListsShowItsFirstPicture()
+    {
+        var u = NewUser(0);
+        int r = AdminData.Rnd();
+        var box = new Advert { nID_Raion = r, NID_USLUGA = 150 };
+        box.Save();
+        var a = SoldTo(box.nID, u, "Снимки", "http://example.com/");
+        a.nShowText = 0;
+        a.Save();
+        AdminData.Pic(box.nID, 2);
+        string first = "<img src='pic.aspx?id=" + AdminData.Pic(box.nID, 1) + "'";
+        Func<SqlDataSet, string> link = ds => (string)AdminData.Row(ds, box.nID)["SZLINK"];
+        Assert.StartsWith(first, link(Advert.AdvertList(r, 150, 10, 10, (System.Web.HttpApplicationState)null)));   // home page and region boxes
+        Assert.StartsWith(first, link(Advert.AdvertList(10, 10, "0")));                                            // by status
+        Assert.StartsWith(first, link(Advert.AdvertList(r, 150, 10, 10, 0)));                                      // search page
+        Assert.StartsWith(first, link(Advert.AdvertList(0, 0, 10, 10, u.nID)));                                    // own adverts
+        Advert.Delete(box.nID);
+        Pic2.DeletePics(box.nID);
     }
 
     [Fact]

@@ -288,6 +288,8 @@ namespace Solnerel.user_controls
             adv.SZTEXTDESC2 = this.TextDesc2;
 
             Advert.Save(sql, adv);
+            // The control keeps the saved advert's id, so a new advert is inserted once.
+            lblID.Text = adv.nID.ToString();
         }
     }
 }
