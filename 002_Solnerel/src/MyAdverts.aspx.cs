@@ -93,7 +93,8 @@ namespace Solnerel
                             BA.URL = "ShowClientAdvert.aspx?id=" + NewAdvert.nID.ToString();
                             NewAdvert.SZURL = BA.URL;
                         }
-                        NewAdvert.DDATETO = NewAdvert.DDATETO.AddDays(DaysForPay);
+                        // The days paid run from today for an advert that has already ended.
+                        NewAdvert.DDATETO = (NewAdvert.DDATETO < DateTime.Now.Date ? DateTime.Now.Date : NewAdvert.DDATETO).AddDays(DaysForPay);
                         NewAdvert.Sold = true;
                         NewAdvert.DirectLink = true;
                         NewAdvert.SZColor = BA.szColorBG;

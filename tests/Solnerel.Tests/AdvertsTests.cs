@@ -103,6 +103,15 @@ public class AdvertsTests
         Assert.Equal("Ново", a.SZTEXT);
         Assert.Equal(DateTime.Now.Date.AddDays(8), a.DDATETO.Date);
         Assert.Equal(100 - 3 * 1.5, Finance.UserFinannce(u.nID), 3);
+
+        a.DDATETO = DateTime.Now.Date.AddDays(-3);       // ended: 4 days more are 4 days from today
+        a.Save();
+        b.Get("MyAdverts.aspx");
+        b.Post(b.Target("btnEditAdvert"));
+        Assert.DoesNotContain("<option value=\"-", b.Html);
+        b.Post(b.Target("btnEdit"), b.Name("ddlCountDays"), "4");
+        Assert.Equal(DateTime.Now.Date.AddDays(4), new Advert(94009).DDATETO.Date);
+        Assert.Equal(100 - 3 * 1.5 - 4 * 1.5, Finance.UserFinannce(u.nID), 3);
     }
 
     [Fact]

@@ -71,8 +71,9 @@ namespace Solnerel.user_controls
                         this.szColorBG = adv.SZColor;
 
                         // Days still left on the current advert, e.g. ending in 5 days gives 5;
-                        // the list then starts at 5 so the term cannot be shortened.
-                        int oldCountDays = (int)(adv.DDATETO.ToOADate() - DateTime.Now.Date.ToOADate());
+                        // the list then starts at 5 so the term cannot be shortened. An advert that
+                        // has already ended has 0 days left.
+                        int oldCountDays = Math.Max(0, (int)(adv.DDATETO.ToOADate() - DateTime.Now.Date.ToOADate()));
                         this.hfOldCountDays.Value = oldCountDays.ToString();
                         SetDays(oldCountDays);
                     }
