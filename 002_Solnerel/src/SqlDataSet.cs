@@ -101,7 +101,7 @@ namespace Solnerel
 
         public bool MoveNext()
         {
-            return (m_nPosition++) < RecordsCount;
+            return (++m_nPosition) < RecordsCount;
         }
     };
 

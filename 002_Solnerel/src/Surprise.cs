@@ -209,9 +209,14 @@ namespace Solnerel
             return ds;
         }
 
+        /// <summary>
+        /// A surprise picked at random, or null when there is none.
+        /// </summary>
         public static Surprise GetRandome()
         {
             SqlDataSet ds = Surprises("BG");
+            if (ds.RecordsCount == 0)
+                return null;
             Random rnd = new Random();
             int position = rnd.Next(ds.RecordsCount);
             DataRow dr = ds.Tables[0].Rows[position];

@@ -150,11 +150,11 @@ namespace Solnerel
             SqlDataSet dtBanner;
             using (SqlQuery sql = new SqlQuery())
             {
-                // First branch: banners at this position with an id above the one most recently
-                // visited there. Second branch: the lowest id at this position, as a wrap-around.
-                // Only the first row returned is used, so the next banner is taken, or the first
-                // when the last one was shown or none has been visited yet.
-                string sqlStr = @"select bm.nID from Banners_Main bm 
+                // First branch: the lowest id at this position above the one most recently visited
+                // there. Second branch: the lowest id at this position, as a wrap-around. Only the
+                // first row returned is used, so the next banner is taken, or the first when the
+                // last one was shown or none has been visited yet.
+                string sqlStr = @"select min(bm.nID) as nID from Banners_Main bm 
                                    where bm.nid > (select bmv.nid_banner_main
                                                    from banners_main_visit bmv, banners_main bm2
                                                    where bmv.nid_banner_main = bm2.nid
@@ -164,6 +164,7 @@ namespace Solnerel
                                                                   where bmv2.nid_banner_main = bm3.nid
                                                                   and bm3.nposition = bm.nposition))
                                    and bm.nposition = @POS
+                                   having count(*) > 0
                                    union all
                                    select bm.nID from Banners_Main bm
                                    where bm.nid = (select min(nID)
