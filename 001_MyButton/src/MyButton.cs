@@ -77,7 +77,8 @@ namespace MyButton
 
             // The middle cell gets the control's Width minus both 15px end caps, e.g. Width 120
             // gives 90. Width.Value is a double, and Convert.ToInt32 rounds it to the nearest
-            // integer, with halves going to the even number.
+            // integer, with halves going to the even number. Without a pixel Width the cell is
+            // left to size itself.
             int width = Convert.ToInt32(this.Width.Value) - (m_width_left_right*2);
 
             AddBgAttr(writer);
@@ -86,7 +87,8 @@ namespace MyButton
             // link element instead.
             writer.AddAttribute(HtmlTextWriterAttribute.Align, m_align);
             writer.AddAttribute(HtmlTextWriterAttribute.Valign, "middle");
-            writer.AddAttribute(HtmlTextWriterAttribute.Width, width.ToString());
+            if (!this.Width.IsEmpty && this.Width.Type == UnitType.Pixel)
+                writer.AddAttribute(HtmlTextWriterAttribute.Width, width.ToString());
 
             writer.RenderBeginTag(HtmlTextWriterTag.Td);
             // This class is queued before base.Render, so it lands on the next tag opened, which

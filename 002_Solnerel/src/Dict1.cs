@@ -132,7 +132,7 @@ namespace Solnerel
             dict[BG, 63] = "http://imoti.investor.bg/";dict[EN, 63] = "http://bulgaria-property.imoti.net/news/searchnews.php?emis_id=3";
             dict[BG, 64] = "Новини";dict[EN, 64] = "New";
             dict[BG, 65] = "Статистика за:"; dict[EN, 65] = "Statistics about";
-            dict[BG, 66] = "Валута:"; dict[EN, 66] = "Валута";
+            dict[BG, 66] = "Валута:"; dict[EN, 66] = "Currency:";
             dict[BG, 67] = "Земя:";
             dict[EN, 67] = "Plot:";
             dict[BG, 68] = "Наем:";

@@ -263,7 +263,8 @@ public class Nomekl {
     {
       Out.Close();
       Orig.Close();
-      Original.Dispose();
+      if (Original != null)
+        Original.Dispose();
     }
 
     return ResizedImageData;

@@ -58,11 +58,10 @@ namespace Solnerel
                 Random random = new Random();
                 for (int i = 0; i < k_count; i++)
                 {
-                    // Random.Next excludes its upper bound, so with Count - 1 the last row is
-                    // never picked; since Count is above k_count there are still enough other
-                    // indexes for the loop to end.
+                    // Random.Next excludes its upper bound, so every row from 0 to Count - 1 can be
+                    // picked; since Count is above k_count the loop finds a free index.
                     do
-                        r = random.Next((dt.Rows.Count - 1));
+                        r = random.Next(dt.Rows.Count);
                     while (Nomekl.ExistValueInArray(IDs, r));
 
                     IDs[i] = r;

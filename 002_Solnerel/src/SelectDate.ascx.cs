@@ -83,6 +83,9 @@ public partial class SelectDate : System.Web.UI.UserControl
 
    protected void ddlYear_SelectedIndexChanged(object sender, EventArgs e)
    {
+       // The chosen day is kept, or the month's last day where the new year has fewer (29 February).
+       int day = Day;
        FillDays(Month, Year);
+       Day = Math.Min(day, DateTime.DaysInMonth(Year, Month));
    }
 }

@@ -109,6 +109,8 @@ namespace Solnerel
                 result = false;
                 Logs.LogInfo("грешка при изпращане на email:" + e.Message);
             }
+            // The attached files are released once the message has gone.
+            m_mail.Attachments.Dispose();
             return result;
         }
 

@@ -83,6 +83,9 @@ namespace Solnerel
         protected void btnSaveLogo_Click(object sender, EventArgs e)
         {
             int id_user = UserSite.UserName(Session).nID;
+            // An expired session (id 0) goes to the home page, as in the save handler.
+            if (id_user == 0)
+                Response.Redirect(Tools.PageManager(Tools.Pages.Main));
             addPic.Save(id_user);
             LoadPics(id_user);
         }
@@ -90,6 +93,8 @@ namespace Solnerel
         protected void btnRemoveLogo_Click(object sender, EventArgs e)
         {
             int id_user = UserSite.UserName(Session).nID;
+            if (id_user == 0)
+                Response.Redirect(Tools.PageManager(Tools.Pages.Main));
             // Removes every picture owned by the user id, then refreshes which logo controls are
             // shown.
             Pic2.DeletePics(id_user);

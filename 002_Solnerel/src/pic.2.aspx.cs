@@ -48,7 +48,7 @@ public class Site_pic : System.Web.UI.Page
 
             byte[] ImageData = (byte[])row["bPic"];
 
-            Response.ContentType = "jpeg/jpg";
+            Response.ContentType = "image/jpeg";
 
             // The original bytes are sent when no size is asked for, or when the width asked for
             // is larger than the stored width, so pictures are never enlarged by width.

@@ -27,7 +27,7 @@ namespace Solnerel
 
                 Response.ClearContent();
                 Response.CacheControl = "no-cache";
-                Response.ContentType = "image";
+                Response.ContentType = "image/gif";
                 Response.Buffer = true;
                 Response.AddHeader("content-length", stream.Length.ToString());
                 Response.BinaryWrite(stream.ToArray());

@@ -266,6 +266,8 @@ namespace Solnerel.user_controls
             Nomekl.SetCheckListBox(lbExtras, false);
             ddlActualnost.SelectedIndex = ddlActualnost.Items.Count-1;
             txtMap.Text = string.Empty;
+            nStat = 0;
+            AlarmMe = false;
         }
 
         private void SetControls(int value)
