@@ -94,11 +94,13 @@ public class AccountTests
     {
         string u = Tag();
         var b = Register(new Browser(), Private, u);
-        b.Post(b.Target("btnSave"), b.Name("mainContent$txtName"), "Ново име " + u, b.Name("mainContent$txtPhone"), "0888123456");
+        b.Post(b.Target("btnSave"), b.Name("mainContent$txtName"), "Ново име " + u, b.Name("mainContent$txtPhone"), "0888123456",
+               b.Name("mainContent$txtMail"), "sales@Typeset.bg");
         Assert.Contains("Промените са запазени!", b.Html);
         b.Get("UserProfilePrivate.aspx");
         Assert.Contains("value=\"Ново име " + u + "\"", b.Html);
         Assert.Contains("value=\"0888123456\"", b.Html);
+        Assert.Contains("value=\"sales@Typeset.bg\"", b.Html);   // a value holding another field's @name is kept
 
         ChangePass(b, "wrong", "pw2", "pw2");
         Assert.Contains("Грешна парола!", b.Html);
