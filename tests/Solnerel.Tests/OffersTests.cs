@@ -289,7 +289,8 @@ public class OffersTests
     public void BuildingShowsItselfAndItsFreeUnits()
     {
         var b = new Browser();
-        b.Get("OffersB.aspx");
+        b.Get("OffersB.aspx?pagenum=1");                 // a page number link stays on the building list
+        Assert.EndsWith("/OffersB.aspx", b.Url.AbsolutePath);
         Assert.Contains("OfferB.aspx?id=" + D.Building + "'", b.Html);
         Assert.Contains("Offers.aspx?build_id=" + D.Building + "'", b.Html);
         b.Get("OfferB.aspx?id=" + D.Building);
