@@ -2,7 +2,7 @@
 <%@ Register Src="~/ucLandscape.ascx" TagPrefix="uc" TagName="ucLandscape" %>
 <%@ Register Src="~/user_controls/ucStaffShow.ascx" TagPrefix="uc" TagName="ucStaffShow" %>
 <%@ Register Src="~/user_controls/ucPropListPics.ascx" TagPrefix="uc" TagName="ucPropListPics" %>
-<%@ Register Src="~/user_controls/UC_SearchEM.ascx" TagPrefix="uc" TagName="ucSearchEM" %>
+<%@ Register Src="~/user_controls/ucSearchEM.ascx" TagPrefix="uc" TagName="ucSearchEM" %>
 <%@ Register Src="~/user_controls/ucProd.ascx" TagPrefix="uc" TagName="ucProd" %>
 <%@ Register Src="~/SelectDate.ascx" TagPrefix="uc" TagName="SelectDate" %>
 <%@ Register Src="~/user_controls/NotatTaxCalc.ascx" TagPrefix="uc" TagName="NotatTaxCalc" %>
@@ -13,7 +13,7 @@
     <uc:ucStaffShow ID="staffShow" runat="server" />
     <h3>ucPropListPics</h3>
     <uc:ucPropListPics ID="propListPics" runat="server" />
-    <h3>UC_SearchEM</h3>
+    <h3>ucSearchEM</h3>
     <uc:ucSearchEM ID="searchEM" runat="server" />
     <h3>ucProd</h3>
     <uc:ucProd ID="prod" runat="server" />
