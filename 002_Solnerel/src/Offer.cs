@@ -252,7 +252,7 @@ namespace Solnerel
                 dt = DateTime.Now;
             }
 
-            return Tools.DateRegent.GetDate2(dt);
+            return Tools.DateText.GetDate2(dt);
         }
 
         public string GetTextWithPrefix(object prefix, object a)

@@ -13,7 +13,7 @@ namespace Solnerel
     /// Reads the code stored by TextToPic; it returns an empty string when no image has been made
     /// in this session yet.
     /// </summary>
-    public class TextToPicC
+    public class TextToPicCode
     {
         public static string Get()
         {

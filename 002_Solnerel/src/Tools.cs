@@ -31,7 +31,7 @@ namespace Solnerel
 														Pages.AdvertsBuy, Pages.MyAdverts, Pages.MySearch, Pages.AccountProperty};
 		
 
-		public class DateRegent
+		public class DateText
 		{
 			/// <summary>
 			/// Months 1 to 12 map to names; anything else returns an empty string.

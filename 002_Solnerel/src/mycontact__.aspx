@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="Solnerel.MyContact_" %><asp:Label ID="lblInfo" runat="server" />
+<%@ Page Language="C#" Inherits="Solnerel.MyContact" %><asp:Label ID="lblInfo" runat="server" />

@@ -5,7 +5,7 @@ namespace Solnerel {
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 
-	public class MyContact_ : System.Web.UI.Page
+	public class MyContact : System.Web.UI.Page
 	{
 		protected System.Web.UI.HtmlControls.HtmlForm form1;
 		protected System.Web.UI.WebControls.Label lblInfo;

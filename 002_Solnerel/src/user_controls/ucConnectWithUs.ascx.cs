@@ -20,7 +20,7 @@ namespace Solnerel.user_controls
         }
         protected void btnSend_Click(object sender, EventArgs e)
         {
-            if (txtCode.Text == TextToPicC.Get())
+            if (txtCode.Text == TextToPicCode.Get())
             {
                 EMessagesReceive.InsertMessage(txtMessages.Text, 0);
                 lblRes.Text = "Съобщението беше изпратено успешно!";

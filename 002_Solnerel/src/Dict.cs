@@ -8,7 +8,7 @@ using System.Web.UI.HtmlControls;
 
 namespace Solnerel
 {
-    public class Dict1
+    public class Dict
     {        
         private static string[,] m_dict;
 
@@ -31,12 +31,12 @@ namespace Solnerel
             return v;
         }
 
-        public Dict1()
+        public Dict()
         {
             
         }
              
-        static Dict1()
+        static Dict()
         {
             const short BG = 0;
             const short EN = 1;
