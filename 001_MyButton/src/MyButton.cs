@@ -299,7 +299,7 @@ namespace MyButton
 
         private string glyph;
         private int m_type = 1;
-        private string m_aling = "center";
+        private string m_align = "center";
 
 
         public BasicMenu()
@@ -327,8 +327,8 @@ namespace MyButton
 
         public string Align
         {
-            get { return m_aling; }
-            set { m_aling = value; }
+            get { return m_align; }
+            set { m_align = value; }
         }
 
         protected override void Render(HtmlTextWriter writer)
@@ -434,7 +434,7 @@ namespace MyButton
 
         private string glyph;
         private int m_type = 1;
-        private string m_aling = "center";
+        private string m_align = "center";
 
 
         public BasicMenuHyperLink()
@@ -461,8 +461,8 @@ namespace MyButton
 
         public string Align
         {
-            get { return m_aling; }
-            set { m_aling = value; }
+            get { return m_align; }
+            set { m_align = value; }
         }
 
         protected override void Render(HtmlTextWriter writer)
