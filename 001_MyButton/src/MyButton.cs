@@ -195,7 +195,7 @@ namespace MyButton
                 // example, "200px" stores a Width of 190, which is 5px taken off each side.
                 value = value.Replace("px", string.Empty);
                 int width = Convert.ToInt32(value);
-                this.Width = width - (5 * 2);
+                this.Width = width - (m_width_left_image * 2);
             }
         }
 
@@ -347,7 +347,7 @@ namespace MyButton
 
             writer.AddStyleAttribute("BACKGROUND-IMAGE", String.Format("url({0})", BodyImage));
             writer.AddAttribute(HtmlTextWriterAttribute.Align, Align);
-            writer.AddAttribute(HtmlTextWriterAttribute.Valign, m_BodyImage);
+            writer.AddAttribute(HtmlTextWriterAttribute.Valign, "middle");
             writer.AddAttribute(HtmlTextWriterAttribute.Width, WidthTotal);
 
             writer.RenderBeginTag(HtmlTextWriterTag.Td);
