@@ -29,7 +29,7 @@ namespace Solnerel
       {
 		// The sweep runs every ten minutes, so an idle connection can live up to about 30 minutes
 		// (20 idle plus one period).
-		s_Timer = new System.Timers.Timer(1000 * 60*10);
+		s_Timer = new System.Timers.Timer(1000 * 60 * CheckTimeout);
 
         s_ConnString = strConn;
 
