@@ -193,7 +193,6 @@ public class Nomekl {
   /// <param name="lst">ListItemCollection listitem = new ListItemCollection(); listitem.Add(new ListItem(@"text",@"value"));</param>
   public static int GetIndex(ListItemCollection lst, string val)
   {
-    int index = -1;
     for (int i = 0; i < lst.Count; i++)
     {
       if (lst[i].Value == val)
@@ -201,7 +200,7 @@ public class Nomekl {
         return i;
       }
     }
-    return index;
+    return -1;
   }
 
 
@@ -364,8 +363,7 @@ public class Nomekl {
     public static List<string> List(HttpSessionState pSession)
     {
       string s = SessionManager.Value(SessionManager.ValueName.NOTE, pSession);
-      List<string> l = Nomekl.ConvertStringToStringList(s);
-      return l;
+      return Nomekl.ConvertStringToStringList(s);
     }
 
     public static void Clear(HttpSessionState pSession)
@@ -689,8 +687,7 @@ public class Nomekl {
     string result = string.Empty;
     foreach (DataRow r in ds)
     {
-      int id = (int)r["nID"];
-      string id_pic = id.ToString();
+      string id_pic = ((int)r["nID"]).ToString();
       
       if (result != string.Empty)
       {
@@ -722,8 +719,7 @@ public class Nomekl {
     SqlQuery q = new SqlQuery();
     q.AddParameter("@id", id);
     string sql = "select nID from Pic2 where nID = @id";
-    SqlDataSet ds = q.ExecDs(sql);
-    return ds;
+    return q.ExecDs(sql);
   }
 
   public static bool DeletePic(string uid)
@@ -755,13 +751,10 @@ public class Nomekl {
 
   public static int Get_Next_ID(string generator_name)
   {
-    decimal l = 0;
     SqlQuery q = new SqlQuery();
     string sql = @"select Gen_ID(" + generator_name + ",1) as nID from rdb$database";
     SqlDataSet ds = q.ExecDs(sql);
-    long tmp = (long)ds["nID"];
-    l = (int)tmp;
-    return (int)l;
+    return (int)(long)ds["nID"];
   }
 
   public static int GetID_for_Field_Raion(string field, int id, int TypeRaion)
