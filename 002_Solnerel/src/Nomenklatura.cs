@@ -10,21 +10,21 @@ namespace Solnerel
     {
         public int nID_Nomenklatura 
         {
-            get { return m_id_nomenklatrura; }
-            set { m_id_nomenklatrura = value; }
+            get { return m_id_nomenklatura; }
+            set { m_id_nomenklatura = value; }
         }
         public int nID_Link_To
         {
             get { return m_id_link_to; }
             set { m_id_link_to = value; }
         }
-        private int m_id_nomenklatrura = 0;
+        private int m_id_nomenklatura = 0;
         private int m_id_link_to = 0;
 
-        public Nomenklatura_LinkTo(int id_nomeklatura, int id_link_to)
+        public Nomenklatura_LinkTo(int id_nomenklatura, int id_link_to)
         {
             this.nID_Link_To = id_link_to;
-            this.nID_Nomenklatura = id_nomeklatura;
+            this.nID_Nomenklatura = id_nomenklatura;
         }
     }
     public class Nomenklatura
@@ -161,8 +161,7 @@ namespace Solnerel
                 // Links are appended to the list, so loading twice would duplicate them.
                 foreach (DataRow dr in ds) 
                 {
-                    int nid_link_to = (int)dr["nID_LINK_TO"];
-                    this.link_to.Add(new Nomenklatura_LinkTo(this.nID, nid_link_to));
+                    this.link_to.Add(new Nomenklatura_LinkTo(this.nID, (int)dr["nID_LINK_TO"]));
                 }
             }
             finally 
@@ -357,7 +356,7 @@ namespace Solnerel
             
             for(int i=0; i<gr.Count; i++)
             {
-                list.Add(gr[i] as ListItem);
+                list.Add(gr[i]);
             }
         }
 
@@ -453,7 +452,6 @@ namespace Solnerel
             // The group names are written into the SQL as a CASE so each row carries its group's
             // display name in SZGROUP; a name containing a quote would break the statement.
             ListItemCollection groups = Nomenklatura.Groups();
-            SqlDataSet ds;
             SqlQuery sql = new SqlQuery();
             string cmdText = " select N.*, " +
                               " case N.nID_Group ";
@@ -484,8 +482,7 @@ namespace Solnerel
                 }
             }
             cmdText += " order by N.nID_Group, N.nOrder ";
-            ds = sql.ExecDs(cmdText);
-            return ds;
+            return sql.ExecDs(cmdText);
         }
 
         // keeps only the integer entries of a comma separated id list
