@@ -111,7 +111,6 @@ namespace Solnerel
 
 			public static string GetDate2(DateTime date)
 			{
-				DayOfWeek DayW = date.DayOfWeek;
 				int Month = date.Month;
 				int Year = date.Year;
 
