@@ -73,8 +73,7 @@ namespace Solnerel
 
 		public static string SearchOptions(HttpSessionState pSession, string lang)
 		{
-			string res = string.Empty;
-			return res;
+			return string.Empty;
 		}
 
 		public static void SetValueByName(ValueName pName, string pValue, HttpSessionState pSession)
@@ -89,13 +88,13 @@ namespace Solnerel
 
 		public static string Value(ValueName pName, HttpSessionState pSession)
 		{
-			string type = string.Empty;
+			string res = string.Empty;
 			string key = pName.ToString();
 			if (pSession[key] != null)
 			{
-				type = (string)pSession[key];
+				res = (string)pSession[key];
 			}
-			return type;
+			return res;
 		}
 
 		public static string Value(ValueName pName, HttpSessionState pSession, bool remove)
@@ -114,8 +113,7 @@ namespace Solnerel
 			{
 				SessionManager.SetValueByName(ValueName.CURRENTPAGE, "1", pSession);
 			}
-			int result = Nomekl.GetInteger(1, SessionManager.Value(ValueName.CURRENTPAGE, pSession));
-			return result;
+			return Nomekl.GetInteger(1, SessionManager.Value(ValueName.CURRENTPAGE, pSession));
 		}
 
 		public static void SetCurrentPage(HttpSessionState pSession, int value)
@@ -151,22 +149,16 @@ namespace Solnerel
 
 		public static int List_Count(HttpSessionState session)
 		{
-			int res = -1;
-
 			string list = (string)session["notes"];
 			System.Web.UI.WebControls.ListItemCollection lst = Nomekl.ConvertStringToList(list);
 
-			res = lst.Count;
-
-			return res;
+			return lst.Count;
 		}
 
 		public static System.Web.UI.WebControls.ListItemCollection List_GetAll(HttpSessionState session)
 		{
 			string list = (string)session["notes"];
-			System.Web.UI.WebControls.ListItemCollection lst = Nomekl.ConvertStringToList(list);
-
-			return lst;
+			return Nomekl.ConvertStringToList(list);
 		}
 	}
 }
