@@ -8,13 +8,13 @@ namespace Solnerel
         {
             using (SqlQuery sql = new SqlQuery())
             {
-                int nID_User = Nomekl.Get_Next_ID("GenID_TMP");
+                int nID_Log = Nomekl.Get_Next_ID("GenID_TMP");
                 sql.AddParameterString("@info", info);
                 sql.Exec(@"Insert into LOGS
                           (nID, dDateTime, SZERROR) 
                           values 
-                          (" + nID_User.ToString() + ", current_timestamp, @info)");
-                return nID_User;
+                          (" + nID_Log.ToString() + ", current_timestamp, @info)");
+                return nID_Log;
             }
         }
     }
