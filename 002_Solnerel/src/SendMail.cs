@@ -34,9 +34,7 @@ namespace Solnerel
 
         public void SendFrom(string send_from)
         {
-            MailAddress ma = new MailAddress(send_from);
-
-            m_mail.From = ma;
+            m_mail.From = new MailAddress(send_from);
         }
 
         public void CopyTo(string copy_to)
@@ -146,19 +144,16 @@ namespace Solnerel
 
         public string UploadFile(string filename)
         {
-            string dest_filename = string.Empty;
-
-            dest_filename = filename;
             try
             {
-                Attachment a = new Attachment(dest_filename);
+                Attachment a = new Attachment(filename);
                 m_mail.Attachments.Add(a);
             }
             catch (Exception)
             {
 
             }
-            return dest_filename;
+            return filename;
         }
 
 
