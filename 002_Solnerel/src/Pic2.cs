@@ -200,12 +200,12 @@ values
         public static void MoveUp(int id)
         {
             Pic2 att = new Pic2(id);
-            int next_order = Base.GetPrevOrder(Pic2.Obekt_Table, Pic2.Main_Field, att.NID, att.nID_OWNER);
+            int prev_order = Base.GetPrevOrder(Pic2.Obekt_Table, Pic2.Main_Field, att.NID, att.nID_OWNER);
 
-            if (next_order > 0)
+            if (prev_order > 0)
             {
-                int next_id = Base.GetID_by_Order(Pic2.Obekt_Table, Pic2.Main_Field, next_order, att.nID_OWNER);
-                Pic2 att2 = new Pic2(next_id);
+                int prev_id = Base.GetID_by_Order(Pic2.Obekt_Table, Pic2.Main_Field, prev_order, att.nID_OWNER);
+                Pic2 att2 = new Pic2(prev_id);
                 Base.SetOrder(att.NID, att2.NORDER, Obekt_Table);
                 Base.SetOrder(att2.NID, att.NORDER, Obekt_Table);
             }
@@ -254,12 +254,10 @@ values
         public static SqlDataSet PicList(int id_owner)
         {
             int count = PicCount(id_owner);
-            SqlDataSet ds;
 
             SqlQuery sql = new SqlQuery();
             string strSql = " select P.*, " + count.ToString() + " as NCOUNT  from PIC2 P  where nID_OWNER = " + id_owner.ToString() + "  order by NORDER ";
-            ds = sql.ExecDs(strSql);
-            return ds;
+            return sql.ExecDs(strSql);
         }
 
         public static int PicCount(int id_owner)
