@@ -32,16 +32,14 @@ public class PicBig : System.Web.UI.Page
     /// </summary>
     public string js_ShowBigPic(object id, object h, object w)
     {
-        string res = "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
-        return res;
+        return "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
     }
 
     /// <summary>
     /// The parameters are in order w, h, but the URL lists h before w.
     /// </summary>
-    public string FormatURL1(object a, object w, object h)
+    public string FormatURL1(object id, object w, object h)
     {
-        string res = "pic.aspx?id=" + a.ToString() + "&h=" + h.ToString() + "&w=" + w.ToString();
-        return res;
+        return "pic.aspx?id=" + id.ToString() + "&h=" + h.ToString() + "&w=" + w.ToString();
     }
 }
