@@ -58,15 +58,15 @@ public partial class ucListPic : System.Web.UI.UserControl
         return ReLoadPic(id_owner);
     }
 
-    public string FormatURL(object a, object w)
+    public string FormatURL(object id, object w)
     {
-        return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString(); 
+        return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString(); 
     }
 
-    public string FormatURL(object a, object w, object h)
+    public string FormatURL(object id, object w, object h)
     {
         // The height argument is ignored; the link carries only id and width.
-        return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString();
+        return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString();
     }
 
     public string GetWidth()
@@ -83,9 +83,8 @@ public partial class ucListPic : System.Web.UI.UserControl
     {
         int i = e.Item.ItemIndex;
         int id = (int)dlPic.DataKeys[i];
-        string scmd = e.CommandName;
 
-        switch (scmd)
+        switch (e.CommandName)
         {
             case "Del": Pic2.Delete(id); break;
             case "Up": Pic2.MoveUp(id); break;
