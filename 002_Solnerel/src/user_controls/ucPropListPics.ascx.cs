@@ -21,9 +21,7 @@ namespace Solnerel.user_controls
             // DataKeys holds the picture id for each row of the list.
             int id = (int)dlPic.DataKeys[i];
 
-            string scmd = e.CommandName;
-
-            switch (scmd)
+            switch (e.CommandName)
             {
                 case "Del": Pic2.Delete(id); break;
 
@@ -50,10 +48,10 @@ namespace Solnerel.user_controls
             dlPic.DataBind();
         }
 
-        public string FormatURL( object a, object w, object h)
+        public string FormatURL( object id, object w, object h)
         {
             // Builds the image link with id, width and height as query values.
-            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+            return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
         }
     }
 }
