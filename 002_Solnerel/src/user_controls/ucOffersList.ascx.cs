@@ -13,15 +13,15 @@ namespace Solnerel.user_controls {
 
 		protected void Page_Load(object sender, System.EventArgs e) {}
         public DataList dlData { get { return dlOffers; } }
-		public string JSDisplayOffer(object a)	{
-			return "Offer.aspx?id=" + a.ToString();
+		public string JSDisplayOffer(object id)	{
+			return "Offer.aspx?id=" + id.ToString();
 		}
-		public string FormatURL(object a, object w, object h) {
-			return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+		public string FormatURL(object id, object w, object h) {
+			return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
 		}
-        public string GetTextWithPrefix(object prefix, object a) {
-            if(a.ToString() != string.Empty) {
-                return prefix.ToString() + a.ToString();
+        public string GetTextWithPrefix(object prefix, object text) {
+            if(text.ToString() != string.Empty) {
+                return prefix.ToString() + text.ToString();
             } else {
                 return string.Empty;
             }
