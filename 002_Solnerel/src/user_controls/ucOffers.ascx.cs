@@ -19,10 +19,10 @@ namespace Solnerel.user_controls
 
         public void SetOffers(int id_user)
         {
-            using (SqlDataSet q = Property.GetPropertyCountByStatus(id_user))
+            using (SqlDataSet ds = Property.GetPropertyCountByStatus(id_user))
             {
                 int retCount = 0;
-                foreach (DataRow dr in q)
+                foreach (DataRow dr in ds)
                 {
                     switch ((int)dr["nType"])
                     {
