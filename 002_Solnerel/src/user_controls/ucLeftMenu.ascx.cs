@@ -13,7 +13,7 @@ namespace Solnerel.user_controls
     {
         private void LoadUsl()
         {
-           dlUsl.DataSource =  Solnerel.Nomenklatura.NomenklaturiList(1, string.Empty);
+           dlUsl.DataSource =  Solnerel.Nomenklatura.NomenklaturiList((int)Nomenklatura.Group.Uslugi, string.Empty);
            dlUsl.DataBind();
         }
 
