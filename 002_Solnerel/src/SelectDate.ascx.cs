@@ -67,8 +67,7 @@ public partial class SelectDate : System.Web.UI.UserControl
    {
       get
       {
-         DateTime fulldate = new DateTime(Year, Month, Day);
-         return fulldate;
+         return new DateTime(Year, Month, Day);
       }
    }
 
