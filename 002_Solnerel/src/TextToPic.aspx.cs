@@ -53,8 +53,8 @@ namespace Solnerel
                 //
                 // Draw a line across the middle of the image.
                 //
-                using (Pen lineColor = new Pen(Color.White))
-                    objGraphics.DrawLine(lineColor, 5, objBmp.Height / 2, objBmp.Width - 5, objBmp.Height / 2);
+                using (Pen linePen = new Pen(Color.White))
+                    objGraphics.DrawLine(linePen, 5, objBmp.Height / 2, objBmp.Width - 5, objBmp.Height / 2);
 
                 using (Font objFont = new Font("Arial", 12, FontStyle.Bold))
                 {
