@@ -89,7 +89,7 @@ namespace Solnerel.user_controls
 
         public void FillControls()
         {
-            Nomenklatura.FillNomenklatura(1, ddlUsluga.Items, string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Uslugi, ddlUsluga.Items, string.Empty);
             // The first area list always starts from the children of the fixed parent 6663, the
             // same root used for the profile page's area list.
             Raion.FillRaioniInList(6663, ddlRaion1.Items, string.Empty);
@@ -101,16 +101,16 @@ namespace Solnerel.user_controls
             PropertyBuilding.BuildingList("самостоятелен имот", ddlBuilding.Items);
             // Property types and extras depend on the chosen service, so ddlUsluga has to be
             // filled before these two lists.
-            Nomenklatura.FillNomenklatura(2, ddlTipImot.Items, "--изберете--", this.Usluga.ToString());
-            Nomenklatura.FillNomenklatura(4, ddlStrSma.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(3, ddlStrEtap.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(6, ddlKomision.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(5, ddlOtoplenie.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(7, lbExtras.Items, string.Empty,this.Usluga.ToString());
-            Nomenklatura.FillNomenklatura(13, ddlValuta.Items, string.Empty);
-            Nomenklatura.FillNomenklatura(10, ddlSyst.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(14, ddlEtag.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(14, ddlEtagTotal.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.VidoveImoti, ddlTipImot.Items, "--изберете--", this.Usluga.ToString());
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.TipStr, ddlStrSma.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.StroitelenEtap, ddlStrEtap.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Komision, ddlKomision.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Otoplenie, ddlOtoplenie.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.ExtriImoti, lbExtras.Items, string.Empty,this.Usluga.ToString());
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Valuta, ddlValuta.Items, string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Systoianie, ddlSyst.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Etag, ddlEtag.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Etag, ddlEtagTotal.Items, "--изберете--", string.Empty);
 
             ddlActualnost.Items.Clear();
             // The validity choices run from 7 to 45 days, and ClearControls selects the last one,
@@ -139,8 +139,8 @@ namespace Solnerel.user_controls
         {
             // A change of service refills the type and extras lists with no placeholder entry,
             // unlike FillControls.
-            Nomenklatura.FillNomenklatura(2, ddlTipImot.Items, string.Empty, this.Usluga.ToString());
-            Nomenklatura.FillNomenklatura(7, lbExtras.Items, string.Empty, this.Usluga.ToString());
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.VidoveImoti, ddlTipImot.Items, string.Empty, this.Usluga.ToString());
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.ExtriImoti, lbExtras.Items, string.Empty, this.Usluga.ToString());
         }
 
         protected void ddlBuilding_SelectedIndexChange(object sender, EventArgs e)
