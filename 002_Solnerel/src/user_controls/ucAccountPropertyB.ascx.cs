@@ -79,18 +79,18 @@ namespace Solnerel.user_controls
         {
             // Each list is filled from its own nomenclature group number with a "--изберете--"
             // placeholder entry first, so index 0 is the placeholder.
-            Nomenklatura.FillNomenklatura(18, ddlPrednazn.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.SgradaPrednaznachenie, ddlPrednazn.Items, "--изберете--", string.Empty);
             // The first region list is filled from the fixed parent 6663 and its first entry
             // selected, so the second list can be filled from it on the next line.
             Raion.FillRaioniInList(6663, ddlRaion1.Items, string.Empty);
             ddlRaion1.SelectedIndex = 0;
             this.SetRaion(ddlRaion1, null);
             this.SetRaion(ddlRaion2, null);
-            Nomenklatura.FillNomenklatura(17, ddlTypeProp.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.VidObektSgrada, ddlTypeProp.Items, "--изберете--", string.Empty);
 
-            Nomenklatura.FillNomenklatura(4, ddlStrSma.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(3, ddlStrEtap.Items, "--изберете--", string.Empty);
-            Nomenklatura.FillNomenklatura(14, ddlEtag.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.TipStr, ddlStrSma.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.StroitelenEtap, ddlStrEtap.Items, "--изберете--", string.Empty);
+            Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Etag, ddlEtag.Items, "--изберете--", string.Empty);
         }
 
         protected void ddlRaion_SelectedIndexChanged(object sender, EventArgs e)
