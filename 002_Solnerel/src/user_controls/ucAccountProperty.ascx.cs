@@ -154,16 +154,16 @@ namespace Solnerel.user_controls
             // form stay as they are.
             if (value > 0)
             {
-                PropertyBuilding Buildiang = new PropertyBuilding(value);
+                PropertyBuilding building = new PropertyBuilding(value);
                 // The building's areas, structure type, stage, floor count and map overwrite the
                 // form fields. Raion1 is set before Raion2 so that the second list is refilled
                 // first.
-                this.Raion1 = Buildiang.Raion1.nID_Atribut;
-                this.Raion2 = Buildiang.Raion2.nID_Atribut;
-                this.StrSma = Buildiang.NSTRSMA;
-                this.StrEtap = Buildiang.NSTRETAP;
-                this.EtagTotal = Buildiang.NETAG;
-                this.szMap = Buildiang.szMap;
+                this.Raion1 = building.Raion1.nID_Atribut;
+                this.Raion2 = building.Raion2.nID_Atribut;
+                this.StrSma = building.NSTRSMA;
+                this.StrEtap = building.NSTRETAP;
+                this.EtagTotal = building.NETAG;
+                this.szMap = building.szMap;
             }
         }
 
