@@ -128,8 +128,7 @@ namespace Solnerel.user_controls
                 // 15, so that list must have at least 16 entries.
                 if (Session[MainPageColor.SessionName] == null)
                 {
-                    List<MainPageColor> ml = MainPageColor.MainPageColorList();
-                    Session.Add(MainPageColor.SessionName, ml);
+                    Session.Add(MainPageColor.SessionName, MainPageColor.MainPageColorList());
                 }
 
                 List<MainPageColor> mainlist = (List<MainPageColor>)Session[MainPageColor.SessionName];
@@ -148,8 +147,7 @@ namespace Solnerel.user_controls
         /// </summary>
         void dlData_ItemCommand(object source, DataListCommandEventArgs e)
         {
-            int item = e.Item.ItemIndex;
-            int id = (int)dlData.DataKeys[item];
+            int id = (int)dlData.DataKeys[e.Item.ItemIndex];
 
             if (e.CommandName == "Edit")
             {
