@@ -24,7 +24,7 @@ namespace Solnerel
         {
             if (!IsPostBack)
             {
-                dlData.DataSource = Nomenklatura.NomenklaturiList(12, string.Empty);
+                dlData.DataSource = Nomenklatura.NomenklaturiList((int)Nomenklatura.Group.PredlojenaOt, string.Empty);
                 dlData.DataBind();
 
                 if (SessionManager.Value(SessionManager.ValueName.MESSAGE, Session) != string.Empty)
@@ -38,8 +38,7 @@ namespace Solnerel
 
         private void dlData_ItemCommand(object source, DataListCommandEventArgs e)
         {
-            int index = e.Item.ItemIndex;
-            Int32 id = (Int32)dlData.DataKeys[index];
+            Int32 id = (Int32)dlData.DataKeys[e.Item.ItemIndex];
             
             // The private person type and the sub-account type are told apart by comparing with
             // ids kept in settings; every other type is a company account.
