@@ -12,10 +12,10 @@ namespace Solnerel {
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-			string a = Request["act"];
+			string act = Request["act"];
 			int role = 0;
-			if(a != null) {
-				if(a == "login") {
+			if(act != null) {
+				if(act == "login") {
 					int uid = -1;
 					string user = Request["user"];
 					string pass = Request["pass"];
@@ -25,9 +25,9 @@ namespace Solnerel {
 					} else {
 						lblInfo.Text = "PASS NOT OK";
 					}
-				} else if(a == "get_nom") {
+				} else if(act == "get_nom") {
 					ListItemCollection li = new ListItemCollection();
-					Nomenklatura.FillNomenklatura(16, li, "Без указана дейност", string.Empty);
+					Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.VidDeinost, li, "Без указана дейност", string.Empty);
 					string res = string.Empty;
 					foreach (ListItem l in li) {
 						if (res != string.Empty) {
@@ -37,7 +37,7 @@ namespace Solnerel {
                         }
 					}
                     lblInfo.Text = res;
-				} else if(a == "get_data" && Nomekl.CheckSessionAccount(Session, ref role)) {
+				} else if(act == "get_data" && Nomekl.CheckSessionAccount(Session, ref role)) {
 					int count_oferti = 0, page_numbers = 0;
 					string nom = Request["nom"];
 					SqlDataSet ds = Contact.ContactList(nom, string.Empty, string.Empty, 0, 0, ref count_oferti, ref page_numbers);
@@ -52,7 +52,7 @@ namespace Solnerel {
 						num_of_columns++;
 					}
 
-					string reslut = string.Empty;
+					string result = string.Empty;
 					foreach(DataRow r in ds) {
 						string res = string.Empty;
 						for(short i = 0; i < num_of_columns; i++) {
@@ -64,10 +64,10 @@ namespace Solnerel {
                             }
 						}
                         res += "~";
-						reslut += res;
+						result += res;
 					}
-					reslut = res_title + "~" + reslut;
-					lblInfo.Text = reslut;
+					result = res_title + "~" + result;
+					lblInfo.Text = result;
 				}
 			}
 		}
