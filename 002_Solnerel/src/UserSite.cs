@@ -478,7 +478,7 @@ namespace Solnerel
             SqlQuery query = new SqlQuery();
             query.AddParameter("@ID", id_user);
 
-            string sqlsql = @"select u.nid, u.szname, u.szusername from UserSite U 
+            string szSQL = @"select u.nid, u.szname, u.szusername from UserSite U 
                                where nID_Main = @ID
                                union all
                                select u.nid, u.szname, u.szusername from UserSite U 
@@ -488,8 +488,7 @@ namespace Solnerel
                                select u.nid, u.szname, u.szusername from UserSite U
                                where nID in (select nID_Main from UserSite where nID = @ID)";
 
-            SqlDataSet data = query.ExecDs(sqlsql);
-            return data;
+            return query.ExecDs(szSQL);
         }
 
         public static int UserIDByUserName(string user)
@@ -550,8 +549,7 @@ namespace Solnerel
             {
                 szSQL = szSQL + " order by " + sort;
             }
-            SqlDataSet data = sql.ExecDs(szSQL);
-            return data;
+            return sql.ExecDs(szSQL);
         }
 
         public static double UserBill(int id_user)
