@@ -290,9 +290,7 @@ namespace Solnerel {
 
         public bool Save()
         {
-            bool result = false;
-            result = Insert();
-            return result;
+            return Insert();
         }
 
         public static bool Delete(int id)
@@ -314,12 +312,10 @@ namespace Solnerel {
         // ЛИСТВАНЕ
         public static SqlDataSet Users()
         {
-            SqlDataSet ds;
             SqlQuery q = new SqlQuery();
             string sql = @" select RU.nID, RU.szName "+
                          @"  from Users RU where szName <> '' order by RU.szName";
-          ds = q.ExecDs(sql);
-            return ds;
+            return q.ExecDs(sql);
         }
 
         public static void UsersAdmin(ListItemCollection list)
