@@ -170,8 +170,7 @@ namespace Solnerel
             {
                 UserSite.SetStatus(id, 0);
             }
-            Int32 userID = UserSite.UserName(Session).nID;
-            LoadSubAcc(userID);
+            LoadSubAcc(UserSite.UserName(Session).nID);
         }
 
         #endregion Sub Accounts
