@@ -137,9 +137,9 @@ namespace Solnerel
                 // saved untrimmed, so surrounding spaces are kept.
                 if ((txtPass.Text == txtRePass.Text) && (txtPass.Text.Trim() != string.Empty))
                 {
-                    UserSite newPass = new UserSite(id_user);
-                    newPass.szPass = txtPass.Text;
-                    newPass.ChangePass();
+                    UserSite user = new UserSite(id_user);
+                    user.szPass = txtPass.Text;
+                    user.ChangePass();
                     lblInfo.Text = "Паролата е сменена успешно!";
                 }
                 else
