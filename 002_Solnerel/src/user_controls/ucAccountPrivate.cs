@@ -37,8 +37,7 @@ namespace Solnerel.user_controls
         {
             if (Session[UserSite.SessionMainID] != null)
             {
-                string mainid = Session[UserSite.SessionMainID].ToString();
-                int id = Nomekl.GetInteger(0, mainid);
+                int id = Nomekl.GetInteger(0, Session[UserSite.SessionMainID].ToString());
                 if (id > 0)
                 {
                     UserSite us = new UserSite(id);
