@@ -76,8 +76,7 @@ namespace Solnerel {
                 if(Session[page_numbers] == null) {
                     PageNumbers = 1;
                 }
-                int _page_numbers = (int)Session[page_numbers];
-                return _page_numbers;
+                return (int)Session[page_numbers];
             } set {
                 if(Session[page_numbers] != null) {
                     Session.Remove(page_numbers);
@@ -90,8 +89,7 @@ namespace Solnerel {
                 if(Session[count_oferti] == null) {
                     CountOferti = 0;
                 }
-                int _page_numbers = (int)Session[count_oferti];
-                return _page_numbers;
+                return (int)Session[count_oferti];
             } set {
                 if(Session[count_oferti] != null) {
                     Session.Remove(count_oferti);
@@ -228,8 +226,7 @@ namespace Solnerel {
             LoadData(this.StatusOffer, false);
         }
         private void dlData_ItemCommand(object source, DataListCommandEventArgs e) {
-            int _index = e.Item.ItemIndex;
-            int id_building = (int)dlData.DataKeys[_index];
+            int id_building = (int)dlData.DataKeys[e.Item.ItemIndex];
             if (e.CommandName == "Edit") {
                 divEditProperty.Visible = true;
                 AccProp.nID_Property = id_building;
@@ -246,8 +243,7 @@ namespace Solnerel {
         }
         private void LoadData(int status, bool show_only_in_session) {
             if (Session[MainPageColor.SessionName] == null) {
-                System.Collections.Generic.List<MainPageColor> Color1 = MainPageColor.MainPageColorList();
-                Session.Add(MainPageColor.SessionName, Color1);
+                Session.Add(MainPageColor.SessionName, MainPageColor.MainPageColorList());
             }
             System.Collections.Generic.List<MainPageColor> HtmlColor = (System.Collections.Generic.List<MainPageColor>)Session[MainPageColor.SessionName];
             string ColorBackGr = HtmlColor[6].ColorBackGr;
