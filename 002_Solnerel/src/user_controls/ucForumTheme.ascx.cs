@@ -15,8 +15,7 @@ namespace Solnerel.user_controls
         {
             get 
             {
-                string id_forum = Request[Forum.Request_ID_Forum];
-                return Nomekl.GetInteger(0, id_forum); 
+                return Nomekl.GetInteger(0, Request[Forum.Request_ID_Forum]); 
             }
         }
 
