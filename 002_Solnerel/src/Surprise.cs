@@ -118,9 +118,7 @@ namespace Solnerel
 
         private bool Del()
 		{
-			bool result = false;
-			result = Base.Del(Table, nID);
-			return result;
+			return Base.Del(Table, nID);
         }
 
         public bool Save()
@@ -220,8 +218,7 @@ namespace Solnerel
             Random rnd = new Random();
             int position = rnd.Next(ds.RecordsCount);
             DataRow dr = ds.Tables[0].Rows[position];
-            Surprise obj = new Surprise((int)dr["NID"]);
-            return obj;
+            return new Surprise((int)dr["NID"]);
         }
         
         #region Public properties
