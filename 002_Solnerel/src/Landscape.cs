@@ -201,8 +201,7 @@ namespace Solnerel
         public static Landscape GetByPicID(int id_pic)
         {
             Pic2 p = new Pic2(id_pic);
-            Landscape l = new Landscape(p.nID_OWNER);
-            return l;
+            return new Landscape(p.nID_OWNER);
         }
         public static string Request_ID_Landscape
         {
