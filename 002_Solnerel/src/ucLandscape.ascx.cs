@@ -12,14 +12,12 @@ namespace Solnerel
 
        public string FormatURL(object a, object w, object h)
        {
-           string fURL = "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
-           return fURL;
+           return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
        }
        
        public string FormatURL2(object pic, object group)
        {
-           string fURL = "javascript:DisplayPic('" + group.ToString() + "'," + pic.ToString() + ")";
-           return fURL;
+           return "javascript:DisplayPic('" + group.ToString() + "'," + pic.ToString() + ")";
        }
 
        public int ID_Group

@@ -24,8 +24,7 @@ namespace Solnerel.user_controls
         
         public string FormatURL(object a, object w)
         {
-            string s = "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString();
-            return s;
+            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString();
         }
     }
 }
