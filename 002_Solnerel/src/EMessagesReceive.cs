@@ -20,8 +20,7 @@ namespace Solnerel
 				q.AddParameter("@nID", id);
 				SqlDataSet ds = q.ExecDs(sql);
 
-				string res = "получено на: " + ((DateTime)ds["DDATE_RECEIVED"]).ToShortDateString() + "<br>" + (string)ds["SZTEXT"];
-				return res;
+				return "получено на: " + ((DateTime)ds["DDATE_RECEIVED"]).ToShortDateString() + "<br>" + (string)ds["SZTEXT"];
 			}
 		}
 
