@@ -91,12 +91,10 @@ namespace Solnerel {
             }
         }
         public static SqlDataSet EMessagesList() {
-            SqlDataSet ds = null;
             using (SqlQuery sql = new SqlQuery()) {
                 string query = " select * from EMessages order by nOrder ";
-                ds = sql.ExecDs(query);
+                return sql.ExecDs(query);
             }
-            return ds;
         }
         ////////////////////////////////////////////////
         ///ORDERS AND SETORDERS
