@@ -99,8 +99,7 @@ namespace Solnerel
                 // must hold at least six entries.
                 if (Session[MainPageColor.SessionName] == null)
                 {
-                    List<MainPageColor> ml = MainPageColor.MainPageColorList();
-                    Session.Add(MainPageColor.SessionName, ml);
+                    Session.Add(MainPageColor.SessionName, MainPageColor.MainPageColorList());
                 }
 
                 List<MainPageColor> mainlist = (List<MainPageColor>)Session[MainPageColor.SessionName];
