@@ -109,43 +109,43 @@ namespace Solnerel
         public static SqlDataSet Staffs(string lang)
         {
             SqlDataSet MDS;
-            SqlQuery DMSQ = new SqlQuery();
-            string sz_Бг_или_Ен = Nomekl.GetField("szName", lang);
-            string sz_ПълноИме = Nomekl.GetField("szDesc", lang);
+            SqlQuery SQ = new SqlQuery();
+            string nameField = Nomekl.GetField("szName", lang);
+            string descField = Nomekl.GetField("szDesc", lang);
             string szSQL =
-            " select P.nID, P." + sz_Бг_или_Ен + " as SZNAME, P." + sz_ПълноИме +
+            " select P.nID, P." + nameField + " as SZNAME, P." + descField +
             " as SZDESC, (select min(nID) from Pic2 where nID_Owner = P.NID) as ID_PIC " +
             " from Staff P ";
             szSQL += " order by nOrder ";
-            MDS = DMSQ.ExecDs(szSQL);
+            MDS = SQ.ExecDs(szSQL);
             return MDS;
         }
 
         public static void MoveUp(int id)
         {
-            Staff Pl = new Staff(id);
-            int Prev_Order = Base.GetPrevOrder(Table, Pl.nID);
+            Staff st = new Staff(id);
+            int Prev_Order = Base.GetPrevOrder(Table, st.nID);
 
             if (Prev_Order > 0)
             {
-                int ID_Pl2 = Base.GetID_by_Order(Table, Prev_Order);
-                Staff MP2 = new Staff(ID_Pl2);
-                Base.SetOrder(Pl.nID, MP2.NORDER, Table);
-                Base.SetOrder(MP2.nID, Pl.NORDER, Table);
+                int prevID = Base.GetID_by_Order(Table, Prev_Order);
+                Staff prev = new Staff(prevID);
+                Base.SetOrder(st.nID, prev.NORDER, Table);
+                Base.SetOrder(prev.nID, st.NORDER, Table);
             }
         }
 
         public static void MoveDown(int id)
         {
-            Staff Pl = new Staff(id);
-            int Next_Order = Base.GetNextOrder(Table, string.Empty, Pl.nID, 0);
+            Staff st = new Staff(id);
+            int Next_Order = Base.GetNextOrder(Table, string.Empty, st.nID, 0);
 
             if (Next_Order > 0)
             {
-                int ID_Pl2 = Base.GetID_by_Order(Table, Next_Order);
-                Staff Pl2 = new Staff(ID_Pl2);
-                Base.SetOrder(Pl.nID, Pl2.NORDER, Table);
-                Base.SetOrder(Pl2.nID, Pl.NORDER, Table);
+                int nextID = Base.GetID_by_Order(Table, Next_Order);
+                Staff next = new Staff(nextID);
+                Base.SetOrder(st.nID, next.NORDER, Table);
+                Base.SetOrder(next.nID, st.NORDER, Table);
             }
         }
 
