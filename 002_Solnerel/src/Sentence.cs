@@ -221,8 +221,8 @@ namespace Solnerel
 
             if (prevOrder > 0)
             {
-                int prevRegDistrictID = Base.GetID_by_Order(Table, prevOrder);
-                Sentence prev = new Sentence(prevRegDistrictID);
+                int prevID = Base.GetID_by_Order(Table, prevOrder);
+                Sentence prev = new Sentence(prevID);
 
                 Base.SetOrder(r.nID, prev.NORDER, Table);
                 Base.SetOrder(prev.nID, r.NORDER, Table);
@@ -241,8 +241,8 @@ namespace Solnerel
 
             if (NextOrder > 0)
             {
-                int nextRegDistrictID = Base.GetID_by_Order(Table, NextOrder);
-                Sentence next = new Sentence(nextRegDistrictID);
+                int nextID = Base.GetID_by_Order(Table, NextOrder);
+                Sentence next = new Sentence(nextID);
 
                 Base.SetOrder(r.nID, next.NORDER, Table);
                 Base.SetOrder(next.nID, r.NORDER, Table);
