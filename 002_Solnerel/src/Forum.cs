@@ -174,14 +174,14 @@ namespace Solnerel
 
             if (currorder > 0)
             {
-                int downid = Base.GetID_by_Order(Forum.Table, Forum.Field_ID_GROUP, currorder, f.nID_Group);
+                int previd = Base.GetID_by_Order(Forum.Table, Forum.Field_ID_GROUP, currorder, f.nID_Group);
 
-                Forum next = new Forum(downid);
+                Forum prev = new Forum(previd);
 
                 // Both orders were read before either write, so the two rows end up with exchanged
                 // values.
-                Base.SetOrder( f.nID, next.NORDER, Forum.Table);
-                Base.SetOrder( next.nID, f.NORDER, Forum.Table);
+                Base.SetOrder( f.nID, prev.NORDER, Forum.Table);
+                Base.SetOrder( prev.nID, f.NORDER, Forum.Table);
             }
 
         }
