@@ -176,12 +176,12 @@ namespace Solnerel
 
             if (currorder > 0)
             {
-                int downid = Base.GetID_by_Order(OurMessage.Table, OurMessage.Field_ID_GROUP, currorder, 0);
+                int previd = Base.GetID_by_Order(OurMessage.Table, OurMessage.Field_ID_GROUP, currorder, 0);
 
-                OurMessage next = new OurMessage(downid);
+                OurMessage prev = new OurMessage(previd);
 
-                Base.SetOrder( f.nID, next.NORDER, OurMessage.Table);
-                Base.SetOrder( next.nID, f.NORDER, OurMessage.Table);
+                Base.SetOrder( f.nID, prev.NORDER, OurMessage.Table);
+                Base.SetOrder( prev.nID, f.NORDER, OurMessage.Table);
             }
 
         }
