@@ -191,13 +191,13 @@ namespace Solnerel
             SqlQuery sql = new SqlQuery();
 
             int page = 1;
-            int MaxLenght = 32000;
+            int MaxLength = 32000;
 
             String sText = text;
             do
             {
                 String s = string.Empty;
-                for (int i = 0; i < MaxLenght; i++)
+                for (int i = 0; i < MaxLength; i++)
                 {
                     if (i < sText.Length)
                     {
@@ -225,9 +225,9 @@ namespace Solnerel
                     result = false;
                     break;
                 }
-                if (sText.Length >= MaxLenght)
+                if (sText.Length >= MaxLength)
                 {
-                    sText = sText.Remove(0, MaxLenght);
+                    sText = sText.Remove(0, MaxLength);
                 }
                 else
                 {
