@@ -267,15 +267,15 @@ namespace Solnerel
             return result;
         }
 
-        public static string GetRTF(int table)
+        public static string GetRTF(int id)
         {
-            return GetRTF(table, "BG");
+            return GetRTF(id, "BG");
         }
         /// <summary>
         /// Concatenates the pages of one language for the given id; with no rows it returns an
         /// empty string.
         /// </summary>
-        public static string GetRTF(int table, String lang)
+        public static string GetRTF(int id, String lang)
         {
             string res = string.Empty;
 
@@ -285,7 +285,7 @@ namespace Solnerel
             sql.AddParameterString("@LANG", lang);
 
             string sqlStr = @" select SZTEXT, szLang from RTF 
-                               where nID = " + table + @" and szLang = @LANG 
+                               where nID = " + id + @" and szLang = @LANG 
                                order by nPage";
             main = sql.ExecDs(sqlStr);
 
