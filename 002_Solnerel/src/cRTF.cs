@@ -191,13 +191,13 @@ namespace Solnerel
             SqlQuery sql = new SqlQuery();
 
             int page = 1;
-            int MaxLenght = 32000;
+            int MaxLength = 32000;
 
             String sText = text;
             do
             {
                 String s = string.Empty;
-                for (int i = 0; i < MaxLenght; i++)
+                for (int i = 0; i < MaxLength; i++)
                 {
                     if (i < sText.Length)
                     {
@@ -225,9 +225,9 @@ namespace Solnerel
                     result = false;
                     break;
                 }
-                if (sText.Length >= MaxLenght)
+                if (sText.Length >= MaxLength)
                 {
-                    sText = sText.Remove(0, MaxLenght);
+                    sText = sText.Remove(0, MaxLength);
                 }
                 else
                 {
@@ -267,15 +267,15 @@ namespace Solnerel
             return result;
         }
 
-        public static string GetRTF(int table)
+        public static string GetRTF(int id)
         {
-            return GetRTF(table, "BG");
+            return GetRTF(id, "BG");
         }
         /// <summary>
         /// Concatenates the pages of one language for the given id; with no rows it returns an
         /// empty string.
         /// </summary>
-        public static string GetRTF(int table, String lang)
+        public static string GetRTF(int id, String lang)
         {
             string res = string.Empty;
 
@@ -285,7 +285,7 @@ namespace Solnerel
             sql.AddParameterString("@LANG", lang);
 
             string sqlStr = @" select SZTEXT, szLang from RTF 
-                               where nID = " + table + @" and szLang = @LANG 
+                               where nID = " + id + @" and szLang = @LANG 
                                order by nPage";
             main = sql.ExecDs(sqlStr);
 
