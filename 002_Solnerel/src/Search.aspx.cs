@@ -142,13 +142,13 @@ namespace Solnerel
             sBN.nEtagTo = EtagDo;
             sBN.AddAtributes(Raion1, -1);
             sBN.AddAtributes(Raion2, 0);
-            sBN.AddAtributes(Properties, 2);
-            sBN.AddAtributes(StrEtap, 3);
-            sBN.AddAtributes(TipStr, 4);
-            sBN.AddAtributes(Otoplenie, 5);
-            sBN.AddAtributes(Syst, 10);
-            sBN.AddAtributes(Komision, 6);
-            sBN.AddAtributes(Extras, 7);
+            sBN.AddAtributes(Properties, (int)Nomenklatura.Group.VidoveImoti);
+            sBN.AddAtributes(StrEtap, (int)Nomenklatura.Group.StroitelenEtap);
+            sBN.AddAtributes(TipStr, (int)Nomenklatura.Group.TipStr);
+            sBN.AddAtributes(Otoplenie, (int)Nomenklatura.Group.Otoplenie);
+            sBN.AddAtributes(Syst, (int)Nomenklatura.Group.Systoianie);
+            sBN.AddAtributes(Komision, (int)Nomenklatura.Group.Komision);
+            sBN.AddAtributes(Extras, (int)Nomenklatura.Group.ExtriImoti);
             sBN.Save();
             lblSearchSaveInfo.Text = "Вашето търсене беше записано!";
             return sBN;
@@ -402,7 +402,7 @@ namespace Solnerel
                     divRaioni.Visible = false;
                 }
 
-                listProp.DataSource = Nomenklatura.NomenklaturiList(2, Usl);
+                listProp.DataSource = Nomenklatura.NomenklaturiList((int)Nomenklatura.Group.VidoveImoti, Usl);
                 listProp.DataBind();
 
                 // Sort options are added on the first load only. The first one, price, is
@@ -431,10 +431,10 @@ namespace Solnerel
                         {
                             switch ((int)dr["nType"])
                             {
-                                case 1:
+                                case (int)ValueFromTo.Group.Price:
                                     ucSelectPrice.AddValue((int)dr["nValue"]);
                                     break;
-                                case 2:
+                                case (int)ValueFromTo.Group.AreaSize:
                                     ucSelectSize.AddValue((int)dr["nValue"]);
                                     break;
                                 default:
