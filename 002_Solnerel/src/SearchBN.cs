@@ -174,10 +174,10 @@ namespace Solnerel
 			// A request stored before keeps its number; a new one takes the next from the generator.
 			sql.AddParameter( "@NUM", nSearch_ID > 0 ? nSearch_ID.ToString() : "GEN_ID(GET_NEXT_SEARCH_ID,1)" );
 			sql.AddParameter( "@USL", NUSLUGA );
-			sql.AddParameter( "@PLOSHTFROM", (double)nPloshtFrom );
-			sql.AddParameter( "@PLOSHTTO", (double)nPloshtTo );
-			sql.AddParameter( "@PRICEFROM", (double)nPriceFrom );
-			sql.AddParameter( "@PRICETO", (double)nPriceTo );
+			sql.AddParameter( "@PLOSHTFROM", nPloshtFrom );
+			sql.AddParameter( "@PLOSHTTO", nPloshtTo );
+			sql.AddParameter( "@PRICEFROM", nPriceFrom );
+			sql.AddParameter( "@PRICETO", nPriceTo );
 			sql.AddParameter( "@VAL", NVALUTA );
 			sql.AddParameter( "@ETAGFROM", nEtagFrom );
 			sql.AddParameter( "@ETAGTO", nEtagTo );
@@ -364,9 +364,7 @@ namespace Solnerel
 						( userParams.Count > 0 ? string.Join( ",", userParams ) : "null" ) + "))";
 				}
 
-				SqlDataSet ds = sql.ExecDs( sqlQuery );
-
-				return ds;
+				return sql.ExecDs( sqlQuery );
 			}
 
 		}
@@ -450,9 +448,7 @@ namespace Solnerel
 
 				sqlQuery += " order by SM.dDate desc";
 
-				SqlDataSet ds = sql.ExecDs( sqlQuery );
-
-				return ds;
+				return sql.ExecDs( sqlQuery );
 			}
 		}
 	}
