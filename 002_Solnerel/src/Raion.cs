@@ -342,8 +342,7 @@ namespace Solnerel
                     sql = sql + " or nID in (select nID_Raion from raion_atribut ra where ra.nid_atribut = 19121) ";
                 }
                 sql = sql + " order by nOrder,szName ";
-                SqlDataSet ds = q.ExecDs(sql);
-                return ds;
+                return q.ExecDs(sql);
             }
         }
 
@@ -358,8 +357,7 @@ namespace Solnerel
                  where ra.nid_atribut = 19121) 
                  and R.NID = R2.nID
  order by R2.nOrder, R.szName ";
-                SqlDataSet ds = q.ExecDs(sql);
-                return ds;
+                return q.ExecDs(sql);
             }
         }
 
