@@ -166,9 +166,7 @@ namespace Solnerel
             using (SqlQuery rs = new SqlQuery())
             {
                 string sql = @" select nID, szTITLE, szTITLE_Grad, szTITLE_Oblast, nID_Raion_Grad, nID_Raion_Oblast, nOrder from " + Table + " order by nOrder ";
-                SqlDataSet list = rs.ExecDs(sql);
-
-                return list;
+                return rs.ExecDs(sql);
             }
         }
         
