@@ -28,8 +28,7 @@ namespace Solnerel
         
         void dlData_ItemCommand(object source, DataListCommandEventArgs e)
         {
-            int item_index = e.Item.ItemIndex;
-            int id = (int)dlData.DataKeys[item_index];
+            int id = (int)dlData.DataKeys[e.Item.ItemIndex];
             if (e.CommandName == "Del")
             {
                 // A search opened by its number (?id=) may be another user's: only its owner deletes it.
