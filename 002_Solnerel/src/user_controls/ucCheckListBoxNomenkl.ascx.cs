@@ -54,8 +54,7 @@ namespace Solnerel.user_controls
                 {
                     case (int)Nomenklatura.Group.Konstruktivna:
                     case (int)Nomenklatura.Group.SificTransport:
-                        string szt = SessionManager.Value(SessionManager.ValueName.USL, Session);
-                        Nomenklatura.FillNomenklatura(value, lbData.Items, szt);
+                        Nomenklatura.FillNomenklatura(value, lbData.Items, SessionManager.Value(SessionManager.ValueName.USL, Session));
                         break;
                     default:
                         Nomenklatura.FillNomenklatura(value, lbData.Items, string.Empty);
