@@ -204,8 +204,7 @@ namespace Solnerel
                 ids += "," + id.ToString();
             }
 
-            String sqlStr = "";
-            sqlStr = UserSite.SqlUsers();
+            String sqlStr = UserSite.SqlUsers();
 
             sqlStr += " where u.nid in (" + ids + ")";
 
