@@ -609,8 +609,7 @@ namespace Solnerel
 
         private string SearchCriteria()
         {
-            string szCriteria = string.Empty;
-            szCriteria = "Услуга:" + Nomenklatura.NomenklaturaName(Solnerel.Nomekl.GetInteger(0, Usl));
+            string szCriteria = "Услуга:" + Nomenklatura.NomenklaturaName(Solnerel.Nomekl.GetInteger(0, Usl));
             string szProp = PropertiesNames;
             if (szProp != string.Empty)
             {
