@@ -83,7 +83,7 @@ namespace Solnerel
 
                 sql.AddParameter("@ID",      this.nID);
                 sql.AddParameter("@NOM",     this.nID_Nom);
-                sql.AddParameter("@Value",   this.nValue);
+                sql.AddParameter("@Value", this.nValue);
                 sql.AddParameter("@Type",    this.nType);
 
                 string qry = @" insert into CENI_VIP 
