@@ -294,7 +294,7 @@ namespace Solnerel
                 advert.NORDER = Base.GetNextOrderID(Advert.Table, Advert.Field_ID_GROUP, advert.nID_Raion);
             }
             int days = (advert.DDATEFROM - DateTime.Now.Date).Days;
-            int retDn = (advert.DDATETO - DateTime.Now.Date).Days;
+            int daysTo = (advert.DDATETO - DateTime.Now.Date).Days;
 
             sql.AddParameter("@NID", advert.nID);
             sql.AddParameter("@NRAION", advert.nID_Raion);
@@ -310,13 +310,13 @@ namespace Solnerel
                 sql.AddParameter("@FROM", days.ToString());
             }
 
-            if (retDn >= 0)
+            if (daysTo >= 0)
             {
-                sql.AddParameter("@TO", "+" + retDn.ToString());
+                sql.AddParameter("@TO", "+" + daysTo.ToString());
             }
             else
             {
-                sql.AddParameter("@TO", retDn.ToString());
+                sql.AddParameter("@TO", daysTo.ToString());
             }
 
             sql.AddParameter("@NSELL", advert.m_sell);
