@@ -44,7 +44,7 @@ namespace Solnerel
                         SQ.BeginTran();
                         Finance MyFinance = new Finance();
                         MyFinance.nID_UserSite = US.nID;
-                        MyFinance.nType = 0;
+                        MyFinance.nType = (int)Finance.StateOperation.RAZHOD;
                         MyFinance.nValue = tp;
                         MyFinance.szDesc = "Покупка на рекламно малко каре за " + BA.nDays.ToString() + " дни";
                         Finance.Save(SQ, MyFinance);
