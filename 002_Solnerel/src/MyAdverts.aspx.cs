@@ -36,8 +36,7 @@ namespace Solnerel
 
         private void dlAdvert_ItemCommand(object source, DataListCommandEventArgs e)
         {
-            int itemindex = e.Item.ItemIndex;
-            int id = (int)dlAdvert.DataKeys[itemindex];
+            int id = (int)dlAdvert.DataKeys[e.Item.ItemIndex];
 
             switch (e.CommandName)
             {
@@ -80,7 +79,7 @@ namespace Solnerel
                         sql.BeginTran();
                         Finance fin = new Finance();
                         fin.nID_UserSite = uSite.nID;
-                        fin.nType = 0;
+                        fin.nType = (int)Finance.StateOperation.RAZHOD;
                         fin.nValue = TotalPrice;
                         fin.szDesc = "Покупка на рекламно малко каре за " + BA.nDays.ToString() + " дни";
                         Finance.Save(sql, fin);
@@ -129,8 +128,7 @@ namespace Solnerel
         private void LoadData()
         {
             UserSite uSite = UserSite.UserName(Session);
-            SqlDataSet dsAdverts = Advert.AdvertList(0, 0, 135, 45, uSite.nID);
-            dlAdvert.DataSource = dsAdverts;
+            dlAdvert.DataSource = Advert.AdvertList(0, 0, 135, 45, uSite.nID);
             dlAdvert.DataBind();
 
             BA.SetLinkToMyOffer("http://" + Nomekl.DefaultSite + "/Offers.aspx?user=" + uSite.nID.ToString());
