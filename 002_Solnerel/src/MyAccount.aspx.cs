@@ -61,9 +61,9 @@ namespace Solnerel
             {
                 int id = -1;
                 if (rbPrihod.Checked)
-                    id = 1;
+                    id = (int)Finance.StateOperation.PROHOD;
                 else if (rbRazhod.Checked)
-                    id = 0;
+                    id = (int)Finance.StateOperation.RAZHOD;
                     return id;
             }
         }
