@@ -42,7 +42,7 @@ namespace Solnerel.user_controls
 
                 SetTotalPrice();
 
-                this.lblDesc.Text = cRTF.GetRTF(5);
+                this.lblDesc.Text = cRTF.GetRTF(RTFTable.DescAdvertApprovement);
             }
         }
 
