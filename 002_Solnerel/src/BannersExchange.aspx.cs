@@ -21,8 +21,8 @@ namespace Solnerel
         {
             if (!IsPostBack)
             {
-                lblInfoTop.Text = cRTF.GetRTF(1);
-                lblInfoBottom.Text = cRTF.GetRTF(3);
+                lblInfoTop.Text = cRTF.GetRTF(RTFTable.IntroBannersTop);
+                lblInfoBottom.Text = cRTF.GetRTF(RTFTable.IntroBannersBottom);
                 LoadData();
             }
             dlData.ItemCommand += new DataListCommandEventHandler(dlData_ItemCommand);
@@ -30,9 +30,7 @@ namespace Solnerel
 
         private void dlData_ItemCommand(object source, DataListCommandEventArgs e)
         {
-            int itemindex = e.Item.ItemIndex;
-
-            int nID = (int)dlData.DataKeys[itemindex];
+            int nID = (int)dlData.DataKeys[e.Item.ItemIndex];
             if (e.CommandName == "Select")
             {
                 Banners NewBanner = new Banners();
