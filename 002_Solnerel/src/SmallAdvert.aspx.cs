@@ -53,7 +53,7 @@ namespace Solnerel {
         protected void Page_Load(object sender, EventArgs e) {
             if (!IsPostBack) {
                 Raion.FillRaioniInList(6663, ddlRaion.Items, "покажи на първа страница");
-                Nomenklatura.FillNomenklatura(1, ddlUsluga.Items, string.Empty);
+                Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Uslugi, ddlUsluga.Items, string.Empty);
                 SetControls();
                 LoadData();
             }
