@@ -96,12 +96,12 @@ namespace Solnerel
             {
                 string sqlStr = @"select NID, NTYPE, NPOSITION, SZURL, SZFILE, SZDESC from BANNERS_MAIN where NID = @nID";
                 sql.AddParameter("@nID", nID);
-                SqlDataSet dtImot = sql.ExecDs(sqlStr);
-                m_type = (int)dtImot["NTYPE"];
-                nPosition = (int)dtImot["NPOSITION"];
-                szURL = (string)dtImot["SZURL"];
-                szFile = (string)dtImot["SZFILE"];
-                szDesc = (string)dtImot["SZDESC"];
+                SqlDataSet dtBanner = sql.ExecDs(sqlStr);
+                m_type = (int)dtBanner["NTYPE"];
+                nPosition = (int)dtBanner["NPOSITION"];
+                szURL = (string)dtBanner["SZURL"];
+                szFile = (string)dtBanner["SZFILE"];
+                szDesc = (string)dtBanner["SZDESC"];
             }
         }
 
