@@ -154,9 +154,7 @@ namespace Solnerel
                     
                 sql += @" order by dDate desc";
 
-                SqlDataSet list = rs.ExecDs(sql);
-
-                return list;
+                return rs.ExecDs(sql);
             }
         }
 
