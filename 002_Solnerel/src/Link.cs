@@ -173,12 +173,10 @@ namespace Solnerel
 
         public static SqlDataSet LinksList()
         {
-            SqlDataSet list;
             SqlQuery obj = new SqlQuery();
             string sql_text = @" select L.*" +
                               @" from Links L order by norder";
-            list = obj.ExecDs(sql_text);
-            return list;
+            return obj.ExecDs(sql_text);
         }
         
         #region Public properties
