@@ -98,9 +98,7 @@ namespace Solnerel
 
             foreach (ListItem item in ColorObjects())
             {
-                MainPageColor mp = new MainPageColor(Nomekl.GetInteger(0, item.Value));
-               
-                data.Add(mp);
+                data.Add(new MainPageColor(Nomekl.GetInteger(0, item.Value)));
             }
             return data;
         }
@@ -138,9 +136,7 @@ namespace Solnerel
         {
             if (HttpContext.Current.Session[SessionName] == null)
             {
-                List<MainPageColor> data = MainPageColorList();
-                    
-                HttpContext.Current.Session.Add(SessionName, data);
+                HttpContext.Current.Session.Add(SessionName, MainPageColorList());
             }
 
             List<MainPageColor> d = (List < MainPageColor>)HttpContext.Current.Session[SessionName];
