@@ -66,7 +66,7 @@ namespace Solnerel
         /// </summary>
         private bool Load()
         {
-            bool err = false;
+            bool result = false;
 
             try
             {
@@ -92,16 +92,15 @@ namespace Solnerel
                 this.NORDER = (int)DataRes["NORDER"];
                 this.dDateFrom = (DateTime)DataRes["DDATEFROM"];
                 this.dDateTo = (DateTime)DataRes["DDATETO"];
-                err = true;
+                result = true;
             }
             catch { }
-            return err;
+            return result;
         }
 
         private bool Del()
         {
-            bool result = Base.Del(Table, this.nID);
-            return result;
+            return Base.Del(Table, this.nID);
         }
 
         /// <summary>
@@ -117,7 +116,7 @@ namespace Solnerel
             pr_p = this.dDateFrom.Date.ToOADate() - DateTime.Now.Date.ToOADate();
             pr_q = this.dDateTo.Date.ToOADate() - DateTime.Now.Date.ToOADate();
 
-            bool err = false;
+            bool result = false;
 
             SqlQuery DataSql = new SqlQuery();
 
@@ -157,10 +156,10 @@ namespace Solnerel
             {
                 DataSql.Exec(qry);
                 DataSql.CommitTran();
-                err = true;
+                result = true;
             }
             catch { }
-            return err;
+            return result;
         }
 
         public static bool Delete(int id)
@@ -178,7 +177,6 @@ namespace Solnerel
         /// </summary>
         public static SqlDataSet Produkti(int id_produkt, string lang)
         {
-            SqlDataSet result;
             SqlQuery sql = new SqlQuery();
 
             string szName = Nomekl.GetField("szName", lang);
@@ -192,9 +190,7 @@ namespace Solnerel
 
             qry += " order by P.nOrder ";
             
-            result = sql.ExecDs(qry);
-
-            return result;
+            return sql.ExecDs(qry);
         }
 
         /// <summary>
@@ -210,12 +206,12 @@ namespace Solnerel
             if (PrevOrder > 0)
             {
                 int _id = Base.GetID_by_Order(Promo.Table, Promo.Field_ID_GROUP, PrevOrder, 0);
-                Promo next = new Promo(_id);
+                Promo prev = new Promo(_id);
 
                 // Both orders are read before either write, so the two rows swap values rather
                 // than both ending at one value.
-                Base.SetOrder(it.nID, next.NORDER, Promo.Table);
-                Base.SetOrder(next.nID, it.NORDER, Promo.Table);
+                Base.SetOrder(it.nID, prev.NORDER, Promo.Table);
+                Base.SetOrder(prev.nID, it.NORDER, Promo.Table);
             }
         }
 
