@@ -350,7 +350,7 @@ namespace Solnerel
             if (app["set_last_advert"] == null)
             {
                 app["set_last_advert"] = DateTime.Now;
-                Advert.SetDefaultAdver();
+                Advert.SetDefaultAdvert();
             }
             else
             {
@@ -359,12 +359,12 @@ namespace Solnerel
                 if (DateTime.Now.Subtract(dt) > t)
                 {
                     app["set_last_advert"] = DateTime.Now;
-                    Advert.SetDefaultAdver();
+                    Advert.SetDefaultAdvert();
                 }
             }
         }
 
-        public static void SetDefaultAdver()
+        public static void SetDefaultAdvert()
         {
             using (SqlQuery sql = new SqlQuery())
             {
@@ -574,7 +574,7 @@ namespace Solnerel
                 sql.Exec(strSql);
                 strSql = "update ADVERT set ddateto = current_timestamp, nID_Finance=0, nStatus = 0 where nID = " + id_advert.ToString();
                 sql.Exec(strSql);
-                Advert.SetDefaultAdver();
+                Advert.SetDefaultAdvert();
             }
         }
 

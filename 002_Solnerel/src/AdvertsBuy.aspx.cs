@@ -8,7 +8,7 @@ namespace Solnerel
         private void SetTotalBill()
         {
             UserSite US = UserSite.UserName(Session);
-            double bill = Finance.UserFinannce(US.nID);
+            double bill = Finance.UserFinance(US.nID);
             lblTotal.Text = "Вашата сметка към момента е " + bill.ToString("### ###.00") + " лв.";
         }
 
@@ -31,7 +31,7 @@ namespace Solnerel
             UserSite US = UserSite.UserName(Session);
             if (US.nID > 0)
             {
-                double bill = Finance.UserFinannce(US.nID);
+                double bill = Finance.UserFinance(US.nID);
                 Advert MyAdvert = new Advert(ID_Advert);
                 double cost_now = Advert.GetPrice(MyAdvert.NID_USLUGA, MyAdvert.nID_Raion);
                 double tp = cost_now * BA.nDays;

@@ -46,7 +46,7 @@ namespace Solnerel
             get { return m_id; }
             set { m_id = value; }
         }
-        public int tbType
+        public int nType
         {
             get { return m_type; }
             set { m_type = value; }
@@ -125,7 +125,7 @@ namespace Solnerel
                 Del(sql); 
                 //записваме на нови
                 sql.AddParameter("@ID", nID);//int
-                sql.AddParameter("@TYPE", tbType);//int
+                sql.AddParameter("@TYPE", nType);//int
                 sql.AddParameter("@POSITION", nPosition);//int
                 sql.AddParameterString("@URL", szURL);//string
                 sql.AddParameterString("@FILE", szFile);//string
@@ -280,7 +280,7 @@ namespace Solnerel
                 BannersMain.Visit(b.nID);
                 // Types 1 and 2 render as a linked image, type 3 as a flash object; any other type
                 // returns an empty string.
-                switch (b.tbType)
+                switch (b.nType)
                 {
                     case 1:
                     case 2:

@@ -51,7 +51,7 @@ namespace Solnerel
         public enum StateOperation
         {
             RAZHOD = 0,
-            PROHOD = 1            
+            PRIHOD = 1            
         }
 
         public Finance()
@@ -158,7 +158,7 @@ namespace Solnerel
             }
         }
 
-        public static double UserFinannce(int id_usersite)
+        public static double UserFinance(int id_usersite)
         {
             using (SqlQuery rs = new SqlQuery())
             {
@@ -215,7 +215,7 @@ namespace Solnerel
                 Finance f2 = new Finance();
                 f2.nValue = value;
                 f2.nID_UserSite = to_user;
-                f2.nType = (int)StateOperation.PROHOD;
+                f2.nType = (int)StateOperation.PRIHOD;
                 f2.szDesc = "Захранване на сметка от: " + usFrom.szUserName;
 
                 Save(rs, f2);

@@ -20,7 +20,7 @@ namespace Solnerel
 		private void SetTotalBill()
 		{
 			UserSite user = UserSite.UserName(Session);
-			double total = Finance.UserFinannce(user.nID);
+			double total = Finance.UserFinance(user.nID);
 			lblTotal.Text = "Вашата сметка към момента е " + total.ToString("### ###.00") + " лв.";
 		}
 
@@ -96,7 +96,7 @@ namespace Solnerel
                 UserSite user = UserSite.UserName(Session);
                 if (user.nID > 0 && PriceMatchesType(nid))
                 {
-                    double total = Finance.UserFinannce(user.nID);
+                    double total = Finance.UserFinance(user.nID);
                     CeniVIP cenaVIP = new CeniVIP(nid);
                     if (total >= cenaVIP.nValue)
                     {

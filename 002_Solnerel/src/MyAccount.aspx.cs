@@ -61,7 +61,7 @@ namespace Solnerel
             {
                 int id = -1;
                 if (rbPrihod.Checked)
-                    id = (int)Finance.StateOperation.PROHOD;
+                    id = (int)Finance.StateOperation.PRIHOD;
                 else if (rbRazhod.Checked)
                     id = (int)Finance.StateOperation.RAZHOD;
                     return id;
@@ -117,7 +117,7 @@ namespace Solnerel
             {
                 double value = TM.Value;
                 //balance
-                double userBalance = Finance.UserFinannce(user.nID);
+                double userBalance = Finance.UserFinance(user.nID);
 
                 if (value > 0)
                 {

@@ -21,7 +21,7 @@ namespace Solnerel
         private void SetTotalBill()
         {
             UserSite user = UserSite.UserName(Session);
-            double Bill = Finance.UserFinannce(user.nID);
+            double Bill = Finance.UserFinance(user.nID);
             lblTotal.Text = "Вашата сметка към момента е " + Bill.ToString("### ###.00") + " лв.";
         }
         protected void Page_Load(object sender, EventArgs e)
@@ -66,7 +66,7 @@ namespace Solnerel
             if (uSite.nID > 0)
             {
                 int DaysForPay = BA.nDays - BA.OldCountDays;
-                double Bill = Finance.UserFinannce(uSite.nID);
+                double Bill = Finance.UserFinance(uSite.nID);
                 Advert adv = new Advert(BA.ID_Advert);
                 double PricePerDay = Advert.GetPrice(adv.NID_USLUGA, adv.nID_Raion);
                 double TotalPrice = PricePerDay * DaysForPay;

@@ -123,7 +123,7 @@ public class Nomekl {
     return result;
   }
 
-  public static List<int> GetSelectedCheckBoxList2(CheckBoxList cbl)
+  public static List<int> GetSelectedCheckBoxListIds(CheckBoxList cbl)
   {
     List<int> result = new List<int>();
     for (short i = 0; i < cbl.Items.Count; i++)
@@ -298,7 +298,7 @@ public class Nomekl {
     return return_result;
   }
 
-  public static void SetSesssionAccount(string username, string pass, int role, HttpSessionState session)
+  public static void SetSessionAccount(string username, string pass, int role, HttpSessionState session)
   {
     SessionManager.SetValueByName(SessionManager.ValueName.USERNAME, username, session);
     SessionManager.SetValueByName(SessionManager.ValueName.PASS, pass, session);
@@ -513,7 +513,7 @@ public class Nomekl {
     return return_result;
   }
 
-  public static void SaveToFile1(string filename, string text)
+  public static void SaveToFile(string filename, string text)
   {
     string path = filename;
     if (path == string.Empty)

@@ -70,7 +70,7 @@
     </div>
     <div id="div14" runat="server">
         <asp:LinkButton ID="btnSendThis" runat="server" Text="Изпрати търсенето до продавачите" OnClick="btnSendThis_Click" />
-        <asp:Label ID="btnCountReceivers" runat="server" />
+        <asp:Label ID="lblCountReceivers" runat="server" />
         <asp:LinkButton ID="btnSendTo" runat="server" Text="Избери продавачи" OnClick="btnSendTo_Click" /><br />
         <mb:BasicLinkButton ID="btnSaveSearch" runat="server" Width="150" Text="Запази търсенето" OnClick="btnSaveSearch_Click" />
         <mb:BasicLinkButton ID="btnBack" runat="server" Width="100" Text="Назад" OnClick="btnBack_Click" />

@@ -669,7 +669,7 @@ namespace Solnerel
                         }
                     }
 
-                    btnCountReceivers.Text = userList.Count.ToString();
+                    lblCountReceivers.Text = userList.Count.ToString();
                 }
 
             }

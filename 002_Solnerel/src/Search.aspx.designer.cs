@@ -49,7 +49,7 @@ namespace Solnerel
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl div14;
         protected global::System.Web.UI.WebControls.LinkButton btnSendThis;
         protected global::System.Web.UI.WebControls.LinkButton btnSendTo;
-        protected global::System.Web.UI.WebControls.Label btnCountReceivers;
+        protected global::System.Web.UI.WebControls.Label lblCountReceivers;
         protected global::MyButton.BasicLinkButton btnSaveSearch;
         protected global::MyButton.BasicLinkButton btnBack;
         protected global::MyButton.BasicLinkButton btnClear;

@@ -47,7 +47,7 @@ namespace Solnerel
 			set { m_nameru = value;}
         }
 
-		public int TypeSurpise
+		public int TypeSurprise
 		{
 			get { return m_type; }
 			set { m_type = value; }
@@ -105,7 +105,7 @@ namespace Solnerel
                 SZNAME = (string)dsData["SZNAME"];
 				SZNAMEEN = (string)dsData["SZNAMEEN"];
 				SZNAMERU = (string)dsData["SZNAMERU"];
-                TypeSurpise = (int)dsData["NTYPE"];
+                TypeSurprise = (int)dsData["NTYPE"];
                 m_file_name = (string)dsData["SZPATH"];
                 NORDER = (int)dsData["NORDER"];
                 result = true;
@@ -141,11 +141,11 @@ namespace Solnerel
             {
                 if (SZFILE.FileName.ToUpper().IndexOf(".JPG") == SZFILE.FileName.Length - 4)
                 {
-                    TypeSurpise = 0;
+                    TypeSurprise = 0;
                 }
                 else
                 {
-                    TypeSurpise = 1;
+                    TypeSurprise = 1;
                 }
                 string filename = "d:\\Site_Data\\Melvotra\\Surprise\\" + Path.GetFileName(SZFILE.FileName);
                 sql.AddParameterString("@PATH", filename);
@@ -153,10 +153,10 @@ namespace Solnerel
             }
             else
             {
-                TypeSurpise = obj.TypeSurpise;
+                TypeSurprise = obj.TypeSurprise;
                 sql.AddParameterString("@PATH", obj.SZFILENAME);
             }
-            sql.AddParameter("@NTYPE", this.TypeSurpise);
+            sql.AddParameter("@NTYPE", this.TypeSurprise);
 			sql.AddParameter("@NORDER", NORDER);
             
             string sql_text = @" insert into Surprise " +
@@ -210,7 +210,7 @@ namespace Solnerel
         /// <summary>
         /// A surprise picked at random, or null when there is none.
         /// </summary>
-        public static Surprise GetRandome()
+        public static Surprise GetRandom()
         {
             SqlDataSet ds = Surprises("BG");
             if (ds.RecordsCount == 0)

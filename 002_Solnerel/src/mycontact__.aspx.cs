@@ -21,7 +21,7 @@ namespace Solnerel {
 					string pass = Request["pass"];
 					if(Nomekl.CheckPass(user, pass, ref uid)) {
 						lblInfo.Text = "PASS OK";
-						Nomekl.SetSesssionAccount(user, pass, uid, Session);
+						Nomekl.SetSessionAccount(user, pass, uid, Session);
 					} else {
 						lblInfo.Text = "PASS NOT OK";
 					}

@@ -70,7 +70,7 @@ public class AdvertsTests
         Assert.True(a.Sold);
         Assert.Equal(rich.nID, a.nID_Owner);
         Assert.Equal("Тест каре", a.SZTEXT);
-        Assert.Equal(100 - 10 * 1.5, Finance.UserFinannce(rich.nID), 3);
+        Assert.Equal(100 - 10 * 1.5, Finance.UserFinance(rich.nID), 3);
 
         int adverts = AdminData.Count("ADVERT", "1 = 1");
         b.Get("AdvertsBuy.aspx");                        // no box chosen: the control saves a new advert
@@ -84,7 +84,7 @@ public class AdvertsTests
         b.Post(b.Target("btnBuyIt"), b.Name("ddlCountDays"), "10");
         Assert.Contains("Не можете да си закупите каре", b.Html);
         Assert.False(new Advert(94008).Sold);
-        Assert.Equal(5, Finance.UserFinannce(poor.nID), 3);
+        Assert.Equal(5, Finance.UserFinance(poor.nID), 3);
     }
 
     [Fact]
@@ -102,7 +102,7 @@ public class AdvertsTests
         var a = new Advert(94009);
         Assert.Equal("Ново", a.SZTEXT);
         Assert.Equal(DateTime.Now.Date.AddDays(8), a.DDATETO.Date);
-        Assert.Equal(100 - 3 * 1.5, Finance.UserFinannce(u.nID), 3);
+        Assert.Equal(100 - 3 * 1.5, Finance.UserFinance(u.nID), 3);
 
         a.DDATETO = DateTime.Now.Date.AddDays(-3);       // ended: 4 days more are 4 days from today
         a.Save();
@@ -111,7 +111,7 @@ public class AdvertsTests
         Assert.DoesNotContain("<option value=\"-", b.Html);
         b.Post(b.Target("btnEdit"), b.Name("ddlCountDays"), "4");
         Assert.Equal(DateTime.Now.Date.AddDays(4), new Advert(94009).DDATETO.Date);
-        Assert.Equal(100 - 3 * 1.5 - 4 * 1.5, Finance.UserFinannce(u.nID), 3);
+        Assert.Equal(100 - 3 * 1.5 - 4 * 1.5, Finance.UserFinance(u.nID), 3);
     }
 
     [Fact]
@@ -225,11 +225,11 @@ public class AdvertsTests
         Assert.Equal(new[] { sub.szUserName }, Accounts(b));
         b.Post(b.Target("btnTransfer"), b.Name("ddlAccount"), sub.nID.ToString(), b.Name("txtMoney"), "30", b.Name("txtPass"), Pass);
         Assert.Contains("Наличност към момента: 70 лв.", b.Html);
-        Assert.Equal(30, Finance.UserFinannce(sub.nID), 3);
+        Assert.Equal(30, Finance.UserFinance(sub.nID), 3);
 
         b.Post(b.Target("btnTransfer"), b.Name("txtMoney"), "1000", b.Name("txtPass"), Pass);
         Assert.Contains("Нямате достатъчна наличност!", b.Html);
-        Assert.Equal(70, Finance.UserFinannce(u.nID), 3);
+        Assert.Equal(70, Finance.UserFinance(u.nID), 3);
 
         var sibling = NewUser(0, u.nID);               // a sub-account is offered its main account and its siblings
         b = Browser.LogIn(sub.szUserName, Pass);

@@ -23,7 +23,7 @@ public class OwnOffersTests
         u.nStatut = 0;
         u.Save();
         if (money > 0)
-            new Finance { nID_UserSite = u.nID, nValue = money, nType = (int)Finance.StateOperation.PROHOD, szDesc = "зареждане" }.Save();
+            new Finance { nID_UserSite = u.nID, nValue = money, nType = (int)Finance.StateOperation.PRIHOD, szDesc = "зареждане" }.Save();
         return u;
     }
 
@@ -177,7 +177,7 @@ public class OwnOffersTests
         b.Get("MakeVIP.aspx?id=" + p.nID + "&type=0");
         b.Post(b.Target("gvData"), "__EVENTARGUMENT", "MakeIt$0");       // 7 days for 10 лв.
         Assert.Contains("Изпълнено!", b.Html);
-        Assert.Equal(10, Finance.UserFinannce(u.nID));
+        Assert.Equal(10, Finance.UserFinance(u.nID));
         using (var q = new SqlQuery())
         {
             q.AddParameter("@P", p.nID);
@@ -185,7 +185,7 @@ public class OwnOffersTests
         }
         b.Post(b.Target("gvData"), "__EVENTARGUMENT", "MakeIt$1");       // 30 days for 30 лв.
         Assert.Contains("Не можете да си закупите услуга на стойност", b.Html);
-        Assert.Equal(10, Finance.UserFinannce(u.nID));
+        Assert.Equal(10, Finance.UserFinance(u.nID));
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" Inherits="Solnerel.user_controls.ucTransferMoney" %>
 <asp:RadioButton ID="rbMyAccount" runat="server" GroupName="TransferTo" Checked="true" AutoPostBack="true"
     OnCheckedChanged="rbAccount_OnCheckedChanged" Text="към моя подсметка" />
-<asp:RadioButton ID="tbOtherAccount" runat="server" GroupName="TransferTo" AutoPostBack="true"
+<asp:RadioButton ID="rbOtherAccount" runat="server" GroupName="TransferTo" AutoPostBack="true"
     OnCheckedChanged="rbAccount_OnCheckedChanged" Text="към друг потребител" /><br />
 <asp:Label ID="lblAccountName" runat="server" Text="Получател:" />
 <asp:DropDownList ID="ddlAccount" runat="server" />

@@ -65,7 +65,7 @@ namespace Solnerel.user_controls
 		protected void rbAccount_OnCheckedChanged(object sender, EventArgs e)
 		{
 			this.ddlAccount.Visible = this.rbMyAccount.Checked;
-			this.txtAccount.Visible = this.tbOtherAccount.Checked;
+			this.txtAccount.Visible = this.rbOtherAccount.Checked;
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace Solnerel.user_controls
 
 		protected global::System.Web.UI.WebControls.RadioButton rbMyAccount;
 
-		protected global::System.Web.UI.WebControls.RadioButton tbOtherAccount;
+		protected global::System.Web.UI.WebControls.RadioButton rbOtherAccount;
 
 		protected global::System.Web.UI.WebControls.Label lblAccountName;
 
