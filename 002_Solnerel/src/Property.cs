@@ -395,13 +395,13 @@ namespace Solnerel
 			sql.AddParameterString("@SZDESC", SZDESC);
 			sql.AddParameter("@NTIPIMOT", NTIPIMOT);
 			sql.AddParameter("@NSTRETAP", NSTRETAP);
-			sql.AddParameter("@NCENA", (double)NCENA);
-			sql.AddParameter("@NSIZETOTAL", (double)NSIZETOTAL);
-			sql.AddParameter("@NSIZECLEAR", (double)NSIZECLEAR);
+			sql.AddParameter("@NCENA", NCENA);
+			sql.AddParameter("@NSIZETOTAL", NSIZETOTAL);
+			sql.AddParameter("@NSIZECLEAR", NSIZECLEAR);
 			sql.AddParameterString("@SZPROP_ID_CLIENT", SZPROP_ID_CLIENT);
 			sql.AddParameter("@NSYST", NSYST);
 			sql.AddParameter("@NVAL", NVAL);
-			sql.AddParameter("@NLAND", (double)NLAND);
+			sql.AddParameter("@NLAND", NLAND);
 			sql.AddParameter("@NETAG1", NETAG);
 			sql.AddParameter("@NETAGTOTAL", NETAGTOTAL);
 			sql.AddParameter("@USERSITE", this.NID_USERSITE);
@@ -463,7 +463,7 @@ namespace Solnerel
 			sql.AddParameterString("@SZPROP_ID_CLIENT", this.SZPROP_ID_CLIENT);
 			sql.AddParameter("@NSYST", this.NSYST);
 			sql.AddParameter("@NVAL", this.NVAL);
-			sql.AddParameter("@NLAND", (double)this.NLAND);
+			sql.AddParameter("@NLAND", this.NLAND);
 			sql.AddParameter("@NETAG1", this.NETAG);
 			sql.AddParameter("@NETAGTOTAL", this.NETAGTOTAL);
 			sql.AddParameter("@DAYS", this.nDays);
@@ -761,8 +761,7 @@ namespace Solnerel
                                    and pv.ddateto > current_timestamp
                                    group by nType  ";
 				sql.AddParameter("@user", id_user);
-				SqlDataSet ds = sql.ExecDs(sql_text);
-				return ds;
+				return sql.ExecDs(sql_text);
 			}
 		}
 
