@@ -336,23 +336,22 @@ namespace Solnerel
 				SqlDataSet ds_pr_at = PropertyAtribut.Get(nID);
 				foreach (DataRow dr in ds_pr_at)
 				{
-					// Attribute type codes: 0 district 1, 1 district 2, 3 extra, 4 heating; rows
-					// of any other type are ignored here.
+					// Rows of any other attribute type are ignored here.
 					switch ((int)dr["NID_TYPE_ATRIBUT"])
 					{
-						case 0:
+						case (int)Nomekl.AtributType.Raion1:
 							Raion1.nID_Atribut = (int)dr["NID_ATRIBUT"];
 							break;
-						case 1:
+						case (int)Nomekl.AtributType.Raion2:
 							Raion2.nID_Atribut = (int)dr["NID_ATRIBUT"];
 							break;
-						case 4:
+						case (int)Nomekl.AtributType.Otoplenie:
 							PropertyOtoplenie.Add
 								(new PropertyAtribut(
 								 (int)dr["NID_ATRIBUT"],
 								 Nomekl.AtributType.Otoplenie));
 							break;
-						case 3:
+						case (int)Nomekl.AtributType.Extra:
 							PropertyExtras.Add
 								(new PropertyAtribut(
 								 (int)dr["NID_ATRIBUT"],
@@ -725,10 +724,10 @@ namespace Solnerel
 			// offer.
 			switch (status)
 			{
-				case 0:
+				case PropertyStatus.Active:
 					sql += " and P.nstatus = 0";
 					break;
-				case 1:
+				case PropertyStatus.InActive:
 					sql += " and P.nstatus = 1";
 					break;
 			}
