@@ -410,11 +410,11 @@ namespace Solnerel
             // Replaces the list rather than adding to it. An item that does not parse becomes
             // attribute id 0, which is still saved.
             m_property_extras.Clear();
-            ListItemCollection li = Nomekl.ConvertStringToList(extras);
-            foreach (ListItem xx in li)
+            ListItemCollection lic = Nomekl.ConvertStringToList(extras);
+            foreach (ListItem li in lic)
             {
                 m_property_extras.Add(new PropertyAtribut(
-                    Nomekl.GetInteger(0, xx.Value), Nomekl.AtributType.Extra));
+                    Nomekl.GetInteger(0, li.Value), Nomekl.AtributType.Extra));
             }
         }
 
@@ -427,11 +427,11 @@ namespace Solnerel
             // Same rule as SetExtras: the list is replaced, and an item that does not parse
             // becomes attribute id 0.
             m_property_otoplenie.Clear();
-            ListItemCollection li = Nomekl.ConvertStringToList(otoplenie);
-            foreach (ListItem xx in li)
+            ListItemCollection lic = Nomekl.ConvertStringToList(otoplenie);
+            foreach (ListItem li in lic)
             {
                 m_property_otoplenie.Add(new PropertyAtribut(
-                    Nomekl.GetInteger(0, xx.Value), Nomekl.AtributType.Otoplenie));
+                    Nomekl.GetInteger(0, li.Value), Nomekl.AtributType.Otoplenie));
             }
         }
 
