@@ -61,7 +61,7 @@ namespace Solnerel
 
         private SqlDataSet Prop(int id)
         {
-            string sql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, -1);
+            string sql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, Property.PropertyStatus.All);
             sql += " and P.NID = " + id.ToString();
 
             SqlQuery q = new SqlQuery();
@@ -145,7 +145,7 @@ namespace Solnerel
         {
             if (!IsPostBack)
             {
-                Nomenklatura.FillNomenklatura(13, ddlValuta.Items, string.Empty); // запълва Валута
+                Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Valuta, ddlValuta.Items, string.Empty); // запълва Валута
 
                 int id_prop = Id_Property;
                 if (id_prop == 0)
