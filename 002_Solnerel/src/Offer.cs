@@ -110,21 +110,18 @@ namespace Solnerel
             {
                 lblPic.Text = string.Empty;
             }
-            string map = WebUrl((string)pr["SZMAP"]);
-            btnGoToMap.NavigateUrl = map;
+            btnGoToMap.NavigateUrl = WebUrl((string)pr["SZMAP"]);
             btnGoToMap.Enabled = btnGoToMap.NavigateUrl != string.Empty;
 
-            int nid_user = (int)pr["nID_UserSite"];
-            SetUserInfo(nid_user);
+            SetUserInfo((int)pr["nID_UserSite"]);
         }
 
         protected void ddlValuta_SelectedIndexChanged(object sender, EventArgs e)
         {
             
             Property p = new Property(Id_Property);
-            System.Web.UI.WebControls.ListItemCollection list = Valuta.ValList();
             double price = 0;
-            foreach (ListItem li in list)
+            foreach (ListItem li in Valuta.ValList())
             {
                 if (p.NVAL.ToString() == li.Text)
                 {
@@ -155,8 +152,7 @@ namespace Solnerel
                 else
                 {
                     LoadData(id_prop);
-                    string prop = "javascript:SendOfferToFriend('" + id_prop.ToString() + "')";
-                    btnSendToFriend.OnClientClick = prop;
+                    btnSendToFriend.OnClientClick = "javascript:SendOfferToFriend('" + id_prop.ToString() + "')";
                 }
                 tblTopBannerR5.InnerHtml = BannersMain.GetBanner((int)BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
             }
@@ -229,15 +225,12 @@ namespace Solnerel
         }
         public string FormatURL(object a, object w, object h)
         {
-            string s = "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
-            return s;
+            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
         }
 
         public string js_ShowBigPic(object id, object h, object w)
         {
-            string url;
-            url = "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
-            return url;
+            return "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
         }
 
         public string GetDate(object date)
