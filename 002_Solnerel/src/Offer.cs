@@ -90,7 +90,7 @@ namespace Solnerel
             lblEtagTotal.Text  = (string)pr["SZEtagTotal"];
             lblExtras.Text     = (string)pr["SZEXTRAS"];
 
-            int p_id = 0;
+            int id_pic = 0;
             if ((int)pr["nStatusAdmin"] == 2) // Чака
             {
                 lblDesc.Text = "ЧАКА ОДОБРЕНИЕ";
@@ -100,11 +100,11 @@ namespace Solnerel
                 lblDesc.Text = HttpUtility.HtmlEncode((string)pr["SZDESC"]);
                 dlPic.DataSource = Pic2.PicList(id_prop);
                 dlPic.DataBind();
-                p_id = (int)pr["nID_Pic"];
+                id_pic = (int)pr["nID_Pic"];
             }
-            if (p_id > 0)
+            if (id_pic > 0)
             {
-                lblPic.Text      = "<img border=0 src=pic.aspx?id=" + p_id.ToString() + "&h=0&w=350 />";
+                lblPic.Text      = "<img border=0 src=pic.aspx?id=" + id_pic.ToString() + "&h=0&w=350 />";
             }
             else
             {
