@@ -114,7 +114,7 @@ namespace Solnerel
                     btnSendToFriend.OnClientClick = js_SendOfferToFriend;
 
                 }
-                tblTopBannerR5.InnerHtml = BannersMain.GetBanner(5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
+                tblTopBannerR5.InnerHtml = BannersMain.GetBanner((int)BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
             }
 
         }
