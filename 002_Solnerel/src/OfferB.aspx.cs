@@ -36,8 +36,7 @@ namespace Solnerel
         {
             get
             {
-                string id = Request["id"];
-                return Nomekl.GetInteger(0, id);
+                return Nomekl.GetInteger(0, Request["id"]);
             }
         }
         private SqlDataSet Prop(int id)
@@ -93,9 +92,7 @@ namespace Solnerel
             btnGoToMap.Enabled = btnGoToMap.NavigateUrl != string.Empty;
 
 
-            int id_user = (int)prop["nID_UserSite"];
-
-            SetUserInfo(id_user);
+            SetUserInfo((int)prop["nID_UserSite"]);
 
         }
         protected void Page_Load(object sender, EventArgs e)
@@ -110,8 +107,7 @@ namespace Solnerel
                 {
                     LoadData(id);
 
-                    string js_SendOfferToFriend = "javascript:SendOfferToFriend('" + id + "')";
-                    btnSendToFriend.OnClientClick = js_SendOfferToFriend;
+                    btnSendToFriend.OnClientClick = "javascript:SendOfferToFriend('" + id + "')";
 
                 }
                 tblTopBannerR5.InnerHtml = BannersMain.GetBanner((int)BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
@@ -195,9 +191,7 @@ namespace Solnerel
         }
         public string js_ShowBigPic(object id, object h, object w)
         {
-            string js = "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
-
-            return js;
+            return "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
         }
         public string GetDate(object date)
         {
