@@ -117,7 +117,7 @@ namespace Solnerel
         {
             using (SqlQuery query = new SqlQuery())
             {
-                String lSql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, 0);
+                String lSql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, Property.PropertyStatus.Active);
 
                 lSql += " and P.nStatusAdmin = 0 ";
 
@@ -436,7 +436,7 @@ namespace Solnerel
 
             SqlQuery query = new SqlQuery();
 
-            String lSql = Property.SQL_Base(lBackGrOffer,lFontOffer,lBackGrP,0);
+            String lSql = Property.SQL_Base(lBackGrOffer,lFontOffer,lBackGrP,Property.PropertyStatus.Active);
 
             lSql += " and P.nStatusAdmin != 1 ";
 
