@@ -234,8 +234,7 @@ namespace Solnerel
                     PageNumbers = 1;
                 }
 
-                int page_numbers = (int)Session["page_numbers"];
-                return page_numbers;
+                return (int)Session["page_numbers"];
             }
             set
             {
@@ -260,8 +259,7 @@ namespace Solnerel
                     CountOferti = 0;
                 }
 
-                int count_oferti = (int)Session["count_oferti"];
-                return count_oferti;
+                return (int)Session["count_oferti"];
             }
             set
             {
