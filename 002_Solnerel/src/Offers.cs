@@ -285,7 +285,7 @@ namespace Solnerel
             btnNext.Enabled = CurrentPage < PageNumbers;
             btnLast.Enabled = CurrentPage < PageNumbers;
 
-            String m_sShareAll =
+            String lPageText =
                      "страница: "
                     + System.Convert.ToString(CurrentPage)
                     + " от "
@@ -313,18 +313,18 @@ namespace Solnerel
             string FromSymbol = " от ";
             string AllOffers = System.Convert.ToString(CountOferti);
 
-            this.lblCurrentPage.Text = m_sShareAll;
+            this.lblCurrentPage.Text = lPageText;
             this.lblCurrentOffers.Text = lOfferStart + FromOffers + ToSymbol + ToOffers + FromSymbol + AllOffers + ")";
             this.lblCurrentOffersTop.Text = this.lblCurrentOffers.Text;
 
-            int f = 5;  //number of links for each side
+            int lLinksPerSide = 5;  //number of links for each side
             lblPages.Text = string.Empty;
             lblPagingTop.Text = string.Empty;
             // Far enough from both ends: a window of ten links, five before the current page and
             // four after it.
-            if (CurrentPage - f >= 1 && CurrentPage + f <= PageNumbers)
+            if (CurrentPage - lLinksPerSide >= 1 && CurrentPage + lLinksPerSide <= PageNumbers)
             {
-                for (int i = CurrentPage - f; i < CurrentPage + f; i++)
+                for (int i = CurrentPage - lLinksPerSide; i < CurrentPage + lLinksPerSide; i++)
                 {
                     SetPaging(i);
                 }
@@ -333,9 +333,9 @@ namespace Solnerel
             else
             {
                 // Near the start: pages 1 to 10, cut off at the page count.
-                if (CurrentPage <= (f * 2))
+                if (CurrentPage <= (lLinksPerSide * 2))
                 {
-                    for (int i = 1; i <= (f * 2); i++)
+                    for (int i = 1; i <= (lLinksPerSide * 2); i++)
                     {
                         if (i <= this.PageNumbers)
                         {
@@ -343,14 +343,14 @@ namespace Solnerel
                         }
                     }
                 }
-                else if (CurrentPage + f <= PageNumbers)
+                else if (CurrentPage + lLinksPerSide <= PageNumbers)
                 {
                 }
                 else
                 {
                     // Near the end: the last eleven pages. With fewer than ten pages this branch
                     // is not reached, since the branch above handles them.
-                    for (int i = PageNumbers - (f * 2); i <= PageNumbers; i++)
+                    for (int i = PageNumbers - (lLinksPerSide * 2); i <= PageNumbers; i++)
                     {
                         SetPaging(i);
                     }
