@@ -92,14 +92,8 @@ namespace Solnerel
           if (CurrentPage != PageNumbers) end_page = (CurrentPage * m_max_record_per_page);
           else end_page = CountOferti;
           if (start_record > end_page) start_record = end_page;
-          string f1 = Convert.ToString(start_record);
-          string f2 = " - ";
-          string f3 = end_page.ToString();
-          string f4 = " от ";
-          string f5 = Convert.ToString(CountOferti);
-          string f6 = ")";
           lblCurrentPage.Text = page;
-          lblCurrentOffers.Text = oferti + f1 + f2 + f3 + f4 + f5 + f6;
+          lblCurrentOffers.Text = oferti + Convert.ToString(start_record) + " - " + end_page.ToString() + " от " + Convert.ToString(CountOferti) + ")";
 
           lblCurrentOffersTop.Text = lblCurrentOffers.Text;
 
