@@ -88,36 +88,36 @@ namespace Solnerel
           string page = "страница: " +  Convert.ToString(CurrentPage) + " от " + Convert.ToString(PageNumbers);
           string oferti = "(оферти:";
           int start_record = (CurrentPage * m_max_record_per_page) - m_max_record_per_page + 1;
-          int end_page = 0;
-          if (CurrentPage != PageNumbers) end_page = (CurrentPage * m_max_record_per_page);
-          else end_page = CountOferti;
-          if (start_record > end_page) start_record = end_page;
+          int end_record = 0;
+          if (CurrentPage != PageNumbers) end_record = (CurrentPage * m_max_record_per_page);
+          else end_record = CountOferti;
+          if (start_record > end_record) start_record = end_record;
           lblCurrentPage.Text = page;
-          lblCurrentOffers.Text = oferti + Convert.ToString(start_record) + " - " + end_page.ToString() + " от " + Convert.ToString(CountOferti) + ")";
+          lblCurrentOffers.Text = oferti + Convert.ToString(start_record) + " - " + end_record.ToString() + " от " + Convert.ToString(CountOferti) + ")";
 
           lblCurrentOffersTop.Text = lblCurrentOffers.Text;
 
-          int i = 5;
+          int links_per_side = 5;
           lblPages.Text = string.Empty;
           lblPagingTop.Text = string.Empty;
-          if (CurrentPage - i >= 1 && CurrentPage + i <= PageNumbers)
+          if (CurrentPage - links_per_side >= 1 && CurrentPage + links_per_side <= PageNumbers)
           {
-             for (int page_i = CurrentPage - i; page_i < CurrentPage + i; page_i++)
+             for (int page_i = CurrentPage - links_per_side; page_i < CurrentPage + links_per_side; page_i++)
              {
                 SetPaging(page_i);
              }
           }
-          else if (CurrentPage <= i * 2)
+          else if (CurrentPage <= links_per_side * 2)
           {
-             for (int page_i = 1; page_i <= i * 2; page_i++)
+             for (int page_i = 1; page_i <= links_per_side * 2; page_i++)
              {
                 if (page_i <= PageNumbers)
                 SetPaging(page_i);
              }
           }
-          else if (CurrentPage + i  > PageNumbers)
+          else if (CurrentPage + links_per_side  > PageNumbers)
           {
-             for (int page_i = PageNumbers - (i * 2); page_i <= PageNumbers; page_i++)
+             for (int page_i = PageNumbers - (links_per_side * 2); page_i <= PageNumbers; page_i++)
              {
                 SetPaging(page_i);
              }
@@ -190,14 +190,14 @@ namespace Solnerel
           }
           else
           {
-             string identiries = string.Empty;
+             string atribut_ids = string.Empty;
              if (Raion1 != string.Empty)
              {
-                identiries = PropertyAtribut.PropertyAtributAdd(identiries, Raion1);
+                atribut_ids = PropertyAtribut.PropertyAtributAdd(atribut_ids, Raion1);
              }
-             if (identiries != string.Empty)
+             if (atribut_ids != string.Empty)
              {
-                szSQLBS += " and P.nID in (select nID_Property from Property_Atribut PA where PA.nID_Atribut in (" + identiries + "))";
+                szSQLBS += " and P.nID in (select nID_Property from Property_Atribut PA where PA.nID_Atribut in (" + atribut_ids + "))";
              }
           }
           szSQLBS += " and (select DDATE from get_building_dateto(p.nid)) > current_timestamp and P.nstatus = 0";
