@@ -94,7 +94,7 @@ namespace Solnerel
             string bgr2 = l[14].ColorBackGr;
 
             SqlQuery q = new SqlQuery();
-            string sql = Property.SQL_Base(bgr, font, bgr2, 0);
+            string sql = Property.SQL_Base(bgr, font, bgr2, Property.PropertyStatus.Active);
 
             UserSite us = UserSite.UserName(Session);
             if (us.nID > 0)
