@@ -88,10 +88,10 @@ namespace Solnerel
                 List<MainPageColor> list = MainPageColor.MainPageColorList();
                 Session.Add(MainPageColor.SessionName, list);
             }
-            List<MainPageColor> l = (List<MainPageColor>)Session[MainPageColor.SessionName];
-            string bgr = l[6].ColorBackGr;
-            string font = l[6].ColorFont;
-            string bgr2 = l[14].ColorBackGr;
+            List<MainPageColor> colors = (List<MainPageColor>)Session[MainPageColor.SessionName];
+            string bgr = colors[6].ColorBackGr;
+            string font = colors[6].ColorFont;
+            string bgr2 = colors[14].ColorBackGr;
 
             SqlQuery q = new SqlQuery();
             string sql = Property.SQL_Base(bgr, font, bgr2, Property.PropertyStatus.Active);
