@@ -147,8 +147,7 @@ namespace Solnerel
         {
             SqlQuery rs = new SqlQuery();
             string sql = @" select NID, NVALUE, NUSLUGA, NTYPE from VALUE_FROM_TP order by nValue";
-            SqlDataSet list = rs.ExecDs(sql);
-            return list;
+            return rs.ExecDs(sql);
         }
 
         public static SqlDataSet ValueFromToList(int id_type, int id_usluga)
@@ -159,8 +158,7 @@ namespace Solnerel
                        + " order by nValue";
             rs.AddParameter("@TYPE", id_type);
             rs.AddParameter("@USLUGA", id_usluga);
-            SqlDataSet list = rs.ExecDs(sql);
-            return list;
+            return rs.ExecDs(sql);
         }
 
         #endregion Constructs
