@@ -61,7 +61,7 @@ namespace Solnerel
 
         private SqlDataSet Prop(int id)
         {
-            string sql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, -1);
+            string sql = Property.SQL_Base(string.Empty, string.Empty, string.Empty, Property.PropertyStatus.All);
             sql += " and P.NID = " + id.ToString();
 
             SqlQuery q = new SqlQuery();
@@ -90,7 +90,7 @@ namespace Solnerel
             lblEtagTotal.Text  = (string)pr["SZEtagTotal"];
             lblExtras.Text     = (string)pr["SZEXTRAS"];
 
-            int p_id = 0;
+            int id_pic = 0;
             if ((int)pr["nStatusAdmin"] == 2) // Чака
             {
                 lblDesc.Text = "ЧАКА ОДОБРЕНИЕ";
@@ -100,31 +100,28 @@ namespace Solnerel
                 lblDesc.Text = HttpUtility.HtmlEncode((string)pr["SZDESC"]);
                 dlPic.DataSource = Pic2.PicList(id_prop);
                 dlPic.DataBind();
-                p_id = (int)pr["nID_Pic"];
+                id_pic = (int)pr["nID_Pic"];
             }
-            if (p_id > 0)
+            if (id_pic > 0)
             {
-                lblPic.Text      = "<img border=0 src=pic.aspx?id=" + p_id.ToString() + "&h=0&w=350 />";
+                lblPic.Text      = "<img border=0 src=pic.aspx?id=" + id_pic.ToString() + "&h=0&w=350 />";
             }
             else
             {
                 lblPic.Text = string.Empty;
             }
-            string map = WebUrl((string)pr["SZMAP"]);
-            btnGoToMap.NavigateUrl = map;
+            btnGoToMap.NavigateUrl = WebUrl((string)pr["SZMAP"]);
             btnGoToMap.Enabled = btnGoToMap.NavigateUrl != string.Empty;
 
-            int nid_user = (int)pr["nID_UserSite"];
-            SetUserInfo(nid_user);
+            SetUserInfo((int)pr["nID_UserSite"]);
         }
 
         protected void ddlValuta_SelectedIndexChanged(object sender, EventArgs e)
         {
             
             Property p = new Property(Id_Property);
-            System.Web.UI.WebControls.ListItemCollection list = Valuta.ValList();
             double price = 0;
-            foreach (ListItem li in list)
+            foreach (ListItem li in Valuta.ValList())
             {
                 if (p.NVAL.ToString() == li.Text)
                 {
@@ -145,7 +142,7 @@ namespace Solnerel
         {
             if (!IsPostBack)
             {
-                Nomenklatura.FillNomenklatura(13, ddlValuta.Items, string.Empty); // запълва Валута
+                Nomenklatura.FillNomenklatura((int)Nomenklatura.Group.Valuta, ddlValuta.Items, string.Empty); // запълва Валута
 
                 int id_prop = Id_Property;
                 if (id_prop == 0)
@@ -155,8 +152,7 @@ namespace Solnerel
                 else
                 {
                     LoadData(id_prop);
-                    string prop = "javascript:SendOfferToFriend('" + id_prop.ToString() + "')";
-                    btnSendToFriend.OnClientClick = prop;
+                    btnSendToFriend.OnClientClick = "javascript:SendOfferToFriend('" + id_prop.ToString() + "')";
                 }
                 tblTopBannerR5.InnerHtml = BannersMain.GetBanner((int)BannersMain.BannersType.Top_right_5, Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.banner_site_advert_url));
             }
@@ -229,15 +225,12 @@ namespace Solnerel
         }
         public string FormatURL(object a, object w, object h)
         {
-            string s = "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
-            return s;
+            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
         }
 
         public string js_ShowBigPic(object id, object h, object w)
         {
-            string url;
-            url = "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
-            return url;
+            return "javascript:ShowPicsInOffer(" + id.ToString() + "," + h.ToString() + "," + w.ToString() + ")";
         }
 
         public string GetDate(object date)

@@ -336,23 +336,22 @@ namespace Solnerel
 				SqlDataSet ds_pr_at = PropertyAtribut.Get(nID);
 				foreach (DataRow dr in ds_pr_at)
 				{
-					// Attribute type codes: 0 district 1, 1 district 2, 3 extra, 4 heating; rows
-					// of any other type are ignored here.
+					// Rows of any other attribute type are ignored here.
 					switch ((int)dr["NID_TYPE_ATRIBUT"])
 					{
-						case 0:
+						case (int)Nomekl.AtributType.Raion1:
 							Raion1.nID_Atribut = (int)dr["NID_ATRIBUT"];
 							break;
-						case 1:
+						case (int)Nomekl.AtributType.Raion2:
 							Raion2.nID_Atribut = (int)dr["NID_ATRIBUT"];
 							break;
-						case 4:
+						case (int)Nomekl.AtributType.Otoplenie:
 							PropertyOtoplenie.Add
 								(new PropertyAtribut(
 								 (int)dr["NID_ATRIBUT"],
 								 Nomekl.AtributType.Otoplenie));
 							break;
-						case 3:
+						case (int)Nomekl.AtributType.Extra:
 							PropertyExtras.Add
 								(new PropertyAtribut(
 								 (int)dr["NID_ATRIBUT"],
@@ -395,13 +394,13 @@ namespace Solnerel
 			sql.AddParameterString("@SZDESC", SZDESC);
 			sql.AddParameter("@NTIPIMOT", NTIPIMOT);
 			sql.AddParameter("@NSTRETAP", NSTRETAP);
-			sql.AddParameter("@NCENA", (double)NCENA);
-			sql.AddParameter("@NSIZETOTAL", (double)NSIZETOTAL);
-			sql.AddParameter("@NSIZECLEAR", (double)NSIZECLEAR);
+			sql.AddParameter("@NCENA", NCENA);
+			sql.AddParameter("@NSIZETOTAL", NSIZETOTAL);
+			sql.AddParameter("@NSIZECLEAR", NSIZECLEAR);
 			sql.AddParameterString("@SZPROP_ID_CLIENT", SZPROP_ID_CLIENT);
 			sql.AddParameter("@NSYST", NSYST);
 			sql.AddParameter("@NVAL", NVAL);
-			sql.AddParameter("@NLAND", (double)NLAND);
+			sql.AddParameter("@NLAND", NLAND);
 			sql.AddParameter("@NETAG1", NETAG);
 			sql.AddParameter("@NETAGTOTAL", NETAGTOTAL);
 			sql.AddParameter("@USERSITE", this.NID_USERSITE);
@@ -463,7 +462,7 @@ namespace Solnerel
 			sql.AddParameterString("@SZPROP_ID_CLIENT", this.SZPROP_ID_CLIENT);
 			sql.AddParameter("@NSYST", this.NSYST);
 			sql.AddParameter("@NVAL", this.NVAL);
-			sql.AddParameter("@NLAND", (double)this.NLAND);
+			sql.AddParameter("@NLAND", this.NLAND);
 			sql.AddParameter("@NETAG1", this.NETAG);
 			sql.AddParameter("@NETAGTOTAL", this.NETAGTOTAL);
 			sql.AddParameter("@DAYS", this.nDays);
@@ -725,10 +724,10 @@ namespace Solnerel
 			// offer.
 			switch (status)
 			{
-				case 0:
+				case PropertyStatus.Active:
 					sql += " and P.nstatus = 0";
 					break;
-				case 1:
+				case PropertyStatus.InActive:
 					sql += " and P.nstatus = 1";
 					break;
 			}
@@ -761,8 +760,7 @@ namespace Solnerel
                                    and pv.ddateto > current_timestamp
                                    group by nType  ";
 				sql.AddParameter("@user", id_user);
-				SqlDataSet ds = sql.ExecDs(sql_text);
-				return ds;
+				return sql.ExecDs(sql_text);
 			}
 		}
 
