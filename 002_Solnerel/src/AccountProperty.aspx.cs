@@ -53,7 +53,7 @@ namespace Solnerel {
 		private void LoadData() {
 			using (SqlQuery sql = new SqlQuery()) {
 				sql.AddParameter("@USER", UserSite.UserName(Session).nID);
-				dlData.DataSource = sql.ExecDs(Property.SQL_Base(-1) + " and P.nID_UserSite = @USER order by P.DDATEUPDATE desc");
+				dlData.DataSource = sql.ExecDs(Property.SQL_Base(Property.PropertyStatus.All) + " and P.nID_UserSite = @USER order by P.DDATEUPDATE desc");
 				dlData.DataBind();
 			}
 		}

@@ -154,7 +154,7 @@ namespace Solnerel
         {
             SqlQuery q = new SqlQuery();
 
-            string sql = Property.SQL_Base(7, 0);
+            string sql = Property.SQL_Base(7, Property.PropertyStatus.Active);
             // usl is a comma-separated list taken from settings and inserted as-is into the IN
             // clause.
             sql += " and P.NUSLUGA in (" + usl + ")";

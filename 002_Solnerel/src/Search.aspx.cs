@@ -501,7 +501,7 @@ namespace Solnerel
         private List<Nomekl.Int32_Int32_Int32> Execute()
         {
             SqlQuery SQLQ = new SqlQuery();
-            string szSQL = Property.SQL_Base(string.Empty, string.Empty, string.Empty, 0);
+            string szSQL = Property.SQL_Base(string.Empty, string.Empty, string.Empty, Property.PropertyStatus.Active);
             szSQL += " and P.nStatusAdmin != 1 ";
 
             // "0" and empty both mean that no service was chosen, so the service filter is

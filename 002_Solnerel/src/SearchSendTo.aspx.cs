@@ -60,7 +60,7 @@ namespace Solnerel
         {
             SqlQuery sql = new SqlQuery();
 
-            String sqlStr = Property.SQL_Base("", "", "", 0);
+            String sqlStr = Property.SQL_Base("", "", "", Property.PropertyStatus.Active);
 
             sqlStr += " and P.nStatusAdmin != 1 ";
 
@@ -219,7 +219,7 @@ namespace Solnerel
         {
             SqlQuery sql = new SqlQuery();
 
-            String sqlStr = Property.SQL_Base("", "", "", 0);
+            String sqlStr = Property.SQL_Base("", "", "", Property.PropertyStatus.Active);
 
             sqlStr += " and P.nStatusAdmin != 1 ";
 
