@@ -49,9 +49,9 @@ namespace Solnerel
 
         }
 
-        public string GetUrl(object a)
+        public string GetUrl(object url)
         {
-            return Nomekl.GetBannerUrl(a.ToString(), false);
+            return Nomekl.GetBannerUrl(url.ToString(), false);
         }
         private void LoadData()
         {

@@ -223,9 +223,9 @@ namespace Solnerel
         {
             Response.Redirect(Tools.PageManager(Tools.Pages.Offers) + "?user=" + lblUserMain.Text);
         }
-        public string FormatURL(object a, object w, object h)
+        public string FormatURL(object id, object w, object h)
         {
-            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+            return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
         }
 
         public string js_ShowBigPic(object id, object h, object w)
@@ -248,11 +248,11 @@ namespace Solnerel
             return Tools.DateText.GetDate2(dt);
         }
 
-        public string GetTextWithPrefix(object prefix, object a)
+        public string GetTextWithPrefix(object prefix, object text)
         {
-            if (a.ToString() != string.Empty)
+            if (text.ToString() != string.Empty)
             {
-                return prefix.ToString() + "<b>" + a.ToString() + "</b>";
+                return prefix.ToString() + "<b>" + text.ToString() + "</b>";
             }
             else
             {

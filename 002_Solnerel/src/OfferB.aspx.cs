@@ -185,9 +185,9 @@ namespace Solnerel
 
 
 
-        public string FormatURL(object a, object w, object h)
+        public string FormatURL(object id, object w, object h)
         {
-            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+            return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
         }
         public string js_ShowBigPic(object id, object h, object w)
         {
@@ -206,10 +206,10 @@ namespace Solnerel
             }
             return Tools.DateText.GetDate2(dt);
         }
-        public string GetTextWithPrefix(object prefix, object a)
+        public string GetTextWithPrefix(object prefix, object text)
         {
-            if (a.ToString() != string.Empty)
-                return prefix.ToString() + "<b>" + a.ToString() + "</b>";
+            if (text.ToString() != string.Empty)
+                return prefix.ToString() + "<b>" + text.ToString() + "</b>";
             return string.Empty;
         }
     }

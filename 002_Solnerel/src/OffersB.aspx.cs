@@ -250,14 +250,14 @@ namespace Solnerel
           return "OfferB.aspx?id=" + id.ToString();
        }
 
-       public string FormatURL(object a, object w, object h)
+       public string FormatURL(object id, object w, object h)
        {
-          return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+          return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
        }
 
-       public string GetTextWithPrefix(object prefix, object a)
+       public string GetTextWithPrefix(object prefix, object text)
        {
-          if (a.ToString() != string.Empty) return prefix.ToString() + "<b>" + a.ToString() + "</b>";
+          if (text.ToString() != string.Empty) return prefix.ToString() + "<b>" + text.ToString() + "</b>";
           return string.Empty;
        }
 
@@ -301,9 +301,9 @@ namespace Solnerel
             get { return SessionManager.Value(SessionManager.ValueName.RAION1, Session); }
         }
 
-        public string JSDisplayOffer(object a)
+        public string JSDisplayOffer(object id)
         {
-            return "Offer.aspx?id=" + a.ToString();
+            return "Offer.aspx?id=" + id.ToString();
         }
     }
 }

@@ -150,16 +150,16 @@ namespace Solnerel
 
         #region public methods
 
-        public string FormatURL(object a, object w)
+        public string FormatURL(object id, object w)
         {
-            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString();
+            return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString();
         }
 
-        public string GetTextWithPrefix(object prefix, object a)
+        public string GetTextWithPrefix(object prefix, object text)
         {
-            if (a.ToString() != string.Empty)
+            if (text.ToString() != string.Empty)
             {
-                return prefix.ToString() + a.ToString();
+                return prefix.ToString() + text.ToString();
             }
             else
             {
@@ -205,9 +205,9 @@ namespace Solnerel
             return Color.FromName(color.ToString());
         }
 
-        public string JSDisplayOffer(object a)
+        public string JSDisplayOffer(object id)
         {
-            return "Offer.aspx?id=" + a.ToString();
+            return "Offer.aspx?id=" + id.ToString();
         }
         #endregion
     }

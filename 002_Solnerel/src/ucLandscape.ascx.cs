@@ -10,9 +10,9 @@ namespace Solnerel
 
        }
 
-       public string FormatURL(object a, object w, object h)
+       public string FormatURL(object id, object w, object h)
        {
-           return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
+           return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString() + "&h=" + h.ToString();
        }
        
        public string FormatURL2(object pic, object group)

@@ -22,9 +22,9 @@ namespace Solnerel.user_controls
         }
 
         
-        public string FormatURL(object a, object w)
+        public string FormatURL(object id, object w)
         {
-            return "../pic.aspx?id=" + a.ToString() + "&w=" + w.ToString();
+            return "../pic.aspx?id=" + id.ToString() + "&w=" + w.ToString();
         }
     }
 }
