@@ -9,14 +9,14 @@ FCGI_PORT=${FCGI_PORT:-$((PORT + 1000))}
 SMTP_PORT=${SMTP_PORT:-$((PORT + 2000))}
 RUN=${RUN:-$ROOT/run/$PORT}
 DBFILE=${DBFILE:-$RUN/solnerel.fdb}
-SRC=$ROOT/002_Solnerel/src
+SRC=$ROOT/Solnerel/src
 export LANG=C.UTF-8 MONO_IOMAP=all
 mkdir -p "$RUN"
-[ -f "$SRC/bin/Solnerel.dll" ] || flock /tmp/solnerel-build.lock dotnet build "$ROOT/002_Solnerel/Solnerel.csproj" -v q -nologo
+[ -f "$SRC/bin/Solnerel.dll" ] || flock /tmp/solnerel-build.lock dotnet build "$ROOT/Solnerel/Solnerel.csproj" -v q -nologo
 flock /tmp/solnerel-build.lock make -s -C "$ROOT/stubs"
 # Firebird in SuperClassic mode, so that the site, the tests and isql-fb can open the same file.
 export FIREBIRD=$ROOT/stubs/fbroot FIREBIRD_LOCK=${FIREBIRD_LOCK:-$RUN/fblock}
-[ -f "$DBFILE" ] || bash "$ROOT/002_Solnerel/createdb.sh" "$DBFILE"
+[ -f "$DBFILE" ] || bash "$ROOT/Solnerel/createdb.sh" "$DBFILE"
 
 # The site folder is linked into $RUN/site so that each instance has its own local.config.
 SITE=$RUN/site

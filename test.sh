@@ -6,7 +6,7 @@ ROOT=$PWD
 export LANG=C.UTF-8 MONO_IOMAP=all FIREBIRD=$ROOT/stubs/fbroot
 export PORT=${PORT:-8091}
 export RUN=$ROOT/run/test-$PORT
-flock /tmp/solnerel-build.lock dotnet build 002_Solnerel/Solnerel.csproj -v q -nologo
+flock /tmp/solnerel-build.lock dotnet build Solnerel/Solnerel.csproj -v q -nologo
 flock /tmp/solnerel-build.lock make -s -C stubs
 rm -rf "$RUN"; mkdir -p "$RUN"
 export FIREBIRD_LOCK=$RUN/fblock

@@ -1,7 +1,7 @@
 #!/bin/bash
 # Creates a Solnerel Firebird 3 database from src/App_Data/schema.sql.
 #
-#   bash 002_Solnerel/createdb.sh [-f] /path/to/file.fdb
+#   bash Solnerel/createdb.sh [-f] /path/to/file.fdb
 #
 #   -f   delete the file first if it exists (without -f an existing file is an error)
 #

@@ -1,7 +1,7 @@
 /*
   Solnerel database: Firebird 3, dialect 3, default character set WIN1251.
 
-  This file is kept in UTF-8. Use 002_Solnerel/createdb.sh to create a database from it.
+  This file is kept in UTF-8. Use Solnerel/createdb.sh to create a database from it.
   That script adds the CREATE DATABASE line and converts this file to CP1251 for isql.
 
   Column types follow how the C# reads each column. (int) means INTEGER, (double) means
