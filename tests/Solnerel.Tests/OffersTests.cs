@@ -12,7 +12,7 @@ using System.Web;
 using Solnerel;
 using Xunit;
 
-/// <summary>Visitors search, browse and read offers (issue 5), through the running site.</summary>
+/// <summary>Visitors search, browse and read offers, through the running site.</summary>
 public class OffersTests
 {
     /// <summary>An owner with 12 garages in Бургас/Славейков (100-1200 кв.м., 10000-21000 лв., the last one VIP,

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Solnerel;
 using Xunit;
 
-/// <summary>Own offers, buildings, VIP and matching searches (issue 7), through the running site.</summary>
+/// <summary>Own offers, buildings, VIP and matching searches, through the running site.</summary>
 public class OwnOffersTests
 {
     private const string Pass = "pw7";
