@@ -52,13 +52,13 @@ namespace Solnerel {
 		}
 		private void LoadData() {
 			using (SqlQuery sql = new SqlQuery()) {
-				sql.AddParameter("@USER", UserSite.UserName(Session).nID);
+				sql.AddParameter("@USER", UserSite.SessionUser(Session).nID);
 				dlData.DataSource = sql.ExecDs(Property.SQL_Base(Property.PropertyStatus.All) + " and P.nID_UserSite = @USER order by P.DDATEUPDATE desc");
 				dlData.DataBind();
 			}
 		}
 		protected void btnSave_Click(object sender, EventArgs e) {
-			UserSite user = UserSite.UserName(Session);
+			UserSite user = UserSite.SessionUser(Session);
 			Property prop = new Property(AccProp.nID_Property);
 			prop.NID_USERSITE = user.nID;
 			prop.NID_Building = AccProp.nID_Building;

@@ -251,7 +251,7 @@ namespace Solnerel {
             int count_oferti = 0;
             int page_numbers = 0;
             string query = PropertyBuilding.SQL_Base(ColorBackGr, ColorFont, status);
-            query += " and P.nID_UserSite = " + global::Solnerel.UserSite.UserName(Session).nID.ToString();
+            query += " and P.nID_UserSite = " + global::Solnerel.UserSite.SessionUser(Session).nID.ToString();
             if (show_only_in_session) {
                 query += " and P.nID in (" + this.GetPropertyInSession + ")";
             }
@@ -266,7 +266,7 @@ namespace Solnerel {
         }
         protected void btnSave_Click(object sender, System.EventArgs e) {
             if (AccProp.ShortDesc.Trim() != string.Empty) {
-                UserSite user = global::Solnerel.UserSite.UserName(Session);
+                UserSite user = global::Solnerel.UserSite.SessionUser(Session);
                 PropertyBuilding prop = new PropertyBuilding(AccProp.nID_Property);
                 prop.NTYPEBUILDING = AccProp.TypeBuilding;
                 prop.NPREDNAZN = AccProp.Prednazn;

@@ -7,7 +7,7 @@ namespace Solnerel
     {
         private void SetTotalBill()
         {
-            UserSite US = UserSite.UserName(Session);
+            UserSite US = UserSite.SessionUser(Session);
             double bill = Finance.UserFinance(US.nID);
             lblTotal.Text = "Вашата сметка към момента е " + bill.ToString("### ###.00") + " лв.";
         }
@@ -21,14 +21,14 @@ namespace Solnerel
             if (!IsPostBack)
             {
                 BA.ID_Advert = ID_Advert;
-                UserSite US = UserSite.UserName(Session);
+                UserSite US = UserSite.SessionUser(Session);
                 BA.SetLinkToMyOffer("http://" + Nomekl.DefaultSite + "/Offers.aspx?user=" + US.nID.ToString());
             }
         }
 
         protected void btnBuyIt_Click(object sender, EventArgs e)
         {
-            UserSite US = UserSite.UserName(Session);
+            UserSite US = UserSite.SessionUser(Session);
             if (US.nID > 0)
             {
                 double bill = Finance.UserFinance(US.nID);

@@ -26,7 +26,7 @@ namespace Solnerel
                 dlData.DataBind();
 
 
-                UserSite us = UserSite.UserName(Session);
+                UserSite us = UserSite.SessionUser(Session);
                 if (us.nID > 0)
                 {
                     LoadUserMessages(us.nID);
@@ -51,7 +51,7 @@ namespace Solnerel
             {
                 lblReadMessage.Text = EMessagesReceive.GetEMessage(id);
                 EMessagesReceive.SetMessageAsRead(id);
-                UserSite us = UserSite.UserName(Session);
+                UserSite us = UserSite.SessionUser(Session);
                 if (us.nID > 0)
                 {
                     LoadUserMessages(us.nID);
@@ -61,7 +61,7 @@ namespace Solnerel
             else if (e.CommandName == "Del")
             {
                 EMessagesReceive.Delete(id);
-                UserSite us = UserSite.UserName(Session);
+                UserSite us = UserSite.SessionUser(Session);
                 if (us.nID > 0)
                 {
                     LoadUserMessages(us.nID);

@@ -124,7 +124,7 @@ namespace Solnerel
                 this.lblTitleRents.ForeColor = Color.FromName(mainlist[5].ColorFont);
                 this.lblTitleRents.Text = mainlist[5].szTitle;
 
-                UserSite us = UserSite.UserName(Session);
+                UserSite us = UserSite.SessionUser(Session);
 
                 this.dlLastSells.dlData.DataSource = this.LastOffers(Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.uslSells), us.nOblast);
                 this.dlLastSells.dlData.DataBind();
@@ -143,7 +143,7 @@ namespace Solnerel
 
             this.ReLoadAdvert(this.nID_Usluga, Application);
 
-            this.btnMyAdverts.Visible = UserSite.UserName(Session).nID > 0;
+            this.btnMyAdverts.Visible = UserSite.SessionUser(Session).nID > 0;
         }
 
         /// <summary>

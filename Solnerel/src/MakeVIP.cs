@@ -19,7 +19,7 @@ namespace Solnerel
 
 		private void SetTotalBill()
 		{
-			UserSite user = UserSite.UserName(Session);
+			UserSite user = UserSite.SessionUser(Session);
 			double total = Finance.UserFinance(user.nID);
 			lblTotal.Text = "Вашата сметка към момента е " + total.ToString("### ###.00") + " лв.";
 		}
@@ -93,7 +93,7 @@ namespace Solnerel
 
             if (e.CommandName == "MakeIt")
             {
-                UserSite user = UserSite.UserName(Session);
+                UserSite user = UserSite.SessionUser(Session);
                 if (user.nID > 0 && PriceMatchesType(nid))
                 {
                     double total = Finance.UserFinance(user.nID);

@@ -52,7 +52,7 @@ public class MasterPage : System.Web.UI.MasterPage
         // A page that needs a login with no one signed in is redirected to registration, carrying
         // a message that the registration page shows.
         if (Tools.NeedLogIn(Request.RawUrl)
-            && UserSite.UserName(Session).szUserName == string.Empty)
+            && UserSite.SessionUser(Session).szUserName == string.Empty)
         {
             SessionManager.SetValueByName(SessionManager.ValueName.MESSAGE,
                                                            "Това е услуга за регистрирани потребители! Моля, регистрирайте се или използвайте вашият акаунт!",
@@ -101,7 +101,7 @@ public class MasterPage : System.Web.UI.MasterPage
 
             #region SHOW_HIDE_USER_RIGHT_MENU
 
-            UserSite lLogInUser = UserSite.UserName(this.Session);
+            UserSite lLogInUser = UserSite.SessionUser(this.Session);
 
             // The user panels are shown and filled only for a signed-in user, nID above zero.
             Bill.Visible = lLogInUser.nID > 0;

@@ -25,7 +25,7 @@ namespace Solnerel
 
         private void SetAccountInfo()
         {
-            lblAccountInfo.Text = "Наличност към момента: " + UserSite.UserBill(UserSite.UserName(Session).nID).ToString("##.##") + " лв.";
+            lblAccountInfo.Text = "Наличност към момента: " + UserSite.UserBill(UserSite.SessionUser(Session).nID).ToString("##.##") + " лв.";
         }
 
         protected void Page_Load(object sender, EventArgs e)
@@ -82,7 +82,7 @@ namespace Solnerel
 
             if (Session[session_dl] == null)
             {
-                UserSite user = UserSite.UserName(Session);
+                UserSite user = UserSite.SessionUser(Session);
                 ds = Finance.FinanceList(user.nID, id_type_prihod);
                 Session[session_dl] = ds;
                 gvData.PageIndex = 0;
@@ -111,7 +111,7 @@ namespace Solnerel
 
         protected void btnTransfer_Click(object sender, EventArgs e)
         {
-            UserSite user = UserSite.UserName(Session);
+            UserSite user = UserSite.SessionUser(Session);
             //pass
             if (Nomekl.CalculateMD5Hash(TM.Pass) == user.szPass)
             {

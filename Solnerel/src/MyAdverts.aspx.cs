@@ -20,7 +20,7 @@ namespace Solnerel
 
         private void SetTotalBill()
         {
-            UserSite user = UserSite.UserName(Session);
+            UserSite user = UserSite.SessionUser(Session);
             double Bill = Finance.UserFinance(user.nID);
             lblTotal.Text = "Вашата сметка към момента е " + Bill.ToString("### ###.00") + " лв.";
         }
@@ -62,7 +62,7 @@ namespace Solnerel
 
         protected void btnEdit_Click(object sender, EventArgs e)
         {
-            UserSite uSite = UserSite.UserName(Session);
+            UserSite uSite = UserSite.SessionUser(Session);
             if (uSite.nID > 0)
             {
                 int DaysForPay = BA.nDays - BA.OldCountDays;
@@ -127,7 +127,7 @@ namespace Solnerel
         }
         private void LoadData()
         {
-            UserSite uSite = UserSite.UserName(Session);
+            UserSite uSite = UserSite.SessionUser(Session);
             dlAdvert.DataSource = Advert.AdvertList(0, 0, 135, 45, uSite.nID);
             dlAdvert.DataBind();
 

@@ -32,7 +32,7 @@ namespace Solnerel
             if (e.CommandName == "Del")
             {
                 // A search opened by its number (?id=) may be another user's: only its owner deletes it.
-                if (new SearchBN(id).nID_UserSite == UserSite.UserName(Session).nID)
+                if (new SearchBN(id).nID_UserSite == UserSite.SessionUser(Session).nID)
                     SearchBN.Delete(id);
                 LoadData();
             }
@@ -56,7 +56,7 @@ namespace Solnerel
             }
             else
             {
-                UserSite US = UserSite.UserName(Session);
+                UserSite US = UserSite.SessionUser(Session);
                 dlData.DataSource = SearchBN.UserSearch(0, US.nID, for_background, for_font);
                 dlData.DataBind();
             }

@@ -50,7 +50,7 @@ namespace Solnerel
             {
                 if (id.ToString() == Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.subaccount))
                 {
-                    UserSite lLogInUser = UserSite.UserName(Session);
+                    UserSite lLogInUser = UserSite.SessionUser(Session);
 
                     // Only a signed-in user can open a sub-account; anyone else is shown the login
                     // control.

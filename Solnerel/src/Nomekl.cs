@@ -331,7 +331,7 @@ public class Nomekl {
       }
 
       // за регистрирани потребители
-      UserSite u = UserSite.UserName(pSession);
+      UserSite u = UserSite.SessionUser(pSession);
       if (u.nID > 0)
       {
         UserSite.AddOfferToNote(u.nID, id);
@@ -350,7 +350,7 @@ public class Nomekl {
       }
 
       // за регистрирани потребители
-      UserSite u = UserSite.UserName(pSession);
+      UserSite u = UserSite.SessionUser(pSession);
       if (u.nID > 0)
       {
         using (SqlQuery q = new SqlQuery())

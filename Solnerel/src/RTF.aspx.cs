@@ -24,7 +24,7 @@ namespace Solnerel
 
         protected void btnSave_Click(object sender, EventArgs e)
         {
-            UserSite US = UserSite.UserName(Session);
+            UserSite US = UserSite.SessionUser(Session);
             SqlDataSet own;
             using (SqlQuery sql = new SqlQuery())
             {

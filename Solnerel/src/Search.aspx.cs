@@ -18,7 +18,7 @@ namespace Solnerel
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            UserSite currentUser = UserSite.UserName(Session);
+            UserSite currentUser = UserSite.SessionUser(Session);
             // Sending and the "my adverts" link need a signed-in user, meaning a user id above 0.
             btnSendThis.Enabled = currentUser.nID > 0;
             btnSendTo.Enabled = currentUser.nID > 0;
@@ -156,7 +156,7 @@ namespace Solnerel
 
         protected void btnSaveSearch_Click(object sender, EventArgs e)
         {
-            UserSite currentUser = UserSite.UserName(Session);
+            UserSite currentUser = UserSite.SessionUser(Session);
             // Saving needs a signed-in user. Otherwise only a notice is shown.
             if (currentUser.nID > 0)
             {
@@ -647,7 +647,7 @@ namespace Solnerel
                 List<Nomekl.Int32_Int32_Int32> items = Execute();
                 if (items.Count > 0)
                 {
-                    UserSite user = UserSite.UserName(Session);
+                    UserSite user = UserSite.SessionUser(Session);
                     SendMail mail = new SendMail();
 
                     foreach (Nomekl.Int32_Int32_Int32 item in items)

@@ -356,7 +356,7 @@ namespace Solnerel
 
                 if (ids.Count > 0)
                 {
-                    UserSite userSite = UserSite.UserName(Session);
+                    UserSite userSite = UserSite.SessionUser(Session);
 
                     foreach (Nomekl.Int32_Int32_Int32 data in ids)
                     {

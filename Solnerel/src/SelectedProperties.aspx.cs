@@ -96,7 +96,7 @@ namespace Solnerel
             SqlQuery q = new SqlQuery();
             string sql = Property.SQL_Base(bgr, font, bgr2, Property.PropertyStatus.Active);
 
-            UserSite us = UserSite.UserName(Session);
+            UserSite us = UserSite.SessionUser(Session);
             if (us.nID > 0)
             {
                 sql = sql + " and P.nID in (select nID_Offer from USERSITE_NOTEOFFERS where nID_UserSite = " + us.nID.ToString() + ")";

@@ -28,7 +28,7 @@ namespace Solnerel
             if (!IsPostBack)
             {
                 Raion.FillRaioniInList(6663, ddlRaion.Items, string.Empty);
-                Int32 nUserID = UserSite.UserName(Session).nID;
+                Int32 nUserID = UserSite.SessionUser(Session).nID;
                 if (nUserID > 0)
                 {
                     UserSite user = new UserSite(nUserID);
@@ -65,20 +65,20 @@ namespace Solnerel
         #endregion
         protected void btnSaveLogo_Click(object sender, EventArgs e)
         {
-            Int32 nUserID = UserSite.UserName(Session).nID;
+            Int32 nUserID = UserSite.SessionUser(Session).nID;
             addPic.Save(nUserID);
             this.LoadPics(nUserID);
         }
         protected void btnRemoveLogo_Click(object sender, EventArgs e)
         {
-            Int32 nUserID = UserSite.UserName(Session).nID;
+            Int32 nUserID = UserSite.SessionUser(Session).nID;
             Pic2.DeletePics(nUserID);
             this.LoadPics(nUserID);
         }
         protected void btnSave_Click(object sender, EventArgs e)
         {
             lblInfo.Text = string.Empty;
-            Int32 nUserID = UserSite.UserName(Session).nID;
+            Int32 nUserID = UserSite.SessionUser(Session).nID;
             if (nUserID > 0)
             {
                 UserSite user = new UserSite(nUserID);
@@ -102,20 +102,20 @@ namespace Solnerel
             }
             else
             {
-                UserSite.ClearUserNameAndPass(Session);
+                UserSite.ClearSessionUser(Session);
                 Response.Redirect(Tools.PageManager(Tools.Pages.Main));
             }
         }
         protected void btnCreateSubAccount_Click(object sender, EventArgs e)
         {
             Session.Remove(UserSite.SessionMainID);
-            Session[UserSite.SessionMainID] = UserSite.UserName(Session).nID.ToString();
+            Session[UserSite.SessionMainID] = UserSite.SessionUser(Session).nID.ToString();
             Response.Redirect(Tools.PageManager(Tools.Pages.AccountPrivate));
         }
         protected void btnChangePass_Click(object sender, EventArgs e)
         {
             lblRes.Text = string.Empty;
-            UserSite us = UserSite.UserName(Session);
+            UserSite us = UserSite.SessionUser(Session);
             Int32 nUserID = UserSite.CheckPass(us.szUserName, txtOldPass.Text);
             if (nUserID > 0)
             {
@@ -170,7 +170,7 @@ namespace Solnerel
             {
                 UserSite.SetStatus(id, 0);
             }
-            LoadSubAcc(UserSite.UserName(Session).nID);
+            LoadSubAcc(UserSite.SessionUser(Session).nID);
         }
 
         #endregion Sub Accounts

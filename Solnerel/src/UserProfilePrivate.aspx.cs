@@ -55,7 +55,7 @@ namespace Solnerel
                 
                 // The page form is filled only for a user id greater than zero taken from the
                 // session; otherwise the fields stay empty.
-                int id_user = UserSite.UserName(Session).nID;
+                int id_user = UserSite.SessionUser(Session).nID;
 
                 if (id_user > 0)
                 {
@@ -82,7 +82,7 @@ namespace Solnerel
 
         protected void btnSaveLogo_Click(object sender, EventArgs e)
         {
-            int id_user = UserSite.UserName(Session).nID;
+            int id_user = UserSite.SessionUser(Session).nID;
             // An expired session (id 0) goes to the home page, as in the save handler.
             if (id_user == 0)
                 Response.Redirect(Tools.PageManager(Tools.Pages.Main));
@@ -92,7 +92,7 @@ namespace Solnerel
 
         protected void btnRemoveLogo_Click(object sender, EventArgs e)
         {
-            int id_user = UserSite.UserName(Session).nID;
+            int id_user = UserSite.SessionUser(Session).nID;
             if (id_user == 0)
                 Response.Redirect(Tools.PageManager(Tools.Pages.Main));
             // Removes every picture owned by the user id, then refreshes which logo controls are
@@ -104,7 +104,7 @@ namespace Solnerel
         protected void btnSave_Click(object sender, EventArgs e)
         {
             this.lblInfo.Text = string.Empty;
-            int id_user = UserSite.UserName(Session).nID;
+            int id_user = UserSite.SessionUser(Session).nID;
 
             if (id_user > 0)
             {
@@ -118,7 +118,7 @@ namespace Solnerel
             }
             else
             { 
-                UserSite.ClearUserNameAndPass(Session);
+                UserSite.ClearSessionUser(Session);
                 Response.Redirect(Tools.PageManager(Tools.Pages.Main));
             }
         }
@@ -126,7 +126,7 @@ namespace Solnerel
         protected void btnChangePass_Click(object sender, EventArgs e)
         {
             this.lblInfo.Text = string.Empty;
-            UserSite Visitor = UserSite.UserName(Session);
+            UserSite Visitor = UserSite.SessionUser(Session);
             // The old password is checked against the session user's name, and the new password is
             // stored for the id this check returns.
             int id_user = UserSite.CheckPass(Visitor.szUserName, this.txtOldPass.Text);

@@ -403,18 +403,18 @@ namespace Solnerel
             return user;
         }
 
-        public static void ClearUserNameAndPass(System.Web.SessionState.HttpSessionState session)
+        public static void ClearSessionUser(System.Web.SessionState.HttpSessionState session)
         {
             session.Remove(Nomekl.SessionVariable.Variable.user.ToString());
         }
 
-        public static void SetUserNameAndPass(object user, System.Web.SessionState.HttpSessionState session)
+        public static void SetSessionUser(object user, System.Web.SessionState.HttpSessionState session)
         {
-            ClearUserNameAndPass(session);
+            ClearSessionUser(session);
             session.Add(Nomekl.SessionVariable.Variable.user.ToString(), user);
         }
 
-        public static UserSite UserName(System.Web.SessionState.HttpSessionState session)
+        public static UserSite SessionUser(System.Web.SessionState.HttpSessionState session)
         {
             UserSite user = null;
             if (session[Nomekl.SessionVariable.Variable.user.ToString()] != null)

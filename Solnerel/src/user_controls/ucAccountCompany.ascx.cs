@@ -69,7 +69,7 @@ namespace Solnerel.user_controls
                                 addPic.Save(us.nID);
 
                                 //set required
-                                UserSite.SetUserNameAndPass(us, Session);
+                                UserSite.SetSessionUser(us, Session);
 
                                 //set time login
                                 UserSiteTimeLogin.Insert(Request.UserHostAddress + "->" + Request.UserHostName, us.nID);

@@ -87,7 +87,7 @@ namespace Solnerel.user_controls
 
                                 addPic.Save(us.nID);
 
-                                UserSite.SetUserNameAndPass(us, Session);
+                                UserSite.SetSessionUser(us, Session);
                                 UserSiteTimeLogin.Insert(Request.UserHostAddress + "->" + Request.UserHostName, us.nID);
 
                                 Response.Redirect(Tools.PageManager(Tools.Pages.UserProfilePrivate));

@@ -200,7 +200,7 @@ namespace Solnerel.user_controls
             string sql = Property.SQL_Base(status);
             // The user id and building id are ints, so concatenating them cannot add SQL text of
             // their own.
-            sql += " and P.nID_UserSite = " + UserSite.UserName(Session).nID;
+            sql += " and P.nID_UserSite = " + UserSite.SessionUser(Session).nID;
             sql += " and P.nID_Building = " + this.nID_Property;
             sql += " order by P.DDATEUPDATE desc";
             SqlQuery q = new SqlQuery();

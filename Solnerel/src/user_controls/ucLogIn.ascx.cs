@@ -12,7 +12,7 @@ namespace Solnerel.user_controls
     {
         private void SetButtons()
         {
-            UserSite us = UserSite.UserName(Session);
+            UserSite us = UserSite.SessionUser(Session);
             
             // An empty user name in the session means nobody is logged in.
             btnLogOut.Visible = (us.szUserName != string.Empty);
@@ -54,7 +54,7 @@ namespace Solnerel.user_controls
                 {
                     UserSite us = new UserSite(nID_Usr);
 
-                    UserSite.SetUserNameAndPass(us, Session);
+                    UserSite.SetSessionUser(us, Session);
 
                     // Records the login with client address and host name.
                     UserSiteTimeLogin.Insert(Request.UserHostAddress + "->" + Request.UserHostName, nID_Usr);
@@ -79,7 +79,7 @@ namespace Solnerel.user_controls
 
         protected void btnLogOut_Click(object sender, EventArgs e)
         {
-            UserSite.ClearUserNameAndPass(Session);
+            UserSite.ClearSessionUser(Session);
 
             Response.Redirect(Solnerel.Tools.PageManager(Tools.Pages.Main));
         }

@@ -27,7 +27,7 @@ namespace Solnerel.user_controls
                     if (user.nType.ToString() != Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.chastno_lice) &&
                         user.nType.ToString() != Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.subaccount))
                     {
-                        UserSite.SetUserNameAndPass(user, Session);
+                        UserSite.SetSessionUser(user, Session);
                         UserSiteTimeLogin.Insert(Request.UserHostAddress + "->" + Request.UserHostName, nUserID);
                         Session.Remove(UserSite.SessionMainID);
                         Session[UserSite.SessionMainID] = user.nID.ToString();

@@ -9,7 +9,7 @@ namespace Solnerel.user_controls
 	{
 		private void SetButtons()
 		{
-			bool show_when_logged = (UserSite.UserName(this.Session).nID > 0);
+			bool show_when_logged = (UserSite.SessionUser(this.Session).nID > 0);
 			this.btnForgotPass.Visible = show_when_logged == false;
 			this.btnProfile.Visible = show_when_logged;
 			this.btnMoiteImoti.Visible = show_when_logged;
@@ -32,7 +32,7 @@ namespace Solnerel.user_controls
 
 		private void AddProp(bool building)
 		{
-			if (UserSite.UserName(this.Session).szUserName == string.Empty)
+			if (UserSite.SessionUser(this.Session).szUserName == string.Empty)
 			{
 				SessionManager.SetValueByName(SessionManager.ValueName.MESSAGE, "Това е услуга за регистрирани потребители! Моля, регистрирайте се или използвайте вашият акаунт!", this.Session);
 				Response.Redirect(Tools.PageManager(Tools.Pages.NewRegistration));
@@ -69,7 +69,7 @@ namespace Solnerel.user_controls
 
 		protected void btnProfile_Click(object sender, EventArgs e)
 		{
-			UserSite usr = UserSite.UserName(this.Session);
+			UserSite usr = UserSite.SessionUser(this.Session);
 			if (usr.nType.ToString() == Nomekl.GetSetting.Get(Nomekl.GetSetting.Settings.chastno_lice))
 			{
 				Response.Redirect(Tools.PageManager(Tools.Pages.UserProfilePrivate));
@@ -82,7 +82,7 @@ namespace Solnerel.user_controls
 
 		protected void btnMoiteImoti_Click(object sender, EventArgs e)
 		{
-			UserSite usr = UserSite.UserName(this.Session);
+			UserSite usr = UserSite.SessionUser(this.Session);
 			if (usr.nID > 0)
 			{
 				Response.Redirect(Tools.PageManager(Tools.Pages.AccountProperty));

@@ -54,7 +54,7 @@ namespace Solnerel.user_controls
 		{
 			if (!base.IsPostBack)
 			{
-				SqlDataSet td = UserSite.ListUserAccount(UserSite.UserName(base.Session).nID);
+				SqlDataSet td = UserSite.ListUserAccount(UserSite.SessionUser(base.Session).nID);
 				foreach (System.Data.DataRow dr in td)
 				{
 					this.ddlAccount.Items.Add(new ListItem((string)dr["szUserName"], ((int)dr["nID"]).ToString()));
