@@ -105,7 +105,6 @@ namespace Solnerel {
             btnNext.Enabled = (CurrentPage < PageNumbers);
             btnLast.Enabled = (CurrentPage < PageNumbers);
             string lblCurrentPageText = "страница: " + System.Convert.ToString(CurrentPage) + " от " + System.Convert.ToString(PageNumbers);
-            string lblCurrentOffersText_1 = "(оферти:";
             int currentOffersFrom = CurrentPage * m_max_record_per_page - m_max_record_per_page + 1;
             int currentOffersTo = 0;
             if (CurrentPage != PageNumbers) {
@@ -116,14 +115,8 @@ namespace Solnerel {
             if (currentOffersFrom > currentOffersTo) {
                 currentOffersFrom = currentOffersTo;
             }
-            string lblCurrentOffersText_2 = System.Convert.ToString(currentOffersFrom);
-            string lblCurrentOffersText_3 = " - ";
-            string lblCurrentOffersText_4 = currentOffersTo.ToString();
-            string lblCurrentOffersText_5 = " от ";
-            string lblCurrentOffersText_6 = System.Convert.ToString(CountOferti);
-            string lblCurrentOffersText_7 = ")";
             lblCurrentPage.Text = lblCurrentPageText;
-            lblCurrentOffers.Text = lblCurrentOffersText_1 + lblCurrentOffersText_2 + lblCurrentOffersText_3 + lblCurrentOffersText_4 + lblCurrentOffersText_5 + lblCurrentOffersText_6 + lblCurrentOffersText_7;
+            lblCurrentOffers.Text = "(оферти:" + System.Convert.ToString(currentOffersFrom) + " - " + currentOffersTo.ToString() + " от " + System.Convert.ToString(CountOferti) + ")";
             lblCurrentOffersTop.Text = lblCurrentOffers.Text;
             int PagesAround = 5;//how many pages to show before and after the current one
             lblPages.Text = string.Empty;
